@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ScSplashAnimReceiver : MonoBehaviour
+{
+	[SerializeField] private ScSplashController splashController;
+
+	public void EndSplashSequence()
+	{
+		splashController.LogoAnimComplete();
+	}
+}

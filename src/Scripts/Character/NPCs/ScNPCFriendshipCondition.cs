@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ScNPCFriendshipCondition
+{
+    public ScNPCData npcToCheck;
+    public NPCFriendshipLevel friendshipLevelCondition;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ScEnemyDeathBasic : ScEnemyDeath
+{
+    public override void EnemyDeathComplete()
+    {
+        base.EnemyDeathComplete();
+        DropEnemyLoot();
+        DestroyEnemy();
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ScBuildingDirectory : MonoBehaviour {
+
+    // Start is called before the first frame update
+    void Start() {
+        
+    }
+
+    // Update is called once per frame
+    void Update() {
+        
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ScPlanterSpriteAnimReciever : MonoBehaviour
+{
+    [SerializeField] private ScPlanter planter;
+
+    public void TurnOffPlant()
+    {
+        planter.DestroyPlant();
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class ScSpriteOutline : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+
+}

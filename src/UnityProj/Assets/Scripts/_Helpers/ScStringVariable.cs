@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "STA/Variables/String")]
+public class ScStringVariable : ScriptableObject
+{
+    [SerializeField]public string stringKeyValue;
+}
