@@ -804,7 +804,7 @@ public abstract class ScSelectableUI : MonoBehaviour, IPointerEnterHandler, IPoi
 
     bool SkipSelectableForNavigation(ScSelectableUI sel)
     {
-        return !sel.activeInLayout || !sel.selectable || sel.navigation.mode == Navigation.Mode.None || !sel.gameObject.activeSelf;
+        return !sel.activeInLayout || !sel.selectable || sel.navigation.mode == ScNavigationCustom.Mode.Off || !sel.gameObject.activeSelf;
     }
 
     Vector3 GetPointOnRectEdge(RectTransform rect, Vector2 dir)

@@ -315,7 +315,7 @@ public class ScObjectSpawner : MonoBehaviour
 
     }
 
-    public void DropSingleItem(ScItemData itemData, int amtInStack, Vector3 position, TrackAction action, bool withRandomOffset, bool withBurst)
+    public void DropSingleItem(ScItemData itemData, int amtInStack, Vector3 position, TrackAction action, bool withRandomOffset = true, bool withBurst = true)
     {
         if (itemData != null)
         {

@@ -9,7 +9,7 @@ public class ScEnemyMotionCardinal : ScEnemyMotion {
     Vector3 stuckOn;
 
     protected override void EnemyMovement() {
-        if (enemyBhvr.GetEnemyStatus() == EnemyStatus.INACTIVE) {
+        if (enemyBhvr.GetEnemyStatus() == EnemyStatus.inactive) {
             SetMotion(0f, 0f);
             return;
         }

@@ -5,7 +5,7 @@ public class ScEnemyMotionStatic : ScEnemyMotion {
     
 
     protected override void EnemyMovement() {
-        if (enemyBhvr.GetEnemyStatus() == EnemyStatus.INACTIVE) {
+        if (enemyBhvr.GetEnemyStatus() == EnemyStatus.inactive) {
             SetMotion(0f, 0f);
             return;
         }

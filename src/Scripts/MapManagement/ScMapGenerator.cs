@@ -677,7 +677,7 @@ public class ScMapGenerator : MonoBehaviour
         {
             for (int j = 0; j < rows; j++)
             {
-                if (thisMap[i][j].GetTileState() != TileStates.NotEditable)
+                if (thisMap[i][j].GetTileState() != TileState.NonEditable)
                 {
 
                     if (isFloorEditable && thisMap[i][j].GetFloorData() != null)

@@ -109,7 +109,7 @@ public class ScTime : MonoBehaviour, IManager
         amText = ScLocalizationManager.Instance.GetUIText(KEY_AM).InterfaceText;
         pmText = ScLocalizationManager.Instance.GetUIText(KEY_PM).InterfaceText;
 
-        if (ScGameManager.Instance.GetDebugManager().GetBuildType() == ScDebugManager.BuildType.Debug)
+        if (ScGameManager.Instance.GetDebugManager().GetBuildType() == BuildType.Dev)
         {
             SetClock(debugSetTime * 60);
         }

@@ -77,7 +77,7 @@ public class ScMapAutoBuild : MonoBehaviour
 
         if (mapGen.AreTilesEditableByPosition(buildingPos, buildingDimensions, buildingItemData.buildingSurface, buildingItemData.buildingLayer))
         {
-            if (buildingItemData.buildingLayer == BuildLayer.OnGround)
+            if (buildingItemData.buildingLayer == BuildLayer.Object3D)
             {
                 string saveID = mapGen.PlaceNewBuilding(buildingPos, buildingItem, dir, 0, false);
                 ScPreBuiltState preBuildState = building.GetComponent<ScPreBuiltState>();

@@ -30,7 +30,7 @@ public class ScCollectionSign : ScInteractable
 
         if (signMiniCollectionText != null)
         {
-            ScUIManager.Instance.CreateTextBox(signMiniCollectionText);
+            ScUIManager.Instance.CreateTextBox(signMiniCollectionText, null);
         }
         else
         {

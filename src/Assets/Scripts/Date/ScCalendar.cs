@@ -232,7 +232,7 @@ public class ScCalendar : MonoBehaviour, IManager
 		return year;
 	}
 
-	public Vector3Int GetFutureDate(int daysToAdvance, bool useInternalDate)
+	public Vector3Int GetFutureDate(int daysToAdvance, bool useInternalDate = false)
 	{
 		int futureDate = date + daysToAdvance;
 		int futureQuarter = quarter;

@@ -35,7 +35,7 @@ public class ScGoalBhvrHatch : ScGoalBhvr
 
 	private void EvaluateOneGoalHatch(ScGoalDataHatch hatchGoal, ScAnimalData animalData)
 	{
-		if (hatchGoal.GetGoalState() == GoalState.InProgress && hatchGoal.EvaluateGoalHatch(animalData))
+		if (hatchGoal.GetGoalState() == GoalState.Incomplete && hatchGoal.EvaluateGoalHatch(animalData))
 		{
 			GoalCompleteAddToQueue(hatchGoal);
 		}

@@ -35,7 +35,7 @@ public class ScGoalBhvrLocation : ScGoalBhvr
 
 	private void EvaluateOneGoalLocation(ScGoalDataLocation locationGoal, ScLocationData locationData)
 	{
-		if (locationGoal.GetGoalState() == GoalState.InProgress && locationGoal.EvaluateGoalLocationUnlocked(locationData))
+		if (locationGoal.GetGoalState() == GoalState.Incomplete && locationGoal.EvaluateGoalLocationUnlocked(locationData))
 		{
 			GoalCompleteAddToQueue(locationGoal);
 		}

@@ -35,7 +35,7 @@ public class ScGoalBhvrLocationArrive : ScGoalBhvr
 
 	private void EvaluateOneGoalLocationArrive(ScGoalDataLocationArrive locationArriveGoal, ScLocationData locationData)
 	{
-		if (locationArriveGoal.GetGoalState() == GoalState.InProgress && locationArriveGoal.EvaluateGoalLocationArrive(locationData))
+		if (locationArriveGoal.GetGoalState() == GoalState.Incomplete && locationArriveGoal.EvaluateGoalLocationArrive(locationData))
 		{
 			GoalCompleteAddToQueue(locationArriveGoal);
 		}

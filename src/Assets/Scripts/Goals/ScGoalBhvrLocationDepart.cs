@@ -35,7 +35,7 @@ public class ScGoalBhvrLocationDepart : ScGoalBhvr
 
 	private void EvaluateOneGoalLocationArrive(ScGoalDataLocationDepart locationDepartGoal, ScLocationData locationData)
 	{
-		if (locationDepartGoal.GetGoalState() == GoalState.InProgress && locationDepartGoal.EvaluateGoalLocationDepart(locationData))
+		if (locationDepartGoal.GetGoalState() == GoalState.Incomplete && locationDepartGoal.EvaluateGoalLocationDepart(locationData))
 		{
 			GoalCompleteAddToQueue(locationDepartGoal);
 		}

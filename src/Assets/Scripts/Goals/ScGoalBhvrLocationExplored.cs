@@ -45,7 +45,7 @@ public class ScGoalBhvrLocationExplored : ScGoalBhvr
 
 	private void EvaluateOneGoalLocationExplored(ScGoalDataLocationExplored locationGoal, ScLocationData locationData, int newLevel)
 	{
-		if (locationGoal.GetGoalState() == GoalState.InProgress && locationGoal.EvaluateGoalLocationExplored(locationData, newLevel))
+		if (locationGoal.GetGoalState() == GoalState.Incomplete && locationGoal.EvaluateGoalLocationExplored(locationData, newLevel))
 		{
 			GoalCompleteAddToQueue(locationGoal);
 		}

@@ -35,7 +35,7 @@ public class ScGoalBhvrMicrobe : ScGoalBhvr
 
 	private void EvaluateOneGoalMicrobe(ScGoalDataMicrobe microbeGoal, ScItemData microbeData)
 	{
-		if (microbeGoal.GetGoalState() == GoalState.InProgress && microbeGoal.EvaluateGoalMicrobe(microbeData))
+		if (microbeGoal.GetGoalState() == GoalState.Incomplete && microbeGoal.EvaluateGoalMicrobe(microbeData))
 		{
 			GoalCompleteAddToQueue(microbeGoal);
 		}

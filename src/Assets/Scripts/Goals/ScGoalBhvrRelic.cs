@@ -35,7 +35,7 @@ public class ScGoalBhvrRelic : ScGoalBhvr
 
 	private void EvaluateOneGoalRelic(ScGoalDataRelic relicGoal, ScLocationData locOfPieceTurnedIn)
 	{
-		if (relicGoal.GetGoalState() == GoalState.InProgress && relicGoal.EvaluateGoalRelic(locOfPieceTurnedIn))
+		if (relicGoal.GetGoalState() == GoalState.Incomplete && relicGoal.EvaluateGoalRelic(locOfPieceTurnedIn))
 		{
 			GoalCompleteAddToQueue(relicGoal);
 		}

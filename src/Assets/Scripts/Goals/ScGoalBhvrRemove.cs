@@ -35,7 +35,7 @@ public class ScGoalBhvrRemove : ScGoalBhvr
 
 	private void EvaluateOneGoalRemove(ScGoalDataRemove removeGoal, ScMapObjData mapObject)
 	{
-		if (removeGoal.GetGoalState() == GoalState.InProgress && removeGoal.EvaluateGoalRemove(mapObject))
+		if (removeGoal.GetGoalState() == GoalState.Incomplete && removeGoal.EvaluateGoalRemove(mapObject))
 		{
 			GoalCompleteAddToQueue(removeGoal);
 		}

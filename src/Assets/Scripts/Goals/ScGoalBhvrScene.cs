@@ -44,7 +44,7 @@ public class ScGoalBhvrScene : ScGoalBhvr
 
 	public void EvaluateOneGoalScene(ScGoalDataScene sceneGoal, string sceneName)
 	{
-		if (sceneGoal.GetGoalState() == GoalState.InProgress && sceneGoal.EvaluateGoalSceneEntered(sceneName))
+		if (sceneGoal.GetGoalState() == GoalState.Incomplete && sceneGoal.EvaluateGoalSceneEntered(sceneName))
 		{
 			GoalCompleteAddToQueue(sceneGoal);
 		}

@@ -48,7 +48,7 @@ public class ScGoalBhvrStat : ScGoalBhvr
 				GoalCompleteAddToQueue(goalStat);
 			}
 		}
-		else if (goalStat.GetGoalState() == GoalState.InProgress && goalStat.EvaluateGoalStat(playerStat))
+		else if (goalStat.GetGoalState() == GoalState.Incomplete && goalStat.EvaluateGoalStat(playerStat))
 		{
 			GoalCompleteAddToQueue(goalStat);
 		}

@@ -35,7 +35,7 @@ public class ScGoalBhvrTalkTo : ScGoalBhvr
 
 	private void EvaluateOneGoalTalkTo(ScGoalDataTalkTo talkToGoal, ScNPCData interactData, bool inCine)
 	{
-		if (talkToGoal.GetGoalState() == GoalState.InProgress && talkToGoal.CheckIfTalkedToComplete(interactData, inCine))
+		if (talkToGoal.GetGoalState() == GoalState.Incomplete && talkToGoal.CheckIfTalkedToComplete(interactData, inCine))
 		{
 			GoalCompleteAddToQueue(talkToGoal);
 		}

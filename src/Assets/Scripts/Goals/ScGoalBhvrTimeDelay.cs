@@ -35,7 +35,7 @@ public class ScGoalBhvrTimeDelay : ScGoalBhvr
 
 	private void EvaluateOneGoalTimeDelay(ScGoalDataTimeDelay timeGoal)
 	{
-		if (timeGoal.GetGoalState() == GoalState.InProgress && timeGoal.EvaluateGoalTimeDelay())
+		if (timeGoal.GetGoalState() == GoalState.Incomplete && timeGoal.EvaluateGoalTimeDelay())
 		{
 			GoalCompleteAddToQueue(timeGoal);
 		}

@@ -47,7 +47,7 @@ public class ScGoalBhvrUpgrade : ScGoalBhvr
 
 	private void EvaluateOneGoalUpgrade(ScGoalDataUpgrade upgradeGoal, ScUpgradeData upgradeData)
 	{
-		if (upgradeGoal.GetGoalState() == GoalState.InProgress && upgradeGoal.EvaluateGoalUpgrade(upgradeData))
+		if (upgradeGoal.GetGoalState() == GoalState.Incomplete && upgradeGoal.EvaluateGoalUpgrade(upgradeData))
 		{
 			GoalCompleteAddToQueue(upgradeGoal);
 		}

@@ -531,7 +531,7 @@ public class ScGameManager : MonoBehaviour
         if(debugManager.GetBuildType() == BuildType.Demo)
         {
             int date = calendar.GetDate();
-            if (calendar.GetQuarter() != 1 || date > debugManager.GetDemoDayCap() || locationManager.GetCurLocationSave().locationData.GetLocation() == LocationName.OutWoods)
+            if (calendar.GetQuarter() != 1 || date > debugManager.GetDemoDayCap() || locationManager.GetCurLocationSave().locationData.GetLocation() == Location.OutWoods)
             {
                 TimeAndControls(true, GameControllers.EndOfDay); // this is so the intro from new game doesn't prompt and then wait to load
                 sceneManager.SetNewScene(SceneName.DemoLanding.ToString(), "Offscreen");

@@ -41,7 +41,7 @@ public class ScMusicPoolData : ScriptableObject
 
     public ScMusicData GetTrackFromPool(bool rerollMusic)
     {
-        if (inTransitOverrideTrack != null && ScGameManager.Instance.GetLocationManager().GetCurLocationSave().locationData.GetLocation() == MapLocationIDs.InBetween) // If we are in transit, override the calendar, give me the in transit music.
+        if (inTransitOverrideTrack != null && ScGameManager.Instance.GetLocationManager().GetCurLocationSave().locationData.GetLocation() == Location.space) // If we are in transit, override the calendar, give me the in transit music.
         {
             return inTransitOverrideTrack;
         }

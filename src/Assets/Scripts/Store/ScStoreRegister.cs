@@ -153,7 +153,7 @@ public class ScStoreRegister : ScInteractable
 
     public void SetCashRegisterTriggerZone(ActiveInputType activeInputType)
     {
-        if (activeInputType == ActiveInputType.Mouse)
+        if (activeInputType == ActiveInputType.keyboardAndMouse)
         {
             mouseRegisterTrigger.enabled = true;
             gamepadRegisterTrigger.enabled = false;

@@ -61,7 +61,7 @@ public class ScQuestGenerator : MonoBehaviour
             ScLocationData requiredLocation = questTertiaryTypes[i].MustHaveDiscoveredLocation();
             bool hasDiscoveredLocation = (requiredLocation == null || locationManager.GetLocationSave(requiredLocation).IsDiscovered());
             bool hasExploreUnlocked = (!questTertiaryTypes[i].MustHaveExploreUnlocked() || curLocationSave.CanExplore());
-            bool isInOrbit = (!questTertiaryTypes[i].MustBeInOrbit() || (curLocationSave.locationData.GetLocation() != default(ScLocationData.Locations)));
+            bool isInOrbit = (!questTertiaryTypes[i].MustBeInOrbit() || (curLocationSave.locationData.GetLocation() != default(Location)));
 
             if (hasDiscoveredLocation && hasExploreUnlocked && isInOrbit)
             {

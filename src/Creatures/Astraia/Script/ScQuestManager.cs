@@ -297,12 +297,12 @@ public class ScQuestManager : MonoBehaviour, IManager
         {
             if (questSave.GetQuestState() == QuestState.Completed)
             {
-                ScNotificationManager.Instance.AlertIconOn(AlertIcons.Quest, true);
+                ScNotificationManager.Instance.AlertIconOn(AlertIcons.QuestBtn, true);
                 return;
             }
         }
 
-        ScNotificationManager.Instance.AlertIconOn(AlertIcons.Quest, false);
+        ScNotificationManager.Instance.AlertIconOn(AlertIcons.QuestBtn, false);
     }
 
     //To help avoid tying spawning events directly to quests, spawned events can call this instead to determine if a quest is active.

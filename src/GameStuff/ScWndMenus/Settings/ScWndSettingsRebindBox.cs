@@ -161,7 +161,7 @@
 
 			tabRebindWindow.RebindOverlayEnable(this);
 			//prompt about pressing key now
-			ScUIManager.Instance.HotKeyControlsChange(HotKeyControls.Rebinding);
+			ScUIManager.Instance.HotKeyControlsChange(HotKeyControls.Rebinding, false);
 			//use these two seperately so we dont have to deal with rebinding (cancel with back) input being bounced
 			// if you press disable on the control, it also kills the opportunity to recieve back input, so you can no-longer cancel the rebind using the back button.
 			//although so do other features.. (like player movement, during scene transition fades, while you are in a UI window, such as rebind

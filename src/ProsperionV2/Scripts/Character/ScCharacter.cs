@@ -282,7 +282,7 @@ public abstract class ScCharacter : MonoBehaviour
         //if keyMouse check is true, only applies the anim changes when using keyboard and mouse input
         if(keyMouseCheck)
         {
-            if(ScInputManager.Instance.GetActiveInputType() == InputTypes.KeyboardMouse)
+            if(ScInputManager.Instance.GetActiveInputType() == ActiveInputType.keyboardAndMouse)
             {
                 SetAnimFocusToObjectPosition(objToFocusOn.transform.position);
             }
@@ -297,7 +297,7 @@ public abstract class ScCharacter : MonoBehaviour
         //if keyMouse check is true, only applies the anim changes when using keyboard and mouse input
         if (keyMouseCheck)
         {
-            if (ScInputManager.Instance.GetActiveInputType() == InputTypes.KeyboardMouse)
+            if (ScInputManager.Instance.GetActiveInputType() == ActiveInputType.keyboardAndMouse)
             {
                 SetAnimFocusExcludeDirection(objToFocusOn.transform.position, excludeDirection);
             }
@@ -310,7 +310,7 @@ public abstract class ScCharacter : MonoBehaviour
 
     public void SetAnimFocusToActiveMouse()
     {
-        if (ScInputManager.Instance.GetActiveInputType() == InputTypes.KeyboardMouse)
+        if (ScInputManager.Instance.GetActiveInputType() == ActiveInputType.keyboardAndMouse)
         {
             SetAnimFocusToObjectPosition(Camera.main.ScreenToWorldPoint(ScMouse.Instance.GetMousePosition()));
         }

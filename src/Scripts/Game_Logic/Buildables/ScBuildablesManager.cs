@@ -569,7 +569,7 @@ public class ScBuildablesManager : MonoBehaviour, IManager {
         ScObjectSpawner objectSpawner = curBuilding.GetObjSpawner();
         ScMapTileSave mapTileSave = curBuilding.GetMapTileSave();
 
-        ScMapCoordinates buildingCoord = curBuilding.GetMapCoodinates();
+        Vector3 buildingCoord = curBuilding.GetMapCoodinates();
 
         // update map tile state with new upgrade item
         mapTileSave.SetBuiltTileStateAndObject(upgdBuilding, curBuilding.GetBuildingUniqueID(), mapTileSave.GetBuildingFaceDirection(), mapTileSave.GetActiveAreaLayoutIndex());
@@ -582,7 +582,7 @@ public class ScBuildablesManager : MonoBehaviour, IManager {
     }
 
     public void StartBuildingUpgradeSequence(ScBuilding curBuilding) {
-        ScGameManager.Instance.TimeAndControls(controlled: true, GameControllers.MiniSequence);
+        ScGameManager.Instance.TimeAndControls(setActive: true, GameControllers.MiniSequence);
         StartCoroutine(BuildingUpgradeSequence(curBuilding));
     }
 
@@ -593,7 +593,7 @@ public class ScBuildablesManager : MonoBehaviour, IManager {
         ScUIManager.Instance.CreateTextBox(activeBuildingUpgd.GetPurchaseResponse(), null);
         activeBuildingUpgd = null;
         activeBuildingUpgdId = string.Empty;
-        ScGameManager.Instance.TimeAndControls(controlled: false, GameControllers.MiniSequence);
+        ScGameManager.Instance.TimeAndControls(setActive: false, GameControllers.MiniSequence);
     }
     #endregion
 

@@ -20,7 +20,7 @@ public class ScWndSettingsCtrlTipBox : ScSelectableUI
 
     public void RefreshControl(ActiveLayoutType layoutType)
     {
-        if(layoutType == ActiveLayoutType.keyboard && keyboardControl)
+        if(layoutType == ActiveLayoutType.keyboardAndMouse && keyboardControl)
         {
             TurnOnControlTip();
         }

@@ -477,7 +477,7 @@ public class ScNotificationManager : MonoBehaviour, IManager
         }
     }
 
-    public void AddUnlockPopUp(Sprite mainSprite, ScUnlockText unlockText, bool playNow)
+    public void AddUnlockPopUp(Sprite mainSprite, ScUnlockText unlockText, bool playNow = false)
     {
         unlockPopupImages.Add(mainSprite);
         unlockPopUpQueue.Add(unlockText);

@@ -28,7 +28,7 @@ public class ScDoorAwayShip : ScDoor
     /// <param name="inputType"></param>
     public void SetShipTriggerZone(ActiveInputType inputType)
     {
-        if (inputType == ActiveInputType.Mouse)
+        if (inputType == ActiveInputType.keyboardAndMouse)
         {
             mouseClickArea.enabled = true;
             gamepadClickArea.enabled = false;
@@ -56,7 +56,7 @@ public class ScDoorAwayShip : ScDoor
 
         if (sceneManager.GetActiveSceneName() == SceneName.RoomVehicleBay.ToString())
         {
-            if (locManager.GetCurLocationSave().locationData.GetLocation() == LocationName.Hermitage)
+            if (locManager.GetCurLocationSave().locationData.GetLocation() == Location.Hermitage)
             {
                 ScUIManager.Instance.CreateTextBox(shipFailSpecialText.GetDialogue(), shipFailSpecialText.GetNPCData());
             }

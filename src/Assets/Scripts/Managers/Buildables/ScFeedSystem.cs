@@ -164,25 +164,25 @@ public class ScFeedSystem : ScBuilding
     private void DefaultAmountMessage()
     {
         ScGeneralText box = ScUIManager.Instance.ReplaceSmartText(amountMessageText, "$amount", GetSmartAmountString());
-        ScUIManager.Instance.CreateTextBox(box);
+        ScUIManager.Instance.CreateTextBox(box, null);
     }
 
     protected void FullMessage()
     {
         ScGeneralText box = ScUIManager.Instance.ReplaceSmartText(fullMessageText, "$amount", GetSmartAmountString());
-        ScUIManager.Instance.CreateTextBox(box);
+        ScUIManager.Instance.CreateTextBox(box, null);
     }
 
     protected void EmptyMessage()
     {
         ScGeneralText box = ScUIManager.Instance.ReplaceSmartText(emptyMessageText, "$amount", GetSmartAmountString());
-        ScUIManager.Instance.CreateTextBox(box);
+        ScUIManager.Instance.CreateTextBox(box, null);
     }
 
     protected void NoCapacityMessage()
     {
         ScGeneralText box = ScUIManager.Instance.ReplaceSmartText(noCapacityMessageText, "$amount", GetSmartAmountString());
-        ScUIManager.Instance.CreateTextBox(box);
+        ScUIManager.Instance.CreateTextBox(box, null);
     }
 
     private string GetSmartAmountString()

@@ -680,7 +680,7 @@ public class ScPlayerController : ScCharacter
                 {
                     ScPlayerEquippedManager.Instance.BuildItem(position, mapGenerator, faceDirection, activeAreaIndex);
                 }
-                else if (buildableEnviron == BuildEnvironment.Inside)
+                else if (buildableEnviron == BuildEnvironment.Indoor)
                 {
                     ScGeneralText buildText = ScLocalizationManager.Instance.GetText(buildIndoorErrorKey);
                     ScGeneralText replacementBuildText = ScUIManager.Instance.ReplaceSmartText(buildText, "$itemCategory", buildingData.itemCategory);

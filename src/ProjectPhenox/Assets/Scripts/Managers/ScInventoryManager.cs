@@ -368,7 +368,7 @@ public class ScInventoryManager : MonoBehaviour, IManager
         NotifyInventoryListeners(savedItem.item);
     }
 
-    public bool AddItemToInventory(ScItemData itemToAdd, int amountToAdd, TrackAction action, bool addNow)
+    public bool AddItemToInventory(ScItemData itemToAdd, int amountToAdd, TrackAction action, bool addNow = true)
     {
         int remainder = AddItem(ItemSaveList.inventory, itemToAdd, amountToAdd, addNow);
         if (addNow)
@@ -1152,7 +1152,7 @@ public class ScInventoryManager : MonoBehaviour, IManager
     }
 
     #region Item Search 
-    public ScItemSave GetSaveItem(ScItemData itemData, bool includeGroupItems, ScStorageBinSave storageSave)
+    public ScItemSave GetSaveItem(ScItemData itemData, bool includeGroupItems = false, ScStorageBinSave storageSave = null)
     {
         return GetSaveItemByGroup(itemData, includeGroupItems, noQualityVarietyQuery, storageSave);
     }
@@ -1236,11 +1236,11 @@ public class ScInventoryManager : MonoBehaviour, IManager
     #endregion
 
     #region Remove Items
-    public bool RemoveItems(ScItemSave savedItem, int amountToRemove, bool includeGroupItems, ScStorageBinSave storageSave)
+    public bool RemoveItems(ScItemSave savedItem, int amountToRemove, bool includeGroupItems, ScStorageBinSave storageSave = null)
     {
         return RemoveItemsByGroup(savedItem, amountToRemove, includeGroupItems, noQualityVarietyQuery, storageSave);
     }
-    public bool RemoveItemsByData(ScItemData itemData, int amountToRemove, bool includeGroupItems, ScStorageBinSave storageSave)
+    public bool RemoveItemsByData(ScItemData itemData, int amountToRemove, bool includeGroupItems = false, ScStorageBinSave storageSave = null)
     {
         ScItemSave tempSave = GetSaveItem(itemData, includeGroupItems, storageSave);
         return RemoveItemsByGroup(tempSave, amountToRemove, includeGroupItems, noQualityVarietyQuery, storageSave);

@@ -148,7 +148,7 @@ public class ScCinematicCourtship : ScCinematicCustomSetup
     {
         npcManager.CourtshipComplete();
         //remove flower item if they have one
-        ScInventoryItem flower = ScInventoryManager.Instance.GetSaveItem(dateInvitationData, false, null);
+        ScItemSave flower = ScInventoryManager.Instance.GetSaveItem(dateInvitationData, false, null);
         if (flower != null)
         {
             ScInventoryManager.Instance.RemoveItemsByData(dateInvitationData, 1, true, null);

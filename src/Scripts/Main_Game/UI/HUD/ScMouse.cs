@@ -222,7 +222,7 @@ public class ScMouse : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        if(ScInputManager.Instance.GetActiveLayoutType() == DeviceLayoutType.mouse)
+        if(ScInputManager.Instance.GetActiveLayoutType() == ActiveLayoutType.keyboardAndMouse)
         {
             Cursor.visible = true;
         }

@@ -43,7 +43,7 @@ public class ScWndInventoryHud : MonoBehaviour
     /// <param name="inputType"></param>
     public void InputChangeCheckHotKeys(ActiveInputType inputType)
     {
-        if (inputType == ActiveInputType.MouseAndKeyboard)
+        if (inputType == ActiveInputType.keyboardAndMouse)
         {
             ActivateKeyboardHotKeys();
         }

@@ -11,7 +11,7 @@ public class ScWndInventoryRecycleCan : ScSelectableUI
     public override void ClickAction()
     {
         wndBhvrParent.SetLastSelection(this); //set last selection to itself, because you know
-        if (submitAction == UiSubmitAction.Close)
+        if (submitAction == SubmitInput.Primary)
         {
             ScInventoryManager.Instance.DeleteItemsOnMouse(true);
         }

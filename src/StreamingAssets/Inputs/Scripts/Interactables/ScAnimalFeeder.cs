@@ -24,7 +24,7 @@ public class ScAnimalFeeder : MonoBehaviour
         animalManager = ScGameManager.Instance.GetAnimalManager();
         podSave = animalManager.GetActivePodSave();
 
-        ScBuildingSave buildingSave = podSave.GetBuildingItemData();
+        ScItemData buildingSave = podSave.GetBuildingItemData();
         
         if (buildingSave.buildData.HasUpgrade(autoFeederUpgrade))
         {

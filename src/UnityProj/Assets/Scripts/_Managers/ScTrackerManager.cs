@@ -272,7 +272,7 @@ public class ScTrackerManager : MonoBehaviour, IManager
     public void CompleteQuest (ScQuestData questData)
     {
         trackerSave.TrackQuest(questData);
-        if (questData.GetQuestType() == QuestType.Main)
+        if (questData.GetQuestType() == QuestType.Story)
         {
             ScPlayerStats.Instance.AdjustStatQuarterlyQueue(mainQuestXP.GetStatToAdjust(), mainQuestXP.GetAmountToAdjust());
         }

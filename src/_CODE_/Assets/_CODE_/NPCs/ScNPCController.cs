@@ -304,7 +304,7 @@ public class ScNPCController : ScInteractable
         ScTrackerManager.Instance.NPCGivenItem(npcData, gift);
         ScTrackerManager.Instance.NPCGiftItem(npcData);
 
-        yield return ScPlayerEquippedManager.Instance.StartPutIntoAnimation((int)GiftingStatus.NeutralGift);
+        yield return ScPlayerEquippedManager.Instance.StartPutIntoAnimation((int)GiftLevel.GiftNeutral);
 
         if (ScPlayerEquippedManager.Instance.interactionSuccessful)
         {
@@ -392,7 +392,7 @@ public class ScNPCController : ScInteractable
 
     private IEnumerator RecieveSpecialItem(SpecialtyItemStatus acceptStatus)
     {
-        yield return ScPlayerEquippedManager.Instance.StartPutIntoAnimation((int)GiftingStatus.NeutralGift);
+        yield return ScPlayerEquippedManager.Instance.StartPutIntoAnimation((int)GiftLevel.GiftNeutral);
 
         if (ScPlayerEquippedManager.Instance.interactionSuccessful)
         {

@@ -338,7 +338,7 @@ public class ScPlayerEquippedManager : MonoBehaviour
         {
             if (equippedItem.item.secondaryAction != PlayerActions.None)
             {
-                if (playerController.GetCurrentState() == PlayerState.Free)
+                if (playerController.GetCurrentState() == PlayerState.General)
                 {
                     if (equippedItem.item.secondaryAction == PlayerActions.Eat)
                     {
@@ -368,7 +368,7 @@ public class ScPlayerEquippedManager : MonoBehaviour
 
     public void FirePrimaryTool()
     {
-        if (playerController.GetCurrentState() == PlayerState.Free)
+        if (playerController.GetCurrentState() == PlayerState.General)
         {
             bool hasEnergy = ScPlayerStats.Instance.GetStatValue(PlayerStat.Energy) > 0;
             bool hasWater = ScPlayerStats.Instance.GetStatValue(PlayerStat.Water) > 0;
@@ -476,7 +476,7 @@ public class ScPlayerEquippedManager : MonoBehaviour
         ScUIManager.Instance.TextCompletedListeners -= ForceEndOfDay;
         subscribeTextComplete = false;
         ScPlayerStats.Instance.LateNightPenalty();
-        eodManager.EndCurrentDay(EndRange.LowEnergy);
+        eodManager.EndCurrentDay(1);
     }
 
     public void OutOfHealth()
@@ -748,7 +748,7 @@ public class ScPlayerEquippedManager : MonoBehaviour
 
     public bool OverrideEatItem()
     {
-        if (playerController.GetCurrentState() == PlayerState.Free && equippedItem.item != null && equippedItem.item.secondaryAction == PlayerActions.Eat)
+        if (playerController.GetCurrentState() == PlayerState.General && equippedItem.item != null && equippedItem.item.secondaryAction == PlayerActions.Eat)
         {
             ActiveLayoutType layout = ScInputManager.Instance.GetActiveLayoutType();
             if (layout == ActiveLayoutType.gamepad)
@@ -756,7 +756,7 @@ public class ScPlayerEquippedManager : MonoBehaviour
                 EatItemConfirmation();
                 return true;
             }
-            else if (layout == ActiveLayoutType.keyboard)
+            else if (layout == ActiveLayoutType.keyboardAndMouse)
             {
                 Vector2 mouseWorldPos = Camera.main.ScreenToWorldPoint(ScMouse.Instance.GetMousePosition());
                 Vector3 playerAdjustToHead = new(playerController.transform.position.x, playerController.transform.position.y + 0.5f);

@@ -64,7 +64,7 @@ public class ScMainMenuController : MonoBehaviour
         sceneManager.BeforeCurtainUpListeners -= MenuOn;
         subscribeBeforeCurtainUp = false;
         
-        if(ScGameManager.Instance.GetDebugManager().GetBuildType() == BuildType.dev)
+        if(ScGameManager.Instance.GetDebugManager().GetBuildType() == BuildType.Dev)
         {
             TurnDebugCanvasOn();
         }

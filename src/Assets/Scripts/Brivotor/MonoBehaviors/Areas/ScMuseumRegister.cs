@@ -82,7 +82,7 @@ public class ScMuseumRegister : ScInteractable
 
     public void SetCashRegisterTriggerZone(ActiveInputType activeInputType)
     {
-        if(activeInputType == ActiveInputType.mouse) {
+        if(activeInputType == ActiveInputType.keyboardAndMouse) {
             mouseRegisterTrigger.enabled = true;
             gamepadRegisterTrigger.enabled = false;
         } else {

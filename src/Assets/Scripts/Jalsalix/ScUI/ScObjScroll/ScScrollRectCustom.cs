@@ -179,7 +179,7 @@ public class ScScrollRectCustom : ScrollRect, IPointerEnterHandler, IPointerExit
     //Turns off input if device is not using something with a precision cursor.
     public void SetInputControlDetails(ActiveInputType activeInput)
     {
-        if (activeInput == ActiveInputType.keyboardMouse || activeInput == ActiveInputType.touch)
+        if (activeInput == ActiveInputType.keyboardAndMouse || activeInput == ActiveInputType.touch)
         {
             allowDrag = true;
         }

@@ -63,7 +63,7 @@ public class ScBtnSellBinBot : ScSelectableUI
      */
     public void SetRightSelection(ScSelectableUI selectableToSet)
     {
-        Navigation nav = navigation;
+        ScNavigationCustom nav = navigation;
         nav.selectOnRight = selectableToSet;
         navigation = nav;
     }

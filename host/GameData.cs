@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace GameHost
+{
+    // Unity's part in loading assets: the game's ScriptableObjects are read from the plain JSON files of src/Data/Assets
+    // (one array of {"type", "name", fields...} per file), references between assets by name, text files as TextAssets,
+    // and art (sprites, clips, materials...) as blank placeholders.
+    public class GameData
+    {
+        public static readonly Assembly GameAssembly = typeof(ScGameManager).Assembly;
+        public readonly string root;
+        public readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
+        readonly Dictionary<string, Object> placeholders = new Dictionary<string, Object>();
+        public readonly JsonSerializer serializer;
+        public Func<string, GameObject> prefabMaker;
+
+        public GameData(string root)
+        {
+            this.root = root;
+            serializer = JsonSerializer.Create(new JsonSerializerSettings
+            {
+                ContractResolver = new UnityFieldResolver(),
+                Converters = { new AssetReferenceConverter(this) },
+                ObjectCreationHandling = ObjectCreationHandling.Replace,
+            });
+        }
+
+        public static string FindDataFolder()
+        {
+            string env = Environment.GetEnvironmentVariable("GAME_CONTENT_DIR");
+            if (!string.IsNullOrEmpty(env)) return env;
+            string beside = Path.Combine(AppContext.BaseDirectory, "Data");
+            return Directory.Exists(beside) ? beside : Path.Combine(Directory.GetCurrentDirectory(), "src", "Data");
+        }
+
+        public void LoadAll()
+        {
+            // the game's input actions asset, as its generated class PlayerInputActions carries it
+            UnityEngine.InputSystem.InputActionAsset inputActions = new PlayerInputActions().asset;
+            inputActions.name = "PlayerInputActions";
+            assets.Add(inputActions.name, inputActions);
+            var pending = new List<(ScriptableObject asset, JObject fields)>();
+            foreach (string file in Directory.GetFiles(Path.Combine(root, "Assets"), "*.json", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+            {
+                foreach (JObject entry in JArray.Parse(File.ReadAllText(file)))
+                {
+                    string typeName = (string)entry["type"];
+                    Type type = GameAssembly.GetType(typeName) ?? typeof(Object).Assembly.GetType(typeName, true);
+                    ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type, true);
+                    asset.name = (string)entry["name"];
+                    assets.Add(asset.name, asset);
+                    entry.Remove("type");
+                    entry.Remove("name");
+                    pending.Add((asset, entry));
+                }
+            }
+            foreach (var (asset, fields) in pending)
+            {
+                Populate(asset, fields);
+            }
+            // Unity calls Awake and OnEnable on an asset once it is loaded with its fields.
+            foreach (var (asset, _) in pending)
+            {
+                Invoke(asset, "Awake");
+                Invoke(asset, "OnEnable");
+            }
+        }
+
+        static void Invoke(object target, string message)
+        {
+            MethodInfo method = target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            method?.Invoke(target, null);
+        }
+
+        public void Populate(object target, JObject fields)
+        {
+            using (JsonReader reader = fields.CreateReader())
+            {
+                serializer.Populate(reader, target);
+            }
+        }
+
+        public IEnumerable<T> All<T>() where T : ScriptableObject => assets.Values.OfType<T>();
+
+        public IEnumerable<ScriptableObject> All(Type type) => assets.Values.Where(type.IsInstanceOfType);
+
+        public Object Resolve(string name, Type type)
+        {
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject) || type == typeof(ScriptableObject))
+            {
+                if (assets.TryGetValue(name, out ScriptableObject asset) && type.IsInstanceOfType(asset)) return asset;
+                throw new InvalidDataException("No asset " + name + " of type " + type.Name);
+            }
+            if (type == typeof(GameObject) && name.StartsWith("prefab:")) return prefabMaker(name.Substring(7));
+            if (type == typeof(TextAsset))
+            {
+                var text = new TextAsset(File.ReadAllText(Path.Combine(root, name)));
+                text.name = Path.GetFileNameWithoutExtension(name);
+                return text;
+            }
+            return Placeholder(name, type);
+        }
+
+        // Art, sound and other engine assets: an empty object of the asked type, named as the asset.
+        public Object Placeholder(string name, Type type)
+        {
+            string key = type.FullName + "/" + name;
+            if (!placeholders.TryGetValue(key, out Object obj))
+            {
+                ConstructorInfo ctor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(c => c.GetParameters().Length).First();
+                obj = (Object)ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+                obj.name = name;
+                placeholders[key] = obj;
+            }
+            return obj;
+        }
+    }
+
+    // Unity serializes public fields and [SerializeField] private ones, of the class and its bases.
+    public class UnityFieldResolver : DefaultContractResolver
+    {
+        public static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.IsNotSerialized || field.Name.Contains("<")) continue;
+                    if (field.IsPublic || field.IsDefined(typeof(SerializeField), true)) yield return field;
+                }
+            }
+        }
+
+        protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+        {
+            if (objectType.Assembly == typeof(object).Assembly || objectType.Namespace == "System.Collections.Generic") return base.GetSerializableMembers(objectType);
+            return SerializedFields(objectType).Cast<MemberInfo>().ToList();
+        }
+
+        protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+        {
+            JsonProperty property = base.CreateProperty(member, memberSerialization);
+            property.Readable = true;
+            property.Writable = true;
+            return property;
+        }
+    }
+
+    // A reference to a UnityEngine.Object in the data is the asset's name.
+    public class AssetReferenceConverter : JsonConverter
+    {
+        readonly GameData data;
+        public AssetReferenceConverter(GameData data) { this.data = data; }
+        public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
+        public override bool CanWrite => false;
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
+
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            if (reader.TokenType == JsonToken.Null) return null;
+            if (reader.TokenType == JsonToken.String) return data.Resolve((string)reader.Value, objectType);
+            // an inline object: a placeholder of that type with its fields
+            JObject fields = JObject.Load(reader);
+            Object obj = data.Placeholder((string)fields["name"] ?? objectType.Name, objectType);
+            fields.Remove("name");
+            data.Populate(obj, fields);
+            return obj;
+        }
+    }
+}

@@ -1,0 +1,224 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+namespace GameHost
+{
+    // Unity's part: loads the game's data, registers its scenes, starts the first scene (MenuSplash), runs frames and
+    // passes on the player's input, typed as lines:
+    //   wait SECONDS | press MAP/ACTION [VALUE] | release MAP/ACTION | call TYPE.METHOD [ARGS...] | show TYPE[.MEMBER...] | scenes | quit
+    public class Game
+    {
+        public const float Step = 1f / 30f;
+        public readonly GameData data;
+        readonly AnimationEvents animationEvents = new AnimationEvents();
+
+        public Game(string dataFolder = null)
+        {
+            data = new GameData(dataFolder ?? GameData.FindDataFolder());
+        }
+
+        public void Boot()
+        {
+            EngineLoop.Reset();
+            data.LoadAll();
+            var scenes = new Scenes(data);
+            scenes.RegisterAll();
+            animationEvents.Load(scenes.animationEvents);
+            SceneManager.LoadScene("MenuSplash");
+        }
+
+        public void Wait(float seconds)
+        {
+            for (float t = 0; t < seconds && !EngineLoop.QuitRequested; t += Step)
+            {
+                EngineLoop.Frame(Step);
+                animationEvents.Check(Step, this);
+            }
+        }
+
+        // Runs frames until the condition holds (or the time runs out); true if it held.
+        public bool WaitUntil(Func<bool> condition, float maxSeconds = 60f)
+        {
+            for (float t = 0; t < maxSeconds && !EngineLoop.QuitRequested; t += Step)
+            {
+                if (condition()) return true;
+                Wait(Step);
+            }
+            return condition();
+        }
+
+        public static object Find(Type type)
+        {
+            PropertyInfo instance = type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            object found = instance?.GetValue(null);
+            if (found is Object obj && obj != null) return found;
+            return Object.FindObjectsOfType(type, true).FirstOrDefault();
+        }
+
+        public object Call(string target, params string[] args)
+        {
+            int dot = target.LastIndexOf('.');
+            Type type = GameData.GameAssembly.GetType(target.Substring(0, dot), true);
+            string name = target.Substring(dot + 1);
+            MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length)
+                ?? throw new MissingMethodException(type.Name, name);
+            object self = method.IsStatic ? null : Find(type) ?? throw new InvalidOperationException("No " + type.Name + " in the loaded scenes");
+            object[] values = method.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
+            object result = method.Invoke(self, values);
+            if (result is IEnumerator routine && self is MonoBehaviour behaviour) behaviour.StartCoroutine(routine);
+            return result;
+        }
+
+        object Parse(string text, Type type)
+        {
+            if (type == typeof(string)) return text;
+            if (type.IsEnum) return Enum.Parse(type, text);
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) return data.Resolve(text, type);
+            if (typeof(Object).IsAssignableFrom(type)) return Object.FindObjectsOfType(type, true).FirstOrDefault(o => o.name == text);
+            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        public static object Member(object value, string path)
+        {
+            foreach (string part in path.Split('.', StringSplitOptions.RemoveEmptyEntries))
+            {
+                Type t = value.GetType();
+                FieldInfo field = null;
+                for (Type b = t; b != null && field == null; b = b.BaseType)
+                    field = b.GetField(part, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+                if (field != null) { value = field.GetValue(value); continue; }
+                PropertyInfo prop = t.GetProperty(part, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (prop != null) { value = prop.GetValue(value); continue; }
+                if (value is IDictionary dict) { value = dict[dict.Keys.Cast<object>().First(k => k.ToString() == part)]; continue; }
+                if (value is IList list) { value = list[int.Parse(part)]; continue; }
+                MethodInfo method = t.GetMethod(part, Type.EmptyTypes) ?? throw new MissingMemberException(t.Name, part);
+                value = method.Invoke(value, null);
+            }
+            return value;
+        }
+
+        public string Show(string what)
+        {
+            int dot = what.IndexOf('.');
+            Type type = GameData.GameAssembly.GetType(dot < 0 ? what : what.Substring(0, dot), true);
+            object value = Find(type);
+            if (value == null) return type.Name + ": none loaded";
+            if (dot >= 0) value = Member(value, what.Substring(dot + 1));
+            return Describe(value);
+        }
+
+        public static string Describe(object value)
+        {
+            if (value == null) return "null";
+            if (value is Object obj && !(value is ScriptableObject) && !(value is MonoBehaviour)) return obj.ToString();
+            var settings = new JsonSerializerSettings
+            {
+                ContractResolver = new UnityFieldResolver(),
+                ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+                MaxDepth = 6,
+                Converters = { new NameOnlyConverter(value) },
+                Error = (s, e) => e.ErrorContext.Handled = true,
+            };
+            return JsonConvert.SerializeObject(value, Formatting.Indented, settings);
+        }
+
+        public string Press(string action, string value, bool release)
+        {
+            var actions = ScInputManager.Instance.GetPlayerInputActions();
+            var inputAction = actions.asset.FindAction(action, true);
+            if (release) UnityEngine.InputSystem.InputSystem.Release(inputAction);
+            else UnityEngine.InputSystem.InputSystem.Press(inputAction, ParseValue(value));
+            return null;
+        }
+
+        static object ParseValue(string value)
+        {
+            if (value == null) return null;
+            string[] parts = value.Split(',');
+            if (parts.Length == 2) return new Vector2(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture));
+            return float.Parse(value, CultureInfo.InvariantCulture);
+        }
+
+        public string Execute(string line)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return null;
+            string[] rest = words.Skip(1).ToArray();
+            switch (words[0])
+            {
+                case "wait": Wait(float.Parse(rest[0], CultureInfo.InvariantCulture)); return null;
+                case "press": return Press(rest[0], rest.Length > 1 ? rest[1] : null, false);
+                case "release": return Press(rest[0], null, true);
+                case "call":
+                    object result = Call(rest[0], rest.Skip(1).ToArray());
+                    Wait(Step);
+                    return result == null || result is IEnumerator ? null : Describe(result);
+                case "show": return Show(rest[0]);
+                case "scenes":
+                    return string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name))
+                        + " (active " + SceneManager.GetActiveScene().name + ")";
+                case "quit": Application.Quit(); return null;
+                default: return "unknown command: " + words[0];
+            }
+        }
+
+        public static void Main(string[] args)
+        {
+            var game = new Game();
+            game.Boot();
+            // With no input, it plays from the splash to the main menu.
+            game.WaitUntil(() => ScUIManager.Instance != null && ScUIManager.Instance.GetWindowBhvr(Window.mainMenu).gameObject.activeInHierarchy, 30f);
+            Console.WriteLine("> ready: " + game.Execute("scenes"));
+            string line;
+            while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                try
+                {
+                    string output = game.Execute(line);
+                    if (output != null) Console.WriteLine(output);
+                }
+                catch (Exception e)
+                {
+                    Exception inner = e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e;
+                    Console.WriteLine("error: " + inner.GetType().Name + ": " + inner.Message);
+                }
+            }
+        }
+    }
+
+    // Writes a reference to another engine object as its name, so that a shown object does not pull in the whole scene.
+    class NameOnlyConverter : JsonConverter
+    {
+        readonly object root;
+        public NameOnlyConverter(object root) { this.root = root; }
+        public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
+        public override bool CanRead => false;
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) => throw new NotSupportedException();
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            if (ReferenceEquals(value, root))
+            {
+                writer.WriteStartObject();
+                foreach (FieldInfo field in UnityFieldResolver.SerializedFields(value.GetType()).Concat(value.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => !f.IsDefined(typeof(SerializeField)))).Distinct())
+                {
+                    writer.WritePropertyName(field.Name);
+                    object v = field.GetValue(value);
+                    if (v is Object o) writer.WriteValue(o == null ? null : o.name);
+                    else serializer.Serialize(writer, v);
+                }
+                writer.WriteEndObject();
+            }
+            else writer.WriteValue(((Object)value) == null ? null : ((Object)value).name);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+namespace GameHost
+{
+    // The game's scenes, built from its own classes and registered under their names with the stand-in's SceneManager.
+    public class Scenes
+    {
+        readonly SceneWiring wiring;
+        readonly JObject layout;
+        public readonly JArray animationEvents;
+
+        public Scenes(GameData data)
+        {
+            JObject settings = JObject.Parse(File.ReadAllText(Path.Combine(data.root, "Scenes.json")));
+            wiring = new SceneWiring(data, (JObject)settings["components"]);
+            layout = (JObject)settings["scenes"];
+            animationEvents = (JArray)settings["animationEvents"];
+        }
+
+        public void RegisterAll()
+        {
+            foreach (var scene in layout.Properties())
+            {
+                JObject spec = (JObject)scene.Value;
+                SceneManager.RegisterScene(scene.Name, _ => Build(spec));
+            }
+        }
+
+        // A scene: root objects, each with game components (by class name) and child doors (door names, for ScDoorController).
+        void Build(JObject spec)
+        {
+            var roots = new List<GameObject>();
+            foreach (var obj in spec.Properties())
+            {
+                var types = new List<Type>();
+                Transform parent = null;
+                JArray doors = null;
+                foreach (JToken part in (JArray)obj.Value)
+                {
+                    if (part is JObject children) doors = (JArray)children["doors"];
+                    else types.Add(GameData.GameAssembly.GetType((string)part) ?? typeof(Object).Assembly.GetType((string)part, true));
+                }
+                GameObject go = wiring.Make(obj.Name, parent, types.ToArray());
+                if (doors != null)
+                {
+                    foreach (JArray door in doors)
+                    {
+                        wiring.Make((string)door[0], go.transform, GameData.GameAssembly.GetType((string)door[1], true));
+                    }
+                }
+                roots.Add(go);
+            }
+            foreach (GameObject go in roots)
+            {
+                wiring.Wire(go);
+            }
+        }
+    }
+}

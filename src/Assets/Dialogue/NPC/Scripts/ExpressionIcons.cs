@@ -1,0 +1,8 @@
+public enum ExpressionIcons
+{
+    None,
+    Alert,
+    Heart,
+    Sickly,
+    Hungry
+}

@@ -1,0 +1,5 @@
+public enum NPCState
+{
+    General,
+    Resting
+}

@@ -1,0 +1,8 @@
+public enum SpecialtyItemStatus
+{
+    Accept,
+    AcceptSpouse,
+    RejectFriendStatus,
+    RejectCourtshipStatus,
+    RejectHouseStatus
+}

@@ -1,0 +1,5 @@
+public enum StoreDepartments
+{
+    Upgrades,
+    Customization
+}

@@ -1,0 +1,7 @@
+public enum GiftLevel
+{
+    GiftDislike,
+    GiftNeutral,
+    GiftLike,
+    GiftLove
+}

@@ -1,0 +1,12 @@
+public enum NPCPortrait
+{
+    Neutral,
+    Photo,
+    PhotoCrop,
+    Happy,
+    Sad,
+    Angry,
+    Confused,
+    Stressed,
+    Romanced
+}

@@ -1,0 +1,7 @@
+public enum CalendarEventType
+{
+    Birthday,
+    Location,
+    Event,
+    Custom
+}

@@ -1,0 +1,14 @@
+public enum GameControllers
+{
+    UiOpen,
+    SceneIsLoading,
+    PlayerInAction,
+    CinematicPlaying,
+    EndOfDay,
+    MiniSequence,
+    IntroFlow,
+    InEvent,
+    MoveMode,
+    MiniGame,
+    LiveSequence
+}

@@ -1,0 +1,4 @@
+public interface IManager
+{
+    void SetUpManager();
+}

@@ -1,0 +1,20 @@
+public enum MicrobeResults
+{
+    Miss,
+    Hit,
+    NearbyDown,
+    NearbyDownLeft,
+    NearbyDownLeftRight,
+    NearbyDownLeftRightUp,
+    NearbyDownLeftUp,
+    NearbyDownRight,
+    NearbyDownRightUp,
+    NearbyDownUp,
+    NearbyLeft,
+    NearbyLeftRight,
+    NearbyLeftRightUp,
+    NearbyLeftUp,
+    NearbyRight,
+    NearbyRightUp,
+    NearbyUp
+}

@@ -1,0 +1,12 @@
+public enum BoxType
+{
+    Info,
+    Dialogue,
+    Reward,
+    RewardMicrobe,
+    Notification,
+    Message,
+    CineCenter,
+    CineLower,
+    Letter
+}

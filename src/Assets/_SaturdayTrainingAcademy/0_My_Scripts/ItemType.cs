@@ -1,0 +1,26 @@
+public enum ItemType
+{
+    Default,
+    AnimalProduct,
+    Artifact,
+    Crop,
+    Customization,
+    Decoration,
+    Forged,
+    Gem,
+    Gemstone,
+    Machine,
+    MachineProduct,
+    Microbe,
+    Recipe,
+    RelicPiece,
+    Resource,
+    Seeds,
+    Tool,
+    Craft,
+    Unlocker,
+    Booster,
+    Book,
+    HoloSimProgram,
+    Credits
+}

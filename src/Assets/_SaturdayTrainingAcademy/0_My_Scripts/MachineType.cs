@@ -1,0 +1,9 @@
+public enum MachineType
+{
+    None,
+    Planter,
+    PlanterOutdoor,
+    TreePlanter,
+    TreePlanterOutdoor,
+    Incubator
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ScBuildingAreaLayout
+{
+    public Vector3[] activeAreas;
+}

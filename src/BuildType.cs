@@ -1,0 +1,7 @@
+public enum BuildType
+{
+    Dev,
+    Beta,
+    Production,
+    Demo
+}

@@ -1,0 +1,7 @@
+public enum QuestState
+{
+    Available,
+    Active,
+    Completed,
+    Closed
+}

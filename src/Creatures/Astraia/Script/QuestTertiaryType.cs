@@ -1,0 +1,6 @@
+public enum QuestTertiaryType
+{
+    requestItem,
+    killEnemy,
+    findMicrobe
+}

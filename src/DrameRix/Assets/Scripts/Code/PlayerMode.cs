@@ -1,0 +1,6 @@
+public enum PlayerMode
+{
+    Standard,
+    Spa,
+    Spaceboard
+}

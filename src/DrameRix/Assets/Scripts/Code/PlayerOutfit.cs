@@ -1,0 +1,5 @@
+public enum PlayerOutfit
+{
+    None,
+    Spacesuit
+}

@@ -1,0 +1,6 @@
+public enum PlayerState
+{
+    General,
+    Resting,
+    SitCaptain
+}

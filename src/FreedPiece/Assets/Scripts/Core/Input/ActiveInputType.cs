@@ -1,0 +1,8 @@
+public enum ActiveInputType
+{
+    keyboardAndMouse,
+    xbox,
+    playstation,
+    nintendo,
+    touch
+}

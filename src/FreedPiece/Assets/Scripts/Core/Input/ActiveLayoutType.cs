@@ -1,0 +1,5 @@
+public enum ActiveLayoutType
+{
+    keyboardAndMouse,
+    gamepad
+}

@@ -1,0 +1,6 @@
+public enum ActionMapName
+{
+    Player,
+    UI,
+    HotKeys
+}

@@ -1,0 +1,7 @@
+public enum Direction
+{
+    North,
+    East,
+    South,
+    West
+}

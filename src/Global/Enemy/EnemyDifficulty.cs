@@ -1,0 +1,6 @@
+public enum EnemyDifficulty
+{
+    Easy,
+    Hard,
+    Specialty
+}

@@ -1,0 +1,8 @@
+public enum AnimalLifeStage
+{
+    None,
+    Egg,
+    Baby,
+    Teen,
+    Adult
+}

@@ -1,0 +1,5 @@
+public enum FilterInventory
+{
+    None,
+    Museum
+}

@@ -1,0 +1,5 @@
+public enum ItemQuality
+{
+    Normal,
+    Super
+}

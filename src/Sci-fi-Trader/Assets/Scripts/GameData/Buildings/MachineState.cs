@@ -1,0 +1,5 @@
+public enum MachineState
+{
+    MachineIdle,
+    MachineRunning
+}

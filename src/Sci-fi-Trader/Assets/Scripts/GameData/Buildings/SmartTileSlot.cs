@@ -1,0 +1,6 @@
+public enum SmartTileSlot
+{
+    EITHER,
+    ACTIVE,
+    NOTACTIVE
+}

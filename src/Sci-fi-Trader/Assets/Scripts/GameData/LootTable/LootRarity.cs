@@ -1,0 +1,7 @@
+public enum LootRarity
+{
+}
+
+public enum LootGroup
+{
+}

@@ -1,0 +1,6 @@
+public enum QuestType
+{
+    Story,
+    Side,
+    Timed
+}

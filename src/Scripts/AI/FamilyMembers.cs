@@ -1,0 +1,6 @@
+public enum FamilyMembers
+{
+    Spouse,
+    Child1,
+    Child2
+}

@@ -1,0 +1,9 @@
+public enum StorageType
+{
+    Bin,
+    Bookcase,
+    Locker,
+    Refrigerator,
+    Dresser,
+    WorkbenchBin
+}

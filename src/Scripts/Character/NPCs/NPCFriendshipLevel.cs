@@ -1,0 +1,10 @@
+public enum NPCFriendshipLevel
+{
+    OutlanderAfter,
+    Acquaintance,
+    Friend,
+    GoodFriend,
+    BestFriend,
+    Engaged,
+    Married
+}

@@ -1,0 +1,24 @@
+public enum CustomParts
+{
+    Skin,
+    Spacesuit,
+    Shirt,
+    Pant,
+    Shoe,
+    Eye,
+    HairColor,
+    HairStyle,
+    Hat,
+    Helmet,
+    Accessory,
+    FacialHair,
+    FacialColor,
+    Laser,
+    Shovel,
+    RestorationRay,
+    Waterpack,
+    MicrobeTool,
+    Shuttle,
+    WallTexture,
+    FloorTexture
+}

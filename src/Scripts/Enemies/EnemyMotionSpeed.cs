@@ -1,0 +1,6 @@
+public enum EnemyMotionSpeed
+{
+    walk,
+    run,
+    charge
+}

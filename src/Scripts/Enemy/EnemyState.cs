@@ -1,0 +1,10 @@
+public enum EnemyState
+{
+    dead,
+    idlePassive,
+    alert,
+    idle,
+    wander,
+    chase,
+    attack
+}

@@ -1,0 +1,5 @@
+public enum EnemyStatus
+{
+    inactive,
+    active
+}

@@ -1,0 +1,6 @@
+public enum AnimalState
+{
+    idle,
+    wander,
+    pushed
+}

@@ -1,0 +1,5 @@
+public enum SpaceBackground
+{
+    Orbit,
+    Warp
+}

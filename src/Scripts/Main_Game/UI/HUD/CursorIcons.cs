@@ -1,0 +1,10 @@
+public enum CursorIcons
+{
+    Arrow,
+    Hand,
+    Register,
+    Talk,
+    Craft,
+    Kitchen,
+    Blank
+}

@@ -1,0 +1,5 @@
+public enum KeyboardLayout
+{
+    English_Basic,
+    Numbers
+}

@@ -1,0 +1,5 @@
+public enum MouseSounds
+{
+    Click,
+    Rollover
+}

@@ -1,0 +1,6 @@
+public enum VirtualMouseState
+{
+    FollowPlayer,
+    Free,
+    Build
+}

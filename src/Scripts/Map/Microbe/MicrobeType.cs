@@ -1,0 +1,8 @@
+public enum MicrobeType
+{
+    None,
+    Good,
+    Bad,
+    Neutral,
+    Wild
+}

@@ -1,0 +1,6 @@
+public enum BuildEnvironment
+{
+    Indoor,
+    Outdoor,
+    Both
+}

@@ -1,0 +1,8 @@
+public enum EventState
+{
+    Inactive,
+    Pre,
+    Available,
+    Active,
+    Post
+}

@@ -1,0 +1,10 @@
+public enum CustomNames
+{
+    None,
+    Player,
+    Ship,
+    Cat,
+    Xeno,
+    Pod,
+    Storage
+}

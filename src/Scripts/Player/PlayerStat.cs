@@ -1,0 +1,13 @@
+public enum PlayerStat
+{
+    Credits,
+    Energy,
+    Health,
+    Water,
+    Fuel,
+    Power,
+    PowerNeeded,
+    AnimalFeed,
+    MicrobePower,
+    CaptainXP
+}

@@ -1,0 +1,7 @@
+public enum GoalState
+{
+    Incomplete,
+    InProgress,
+    Complete,
+    Closed
+}

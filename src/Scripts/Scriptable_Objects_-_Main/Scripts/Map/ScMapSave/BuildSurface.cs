@@ -1,0 +1,6 @@
+public enum BuildSurface
+{
+    None,
+    Floor,
+    Wall
+}

@@ -1,0 +1,11 @@
+public enum TileMapType
+{
+    None,
+    Floor,
+    FloorSolid,
+    Dig,
+    Smooth,
+    Rough,
+    Grass,
+    Water
+}

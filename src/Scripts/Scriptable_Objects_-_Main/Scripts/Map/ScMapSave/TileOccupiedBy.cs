@@ -1,0 +1,9 @@
+public enum TileOccupiedBy
+{
+    Nothing,
+    BuildingObj,
+    EnvironmentObj,
+    Door,
+    Animal,
+    Enemy
+}

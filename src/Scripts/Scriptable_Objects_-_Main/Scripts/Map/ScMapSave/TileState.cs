@@ -1,0 +1,6 @@
+public enum TileState
+{
+    NonEditable,
+    Editable,
+    TempEditable
+}

@@ -1,0 +1,9 @@
+public enum SceneCategory
+{
+    cine,
+    onShip,
+    building,
+    onSurface,
+    storyPlanet,
+    explorePlanet
+}

@@ -1,0 +1,7 @@
+public enum WorldObjFolders
+{
+    Environ,
+    Stone,
+    Build,
+    BuildTall
+}

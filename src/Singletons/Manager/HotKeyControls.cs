@@ -1,0 +1,7 @@
+public enum HotKeyControls
+{
+    GameState,
+    OverlayActive,
+    Rebinding,
+    WindowBhvr
+}

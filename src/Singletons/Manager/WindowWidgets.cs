@@ -1,0 +1,7 @@
+public enum WindowWidgets
+{
+    notify,
+    notifyQuest,
+    notifyLocation,
+    saver
+}

@@ -1,0 +1,6 @@
+public enum SubmitInput
+{
+    Primary,
+    Secondary,
+    tabPrimary
+}

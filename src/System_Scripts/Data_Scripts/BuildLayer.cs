@@ -1,0 +1,6 @@
+public enum BuildLayer
+{
+    Ground,
+    Object3D,
+    ObjectFlat
+}

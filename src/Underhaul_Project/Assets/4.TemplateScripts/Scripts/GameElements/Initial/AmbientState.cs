@@ -1,0 +1,5 @@
+public enum AmbientState
+{
+    DayOnly,
+    NightOnly
+}

@@ -1,0 +1,8 @@
+public enum TrackAction
+{
+    Found,
+    Produced,
+    Purchased,
+    Reward,
+    Retrieve
+}

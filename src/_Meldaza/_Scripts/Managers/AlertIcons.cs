@@ -1,0 +1,5 @@
+public enum AlertIcons
+{
+    Power,
+    QuestBtn
+}

@@ -1,0 +1,6 @@
+public enum ItemConsumeType
+{
+    Eat,
+    Drink,
+    Use
+}

@@ -1,0 +1,9 @@
+public enum Tools
+{
+    None,
+    Shovel,
+    LaserGun,
+    WateringPack,
+    RestorationRay,
+    MicrobeDetector
+}

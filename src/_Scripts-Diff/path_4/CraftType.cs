@@ -1,0 +1,6 @@
+public enum CraftType
+{
+    Kitchen,
+    Machine,
+    Decoration
+}

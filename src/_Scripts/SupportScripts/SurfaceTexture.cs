@@ -1,0 +1,11 @@
+public enum SurfaceTexture
+{
+    None,
+    Metal,
+    Hard,
+    Water,
+    Grass,
+    Sand,
+    Snow,
+    Ice
+}

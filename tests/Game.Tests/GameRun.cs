@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using GameHost;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace GameTests
+{
+    // A run of the game from the host's start, with its own save folder.
+    public class GameRun
+    {
+        public readonly Game game;
+        public readonly string dataDir;
+
+        public GameRun(bool toMainMenu = true)
+        {
+            dataDir = Path.Combine(Path.GetTempPath(), "lkg-tests", Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+            game = new Game();
+            game.Boot();
+            if (toMainMenu) Assert.True(game.WaitUntil(MainMenuOpen, 60f), "the main menu did not open");
+        }
+
+        public static bool MainMenuOpen() =>
+            ScUIManager.Instance != null && ScUIManager.Instance.GetWindowBhvr(Window.mainMenu).gameObject.activeInHierarchy;
+
+        public T Get<T>() where T : class => (T)Game.Find(typeof(T));
+        public object Call(string method, params string[] args) => game.Call(method, args);
+        public void Wait(float seconds) => game.Wait(seconds);
+    }
+}
