@@ -32,7 +32,7 @@ namespace GameHost
             }
         }
 
-        // A scene: root objects, each with game components (by class name) and child doors (door names, for ScDoorController).
+        // A scene: root objects, each with components (by class name), a tag, and child doors ([name, class], for ScDoorController).
         void Build(JObject spec)
         {
             var roots = new List<GameObject>();
@@ -41,12 +41,18 @@ namespace GameHost
                 var types = new List<Type>();
                 Transform parent = null;
                 JArray doors = null;
+                string tag = null;
                 foreach (JToken part in (JArray)obj.Value)
                 {
-                    if (part is JObject children) doors = (JArray)children["doors"];
+                    if (part is JObject options)
+                    {
+                        doors = (JArray)options["doors"];
+                        tag = (string)options["tag"];
+                    }
                     else types.Add(GameData.GameAssembly.GetType((string)part) ?? typeof(Object).Assembly.GetType((string)part, true));
                 }
                 GameObject go = wiring.Make(obj.Name, parent, types.ToArray());
+                if (tag != null) go.tag = tag;
                 if (doors != null)
                 {
                     foreach (JArray door in doors)
