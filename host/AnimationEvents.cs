@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
@@ -10,16 +9,17 @@ using Object = UnityEngine.Object;
 
 namespace GameHost
 {
-    // Animation events: Unity calls a receiver's method when a clip that a trigger started ends, and a timeline calls its
-    // signals while it plays. The stand-in plays no clips, so when a listed trigger is set on the animator that a component
-    // holds (or its timeline starts playing), the host calls the receiver after the clip's length, as Unity would.
-    // The list is in src/Data/Scenes.json ("animationEvents").
+    // Animation events: Unity calls a receiver's method when a clip ends: a clip that a trigger started, a clip that plays
+    // when its object is switched on, or a timeline that plays. The stand-in plays no clips, so the host calls the receiver
+    // after the clip's length, as Unity would. The list is in src/Data/Scenes.json ("animationEvents"): owner (the class
+    // that holds the animator, or the receiver itself), animator (its member, or "$self"), trigger or "enabled": true,
+    // receiver ("Method" on the owner, or "Type.Method"), delay.
     public class AnimationEvents
     {
-        class Rule { public string owner, animator, trigger, receiver; public float delay; }
+        class Rule { public string owner, animator, trigger, receiver; public bool enabled; public float delay; }
         readonly List<Rule> rules = new List<Rule>();
-        readonly List<(float at, Rule rule)> due = new List<(float, Rule)>();
-        readonly HashSet<PlayableDirector> playingTimelines = new HashSet<PlayableDirector>();
+        readonly List<(float at, Rule rule, Object owner)> due = new List<(float, Rule, Object)>();
+        readonly HashSet<(Rule, Object)> running = new HashSet<(Rule, Object)>();
         float clock;
 
         public void Load(JArray list)
@@ -32,28 +32,27 @@ namespace GameHost
             clock += step;
             foreach (Rule rule in rules)
             {
-                Type owner = GameData.GameAssembly.GetType(rule.owner, true);
-                foreach (Object found in Object.FindObjectsOfType(owner, false))
+                Type ownerType = GameData.GameAssembly.GetType(rule.owner, true);
+                foreach (Component found in Object.FindObjectsOfType(ownerType, true).Cast<Component>())
                 {
-                    object holder = Game.Member(found, rule.animator);
-                    if (holder is Animator animator && animator != null && animator.IsTriggerSet(rule.trigger))
+                    object holder = rule.animator == "$self" ? found.GetComponent<Animator>() : rule.animator == null ? null : Game.Member(found, rule.animator);
+                    if (rule.trigger != null && holder is Animator animator && animator != null && animator.IsTriggerSet(rule.trigger))
                     {
                         animator.ResetTrigger(rule.trigger);
-                        due.Add((clock + rule.delay, rule));
+                        due.Add((clock + rule.delay, rule, found));
                     }
-                    // a timeline calls its signals while it plays: the rule's receiver when it has played for the delay
-                    if (holder is PlayableDirector timeline && timeline != null)
-                    {
-                        bool playing = timeline.state == PlayState.Playing;
-                        if (playing && playingTimelines.Add(timeline)) due.Add((clock + rule.delay, rule));
-                        if (!playing) playingTimelines.Remove(timeline);
-                    }
+                    bool playing = rule.enabled ? found.gameObject.activeInHierarchy
+                        : holder is PlayableDirector timeline && timeline != null && timeline.state == PlayState.Playing;
+                    if (rule.trigger == null && playing && running.Add((rule, found))) due.Add((clock + rule.delay, rule, found));
+                    if (!playing) running.Remove((rule, found));
                 }
             }
             foreach (var item in due.Where(d => d.at <= clock).ToList())
             {
                 due.Remove(item);
-                game.Call(item.rule.receiver);
+                if (item.owner == null || item.rule.enabled && !((Component)item.owner).gameObject.activeInHierarchy) continue;
+                if (item.rule.receiver.Contains('.')) game.Call(item.rule.receiver);
+                else item.owner.GetType().GetMethod(item.rule.receiver, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(item.owner, null);
             }
         }
     }

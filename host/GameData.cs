@@ -66,6 +66,7 @@ namespace GameHost
             foreach (var (asset, fields) in pending)
             {
                 Populate(asset, fields);
+                UnityFieldResolver.FillEmpty(asset);
             }
             // Unity calls Awake and OnEnable on an asset once it is loaded with its fields.
             foreach (var (asset, _) in pending)
@@ -137,6 +138,26 @@ namespace GameHost
                     if (field.IsNotSerialized || field.Name.Contains("<")) continue;
                     if (field.IsPublic || field.IsDefined(typeof(SerializeField), true)) yield return field;
                 }
+            }
+        }
+
+        // What Unity's serializer leaves in a field that the scene or asset does not set: empty arrays, lists and strings, and new plain records.
+        public static object Empty(Type type)
+        {
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type == typeof(string)) return "";
+            if (typeof(Object).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.IsValueType) return null;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(type);
+            return null;
+        }
+
+        // Unity leaves no serialized field null: what the data does not give is empty.
+        public static void FillEmpty(object target)
+        {
+            foreach (FieldInfo field in SerializedFields(target.GetType()))
+            {
+                if (field.GetValue(target) == null && Empty(field.FieldType) is object value) field.SetValue(target, value);
             }
         }
 

@@ -14,7 +14,7 @@ namespace GameHost
 {
     // Unity's part: loads the game's data, registers its scenes, starts the first scene (MenuSplash), runs frames and
     // passes on the player's input, typed as lines:
-    //   wait SECONDS | press MAP/ACTION [VALUE] | release MAP/ACTION | call TYPE.METHOD [ARGS...] | show TYPE[.MEMBER...] | scenes | quit
+    //   wait SECONDS | press MAP/ACTION [VALUE] | release MAP/ACTION | call TYPE.METHOD [ARGS...] | show TYPE[.MEMBER...] | find TYPE | scenes | quit
     public class Game
     {
         public const float Step = 1f / 30f;
@@ -117,6 +117,8 @@ namespace GameHost
             return Describe(value);
         }
 
+        static string Path(Transform t) => t.parent == null ? t.gameObject.scene.name + ":" + t.name : Path(t.parent) + "/" + t.name;
+
         public static string Describe(object value)
         {
             if (value == null) return "null";
@@ -164,6 +166,9 @@ namespace GameHost
                     Wait(Step);
                     return result == null || result is IEnumerator ? null : Describe(result);
                 case "show": return Show(rest[0]);
+                case "find":
+                    return string.Join("\n", Object.FindObjectsOfType(GameData.GameAssembly.GetType(rest[0]) ?? typeof(Object).Assembly.GetTypes().First(t => t.Name == rest[0]), true)
+                        .Cast<Component>().Select(c => Path(c.transform) + (c.gameObject.activeInHierarchy ? "" : " (inactive)")));
                 case "scenes":
                     return string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name))
                         + " (active " + SceneManager.GetActiveScene().name + ")";
@@ -178,7 +183,7 @@ namespace GameHost
             game.Boot();
             // With no input, it plays from the splash to the main menu.
             game.WaitUntil(() => ScUIManager.Instance != null && ScUIManager.Instance.GetWindowBhvr(Window.mainMenu).gameObject.activeInHierarchy, 30f);
-            Console.WriteLine("> ready: " + game.Execute("scenes"));
+            Console.WriteLine("> ready at " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + "s: " + game.Execute("scenes"));
             string line;
             while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
             {

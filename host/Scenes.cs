@@ -32,22 +32,25 @@ namespace GameHost
             }
         }
 
-        // A scene: root objects, each with components (by class name), a tag, and child doors ([name, class], for ScDoorController).
+        // A scene: root objects, each with components (by class name), a tag, values for this object's components ("set"),
+        // and child doors ([name, class], for ScDoorController).
         void Build(JObject spec)
         {
-            var roots = new List<GameObject>();
+            var roots = new List<(GameObject, JObject)>();
             foreach (var obj in spec.Properties())
             {
                 var types = new List<Type>();
                 Transform parent = null;
                 JArray doors = null;
                 string tag = null;
+                JObject set = null;
                 foreach (JToken part in (JArray)obj.Value)
                 {
                     if (part is JObject options)
                     {
                         doors = (JArray)options["doors"];
                         tag = (string)options["tag"];
+                        set = (JObject)options["set"];
                     }
                     else types.Add(GameData.GameAssembly.GetType((string)part) ?? typeof(Object).Assembly.GetType((string)part, true));
                 }
@@ -60,11 +63,11 @@ namespace GameHost
                         wiring.Make((string)door[0], go.transform, GameData.GameAssembly.GetType((string)door[1], true));
                     }
                 }
-                roots.Add(go);
+                roots.Add((go, set));
             }
-            foreach (GameObject go in roots)
+            foreach (var (go, set) in roots)
             {
-                wiring.Wire(go);
+                wiring.Wire(go, 0, set);
             }
         }
     }

@@ -14,10 +14,10 @@ namespace GameTests
         public readonly Game game;
         public readonly string dataDir;
 
-        public GameRun(bool toMainMenu = true)
+        public GameRun(bool toMainMenu = true, string dataDir = null)
         {
-            dataDir = Path.Combine(Path.GetTempPath(), "lkg-tests", Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+            this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "lkg-tests", Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", this.dataDir);
             game = new Game();
             game.Boot();
             if (toMainMenu) Assert.True(game.WaitUntil(MainMenuOpen, 60f), "the main menu did not open");
