@@ -56,6 +56,11 @@ namespace GameHost
             return condition();
         }
 
+        // the main menu is open and no scene is loading: the player can choose
+        public bool MainMenuReady() =>
+            ScUIManager.Instance != null && ScUIManager.Instance.GetWindowBhvr(Window.mainMenu).gameObject.activeInHierarchy
+            && !ScGameManager.Instance.GetGameControllerStat(GameControllers.SceneIsLoading);
+
         public static object Find(Type type)
         {
             PropertyInfo instance = type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
@@ -182,7 +187,7 @@ namespace GameHost
             var game = new Game();
             game.Boot();
             // With no input, it plays from the splash to the main menu.
-            game.WaitUntil(() => ScUIManager.Instance != null && ScUIManager.Instance.GetWindowBhvr(Window.mainMenu).gameObject.activeInHierarchy, 30f);
+            game.WaitUntil(game.MainMenuReady, 30f);
             Console.WriteLine("> ready at " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + "s: " + game.Execute("scenes"));
             string line;
             while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)

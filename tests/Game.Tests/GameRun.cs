@@ -20,11 +20,9 @@ namespace GameTests
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", this.dataDir);
             game = new Game();
             game.Boot();
-            if (toMainMenu) Assert.True(game.WaitUntil(MainMenuOpen, 60f), "the main menu did not open");
+            if (toMainMenu) Assert.True(game.WaitUntil(game.MainMenuReady, 60f), "the main menu did not open");
         }
 
-        public static bool MainMenuOpen() =>
-            ScUIManager.Instance != null && ScUIManager.Instance.GetWindowBhvr(Window.mainMenu).gameObject.activeInHierarchy;
 
         public T Get<T>() where T : class => (T)Game.Find(typeof(T));
         public object Call(string method, params string[] args) => game.Call(method, args);
