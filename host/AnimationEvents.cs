@@ -41,7 +41,7 @@ namespace GameHost
                         animator.ResetTrigger(rule.trigger);
                         due.Add((clock + rule.delay, rule, found));
                     }
-                    bool playing = rule.enabled ? found.gameObject.activeInHierarchy
+                    bool playing = rule.enabled ? found.gameObject.activeInHierarchy && (rule.animator == null || holder is Animator shown && shown != null)
                         : holder is PlayableDirector timeline && timeline != null && timeline.state == PlayState.Playing;
                     if (rule.trigger == null && playing && running.Add((rule, found))) due.Add((clock + rule.delay, rule, found));
                     if (!playing) running.Remove((rule, found));

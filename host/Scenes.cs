@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,7 +18,13 @@ namespace GameHost
 
         public Scenes(GameData data)
         {
+            // Scenes.json, and the files of Scenes/ merged into it (scenes, values per class, animation events)
             JObject settings = JObject.Parse(File.ReadAllText(Path.Combine(data.root, "Scenes.json")));
+            string more = Path.Combine(data.root, "Scenes");
+            foreach (string file in Directory.Exists(more) ? Directory.GetFiles(more, "*.json").OrderBy(f => f, StringComparer.Ordinal).ToArray() : new string[0])
+            {
+                settings.Merge(JObject.Parse(File.ReadAllText(file)), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Concat });
+            }
             wiring = new SceneWiring(data, (JObject)settings["components"]);
             layout = (JObject)settings["scenes"];
             animationEvents = (JArray)settings["animationEvents"];
