@@ -13,13 +13,14 @@ namespace GameHost
     // when its object is switched on, or a timeline that plays. The stand-in plays no clips, so the host calls the receiver
     // after the clip's length, as Unity would. The list is in src/Data/Scenes.json ("animationEvents"): owner (the class
     // that holds the animator, or the receiver itself), animator (its member, or "$self"), trigger or "enabled": true,
-    // receiver ("Method" on the owner, or "Type.Method"), delay.
+    // "boolean" with its "value", receiver ("Method" on the owner, or "Type.Method"), delay.
     public class AnimationEvents
     {
-        class Rule { public string owner, animator, trigger, receiver; public bool enabled; public float delay; }
+        class Rule { public string owner, animator, trigger, receiver, boolean; public bool enabled, value; public float delay; }
         readonly List<Rule> rules = new List<Rule>();
         readonly List<(float at, Rule rule, Object owner)> due = new List<(float, Rule, Object)>();
         readonly HashSet<(Rule, Object)> running = new HashSet<(Rule, Object)>();
+        readonly Dictionary<(Rule, Object), bool> lastBool = new Dictionary<(Rule, Object), bool>();
         float clock;
 
         public void Load(JArray list)
@@ -40,6 +41,14 @@ namespace GameHost
                     {
                         animator.ResetTrigger(rule.trigger);
                         due.Add((clock + rule.delay, rule, found));
+                    }
+                    // a bool parameter set to the rule's value starts the clip
+                    if (rule.boolean != null)
+                    {
+                        bool now = holder is Animator withBool && withBool != null && withBool.GetBool(rule.boolean);
+                        if (lastBool.TryGetValue((rule, found), out bool before) && before != now && now == rule.value) due.Add((clock + rule.delay, rule, found));
+                        lastBool[(rule, found)] = now;
+                        continue;
                     }
                     bool playing = rule.enabled ? found.gameObject.activeInHierarchy && (rule.animator == null || holder is Animator shown && shown != null)
                         : holder is PlayableDirector timeline && timeline != null && timeline.state == PlayState.Playing;

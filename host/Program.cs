@@ -66,7 +66,9 @@ namespace GameHost
             PropertyInfo instance = type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
             object found = instance?.GetValue(null);
             if (found is Object obj && obj != null) return found;
-            return Object.FindObjectsOfType(type, true).FirstOrDefault();
+            // the one that is showing, if any
+            var all = Object.FindObjectsOfType(type, true);
+            return all.FirstOrDefault(o => o is Component c && c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
         }
 
         public object Call(string target, params string[] args)
@@ -200,7 +202,7 @@ namespace GameHost
                 catch (Exception e)
                 {
                     Exception inner = e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e;
-                    Console.WriteLine("error: " + inner.GetType().Name + ": " + inner.Message);
+                    Console.WriteLine("error: " + inner.GetType().Name + ": " + inner.Message + "\n" + string.Join("\n", (inner.StackTrace ?? "").Split('\n').Take(3)));
                 }
             }
         }

@@ -26,14 +26,14 @@ namespace GameTests
             var slots = ScInventoryManager.Instance.GetInventorySave();
             Assert.False(slots[10].unlocked);
 
-            // what the upgrade window's purchase needs: credits and the supplies in the inventory
-            ScPlayerStats.Instance.AdjustStat(PlayerStat.Credits, 800);
+            // what the upgrade window's purchase takes: the supplies from the inventory and the credits
+            ScPlayerStats.Instance.AdjustStat(PlayerStat.Credits, 300);
+            float credits = ScPlayerStats.Instance.GetStatValue(PlayerStat.Credits);
             Assert.True(ScInventoryManager.Instance.AddItemToInventory(Asset<ScItemData>(run, "item_004"), 5, TrackAction.Found));
-            var window = run.Get<ScWndUpgrade>();
-            window.OpenUpgradeTabDetail(forSale);
+            run.Get<ScWndUpgrade>().OpenUpgradeTabDetail(forSale);
             run.Call("ScWndUpgradeTabDetail.PurchaseExpansion"); // ... storeManager.BuyStoreItem(storeItem, 1)
 
-            Assert.Equal(300f, ScPlayerStats.Instance.GetStatValue(PlayerStat.Credits));
+            Assert.Equal(credits - 500f, ScPlayerStats.Instance.GetStatValue(PlayerStat.Credits));
             Assert.Equal(0, ScInventoryManager.Instance.AmountOfAnItemInInv(Asset<ScItemData>(run, "item_004"), false, null));
             ScUpgradeSave save = upgrades.GetUpgradesSaveDict()["upgrade_001"];
             Assert.True(save.InConstruction());
