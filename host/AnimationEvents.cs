@@ -13,12 +13,14 @@ namespace GameHost
     // when its object is switched on, or a timeline that plays. The stand-in plays no clips, so the host calls the receiver
     // after the clip's length, as Unity would. The list is in src/Data/Scenes.json ("animationEvents"): owner (the class
     // that holds the animator, or the receiver itself), animator (its member, or "$self"), trigger or "enabled": true,
-    // "boolean" with its "value", receiver ("Method" on the owner, or "Type.Method"), delay.
+    // "boolean" with its "value", receiver ("Method" on the owner, or "Type.Method"), delay; "integer" with "equals" (a number or
+    // Enum.member) plays the clip only for that value of the animator's integer; "args" for a "Type.Method" receiver, where
+    // "$int:NAME" is the animator's integer NAME when the clip started. Every rule that waits for a trigger sees it.
     public class AnimationEvents
     {
-        class Rule { public string owner, animator, trigger, receiver, boolean; public bool enabled, value; public float delay; }
+        class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals; public string[] args; public bool enabled, value; public float delay; }
         readonly List<Rule> rules = new List<Rule>();
-        readonly List<(float at, Rule rule, Object owner)> due = new List<(float, Rule, Object)>();
+        readonly List<(float at, Rule rule, Object owner, string[] args)> due = new List<(float, Rule, Object, string[])>();
         readonly HashSet<(Rule, Object)> running = new HashSet<(Rule, Object)>();
         readonly Dictionary<(Rule, Object), bool> lastBool = new Dictionary<(Rule, Object), bool>();
         float clock;
@@ -31,6 +33,7 @@ namespace GameHost
         public void Check(float step, Game game)
         {
             clock += step;
+            var seen = new List<(Animator, string)>();
             foreach (Rule rule in rules)
             {
                 Type ownerType = GameData.GameAssembly.GetType(rule.owner, true);
@@ -39,30 +42,47 @@ namespace GameHost
                     object holder = rule.animator == "$self" ? found.GetComponent<Animator>() : rule.animator == null ? null : Game.Member(found, rule.animator);
                     if (rule.trigger != null && holder is Animator animator && animator != null && animator.IsTriggerSet(rule.trigger))
                     {
-                        animator.ResetTrigger(rule.trigger);
-                        due.Add((clock + rule.delay, rule, found));
+                        seen.Add((animator, rule.trigger));
+                        if (rule.integer == null || animator.GetInteger(rule.integer) == IntegerValue(rule.equals))
+                            due.Add((clock + rule.delay, rule, found, rule.args?.Select(a => a.StartsWith("$int:") ? animator.GetInteger(a.Substring(5)).ToString() : a).ToArray()));
                     }
                     // a bool parameter set to the rule's value starts the clip
                     if (rule.boolean != null)
                     {
                         bool now = holder is Animator withBool && withBool != null && withBool.GetBool(rule.boolean);
-                        if (lastBool.TryGetValue((rule, found), out bool before) && before != now && now == rule.value) due.Add((clock + rule.delay, rule, found));
+                        if (lastBool.TryGetValue((rule, found), out bool before) && before != now && now == rule.value) due.Add((clock + rule.delay, rule, found, rule.args));
                         lastBool[(rule, found)] = now;
                         continue;
                     }
                     bool playing = rule.enabled ? found.gameObject.activeInHierarchy && (rule.animator == null || holder is Animator shown && shown != null)
                         : holder is PlayableDirector timeline && timeline != null && timeline.state == PlayState.Playing;
-                    if (rule.trigger == null && playing && running.Add((rule, found))) due.Add((clock + rule.delay, rule, found));
+                    if (rule.trigger == null && playing && running.Add((rule, found))) due.Add((clock + rule.delay, rule, found, rule.args));
                     if (!playing) running.Remove((rule, found));
                 }
             }
+            foreach (var (animator, trigger) in seen) animator.ResetTrigger(trigger);
             foreach (var item in due.Where(d => d.at <= clock).ToList())
             {
                 due.Remove(item);
                 if (item.owner == null || item.rule.enabled && !((Component)item.owner).gameObject.activeInHierarchy) continue;
-                if (item.rule.receiver.Contains('.')) game.Call(item.rule.receiver);
-                else item.owner.GetType().GetMethod(item.rule.receiver, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(item.owner, null);
+                // as in Unity, an exception in an animation event is logged and the frame goes on
+                try
+                {
+                    if (item.rule.receiver.Contains('.')) game.Call(item.rule.receiver, item.args ?? new string[0]);
+                    else item.owner.GetType().GetMethod(item.rule.receiver, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(item.owner, null);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
             }
+        }
+
+        static int IntegerValue(string value)
+        {
+            int dot = value.LastIndexOf('.');
+            if (dot < 0) return int.Parse(value);
+            return (int)Enum.Parse(GameData.GameAssembly.GetType(value.Substring(0, dot), true), value.Substring(dot + 1));
         }
     }
 }

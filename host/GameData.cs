@@ -22,6 +22,9 @@ namespace GameHost
         readonly Dictionary<string, Object> placeholders = new Dictionary<string, Object>();
         public readonly JsonSerializer serializer;
         public Func<string, GameObject> prefabMaker;
+        // prefabs laid out in an asset's data ({"$make": [...], "set": {...}}): made now, given their components once the scenes' wiring exists
+        public readonly List<(GameObject prefab, JObject spec)> pendingPrefabs = new List<(GameObject, JObject)>();
+        GameObject prefabHolder;
 
         public GameData(string root)
         {
@@ -111,6 +114,20 @@ namespace GameHost
             return Placeholder(name, type);
         }
 
+        public GameObject PrefabFromSpec(JObject spec)
+        {
+            if (prefabHolder == null)
+            {
+                prefabHolder = new GameObject("Prefabs (data)");
+                Object.DontDestroyOnLoad(prefabHolder);
+                prefabHolder.SetActive(false);
+            }
+            var prefab = new GameObject((string)spec["name"] ?? "Prefab");
+            prefab.transform.SetParent(prefabHolder.transform, false);
+            pendingPrefabs.Add((prefab, spec));
+            return prefab;
+        }
+
         // Art, sound and other engine assets: an empty object of the asked type, named as the asset.
         public Object Placeholder(string name, Type type)
         {
@@ -164,6 +181,8 @@ namespace GameHost
         protected override List<MemberInfo> GetSerializableMembers(Type objectType)
         {
             if (objectType.Assembly == typeof(object).Assembly || objectType.Namespace == "System.Collections.Generic") return base.GetSerializableMembers(objectType);
+            // the engine's plain values (vectors, colors): their public fields
+            if (objectType.IsValueType && objectType.Assembly == typeof(Object).Assembly) return objectType.GetFields(BindingFlags.Instance | BindingFlags.Public).Cast<MemberInfo>().ToList();
             return SerializedFields(objectType).Cast<MemberInfo>().ToList();
         }
 
@@ -189,8 +208,9 @@ namespace GameHost
         {
             if (reader.TokenType == JsonToken.Null) return null;
             if (reader.TokenType == JsonToken.String) return data.Resolve((string)reader.Value, objectType);
-            // an inline object: a placeholder of that type with its fields
+            // an inline object: a placeholder of that type with its fields, or a prefab laid out as a scene part
             JObject fields = JObject.Load(reader);
+            if (objectType == typeof(GameObject) && fields["$make"] != null) return data.PrefabFromSpec(fields);
             Object obj = data.Placeholder((string)fields["name"] ?? objectType.Name, objectType);
             fields.Remove("name");
             data.Populate(obj, fields);

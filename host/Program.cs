@@ -14,7 +14,7 @@ namespace GameHost
 {
     // Unity's part: loads the game's data, registers its scenes, starts the first scene (MenuSplash), runs frames and
     // passes on the player's input, typed as lines:
-    //   wait SECONDS | press MAP/ACTION [VALUE] | release MAP/ACTION | call TYPE.METHOD [ARGS...] | show TYPE[.MEMBER...] | find TYPE | scenes | quit
+    //   wait SECONDS | press MAP/ACTION [VALUE] | release MAP/ACTION | mouse X,Y|OBJECT | call TYPE[[OBJECT]].METHOD [ARGS...] | show TYPE[[OBJECT]][.MEMBER...] | show UnityEngine.TYPE.STATIC | find TYPE | scenes | quit
     public class Game
     {
         public const float Step = 1f / 30f;
@@ -71,15 +71,25 @@ namespace GameHost
             return all.FirstOrDefault(o => o is Component c && c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
         }
 
+        // "Type" or "Type[objectName]": the object of that type, or the one on the object so named (one slot, one trigger...)
+        public static object FindNamed(string spec, out Type type)
+        {
+            int open = spec.IndexOf('[');
+            type = GameData.GameAssembly.GetType(open < 0 ? spec : spec.Substring(0, open), true);
+            if (open < 0) return Find(type);
+            string objectName = spec.Substring(open + 1, spec.Length - open - 2);
+            return Object.FindObjectsOfType(type, true).FirstOrDefault(o => o.name == objectName);
+        }
+
         public object Call(string target, params string[] args)
         {
             int dot = target.LastIndexOf('.');
-            Type type = GameData.GameAssembly.GetType(target.Substring(0, dot), true);
+            object named = FindNamed(target.Substring(0, dot), out Type type);
             string name = target.Substring(dot + 1);
             MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length)
                 ?? throw new MissingMethodException(type.Name, name);
-            object self = method.IsStatic ? null : Find(type) ?? throw new InvalidOperationException("No " + type.Name + " in the loaded scenes");
+            object self = method.IsStatic ? null : named ?? throw new InvalidOperationException("No " + type.Name + " in the loaded scenes");
             object[] values = method.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
             object result = method.Invoke(self, values);
             if (result is IEnumerator routine && self is MonoBehaviour behaviour) behaviour.StartCoroutine(routine);
@@ -116,9 +126,12 @@ namespace GameHost
 
         public string Show(string what)
         {
+            // a static value of the engine: UnityEngine.Time.timeScale, UnityEngine.AudioListener.pause
+            int last = what.LastIndexOf('.');
+            Type engine = what.StartsWith("UnityEngine.") ? typeof(Object).Assembly.GetType(what.Substring(0, last)) : null;
+            if (engine != null) return Describe(engine.GetProperty(what.Substring(last + 1), BindingFlags.Static | BindingFlags.Public)?.GetValue(null));
             int dot = what.IndexOf('.');
-            Type type = GameData.GameAssembly.GetType(dot < 0 ? what : what.Substring(0, dot), true);
-            object value = Find(type);
+            object value = FindNamed(dot < 0 ? what : what.Substring(0, dot), out Type type);
             if (value == null) return type.Name + ": none loaded";
             if (dot >= 0) value = Member(value, what.Substring(dot + 1));
             return Describe(value);
@@ -130,9 +143,10 @@ namespace GameHost
         {
             if (value == null) return "null";
             if (value is Object obj && !(value is ScriptableObject) && !(value is MonoBehaviour)) return obj.ToString();
+            // the game's own save resolver shows every field of the game's plain objects
             var settings = new JsonSerializerSettings
             {
-                ContractResolver = new UnityFieldResolver(),
+                ContractResolver = new ScSaveJsonResolver(),
                 ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
                 MaxDepth = 6,
                 Converters = { new NameOnlyConverter(value) },
@@ -147,6 +161,15 @@ namespace GameHost
             var inputAction = actions.asset.FindAction(action, true);
             if (release) UnityEngine.InputSystem.InputSystem.Release(inputAction);
             else UnityEngine.InputSystem.InputSystem.Press(inputAction, ParseValue(value));
+            return null;
+        }
+
+        // The player moves the mouse to a screen point "x,y", or over the named object (where the camera shows it).
+        public string Mouse(string where)
+        {
+            Vector3 point = where.Contains(',') ? (Vector3)(Vector2)ParseValue(where)
+                : Camera.main.WorldToScreenPoint(Object.FindObjectsOfType<Transform>().First(t => t.name == where).position);
+            UnityEngine.InputSystem.Mouse.current.WarpCursorPosition(point);
             return null;
         }
 
@@ -176,6 +199,7 @@ namespace GameHost
                 case "find":
                     return string.Join("\n", Object.FindObjectsOfType(GameData.GameAssembly.GetType(rest[0]) ?? typeof(Object).Assembly.GetTypes().First(t => t.Name == rest[0]), true)
                         .Cast<Component>().Select(c => Path(c.transform) + (c.gameObject.activeInHierarchy ? "" : " (inactive)")));
+                case "mouse": return Mouse(rest[0]);
                 case "scenes":
                     return string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name))
                         + " (active " + SceneManager.GetActiveScene().name + ")";

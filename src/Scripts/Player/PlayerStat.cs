@@ -9,5 +9,9 @@ public enum PlayerStat
     PowerNeeded,
     AnimalFeed,
     MicrobePower,
-    CaptainXP
+    CaptainXP,
+    Crew,
+    Ship,
+    Production,
+    Microbes
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine 2D physics (Unity engine): Physics2D queries find nothing, Rigidbody2D and the Collider2D family hold their state, nothing is simulated.
+// Stand-in for UnityEngine 2D physics (Unity engine): Physics2D raycasts meet the enabled colliders of active objects by their bounds (nothing else is queried), Rigidbody2D and the Collider2D family hold their state, nothing is simulated.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,12 +20,50 @@ namespace UnityEngine
     {
         static readonly HashSet<(Collider2D, Collider2D)> ignoredPairs = new HashSet<(Collider2D, Collider2D)>();
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => default;
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => default;
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => default;
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth) => default;
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth) => default;
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) => new RaycastHit2D[0];
+        const int DefaultRaycastLayers = ~(1 << 2); // all but Ignore Raycast
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => Raycast(origin, direction, distance, layerMask, float.NegativeInfinity);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth) => Raycast(origin, direction, distance, layerMask, minDepth, float.PositiveInfinity);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth)
+        {
+            RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask, minDepth, maxDepth);
+            return hits.Length > 0 ? hits[0] : default;
+        }
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) => RaycastAll(origin, direction, distance, layerMask, float.NegativeInfinity, float.PositiveInfinity);
+
+        // The colliders that the ray (a point when the direction is zero) meets within the distance, nearest first (then nearest the camera).
+        static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth)
+        {
+            Vector2 dir = direction.sqrMagnitude > 0f ? direction.normalized : Vector2.zero;
+            var hits = new List<(RaycastHit2D hit, float z)>();
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                float z = c.transform.position.z;
+                if (z < minDepth || z > maxDepth) continue;
+                Bounds b = c.bounds;
+                // slab test of the segment against the box
+                float enter = 0f, exit = dir == Vector2.zero ? 0f : distance;
+                bool missed = false;
+                for (int axis = 0; axis < 2 && !missed; axis++)
+                {
+                    float o = axis == 0 ? origin.x : origin.y, d = axis == 0 ? dir.x : dir.y;
+                    float lo = axis == 0 ? b.min.x : b.min.y, hi = axis == 0 ? b.max.x : b.max.y;
+                    if (d == 0f) { missed = o < lo || o > hi; continue; }
+                    float t1 = (lo - o) / d, t2 = (hi - o) / d;
+                    if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+                    enter = Mathf.Max(enter, t1);
+                    exit = Mathf.Min(exit, t2);
+                    missed = enter > exit;
+                }
+                if (missed) continue;
+                hits.Add((new RaycastHit2D { collider = c, point = origin + dir * enter, distance = enter, normal = -dir }, z));
+            }
+            hits.Sort((a, b) => a.hit.distance != b.hit.distance ? a.hit.distance.CompareTo(b.hit.distance) : a.z.CompareTo(b.z));
+            return hits.ConvertAll(h => h.hit).ToArray();
+        }
 
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) => IgnoreCollision(collider1, collider2, true);
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore)
