@@ -15,10 +15,10 @@ namespace GameHost
     // that holds the animator, or the receiver itself), animator (its member, or "$self"), trigger or "enabled": true,
     // "boolean" with its "value", receiver ("Method" on the owner, or "Type.Method"), delay; "integer" with "equals" (a number or
     // Enum.member) plays the clip only for that value of the animator's integer; "args" for a "Type.Method" receiver, where
-    // "$int:NAME" is the animator's integer NAME when the clip started. Every rule that waits for a trigger sees it.
+    // "$int:NAME" is the animator's integer NAME when the clip started ("parameter": NAME is args ["$int:NAME"]). Every rule that waits for a trigger sees it.
     public class AnimationEvents
     {
-        class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals; public string[] args; public bool enabled, value; public float delay; }
+        class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals, parameter; public string[] args; public bool enabled, value; public float delay; }
         readonly List<Rule> rules = new List<Rule>();
         readonly List<(float at, Rule rule, Object owner, string[] args)> due = new List<(float, Rule, Object, string[])>();
         readonly HashSet<(Rule, Object)> running = new HashSet<(Rule, Object)>();
@@ -44,7 +44,7 @@ namespace GameHost
                     {
                         seen.Add((animator, rule.trigger));
                         if (rule.integer == null || animator.GetInteger(rule.integer) == IntegerValue(rule.equals))
-                            due.Add((clock + rule.delay, rule, found, rule.args?.Select(a => a.StartsWith("$int:") ? animator.GetInteger(a.Substring(5)).ToString() : a).ToArray()));
+                            due.Add((clock + rule.delay, rule, found, (rule.args ?? (rule.parameter != null ? new[] { "$int:" + rule.parameter } : null))?.Select(a => a.StartsWith("$int:") ? animator.GetInteger(a.Substring(5)).ToString() : a).ToArray()));
                     }
                     // a bool parameter set to the rule's value starts the clip
                     if (rule.boolean != null)

@@ -24,6 +24,13 @@ namespace GameHost
         public Func<string, GameObject> prefabMaker;
         // prefabs laid out in an asset's data ({"$make": [...], "set": {...}}): made now, given their components once the scenes' wiring exists
         public readonly List<(GameObject prefab, JObject spec)> pendingPrefabs = new List<(GameObject, JObject)>();
+        // parts that the scenes' wiring built for a record's field, referred to by "$made:N" while the record's values are read
+        readonly List<GameObject> made = new List<GameObject>();
+        public string Made(GameObject part)
+        {
+            made.Add(part);
+            return "$made:" + (made.Count - 1);
+        }
         GameObject prefabHolder;
 
         public GameData(string root)
@@ -99,12 +106,28 @@ namespace GameHost
 
         public Object Resolve(string name, Type type)
         {
+            // "$object:name": an object of the loaded scenes (a path that a scene's data names inside a list...)
+            if (name.StartsWith("$object:"))
+            {
+                GameObject found = Object.FindObjectsOfType(typeof(GameObject), true).Cast<GameObject>().FirstOrDefault(g => g.name == name.Substring(8));
+                return type == typeof(GameObject) ? found : found?.GetComponent(type);
+            }
             if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject) || type == typeof(ScriptableObject))
             {
                 if (assets.TryGetValue(name, out ScriptableObject asset) && type.IsInstanceOfType(asset)) return asset;
                 throw new InvalidDataException("No asset " + name + " of type " + type.Name);
             }
-            if (type == typeof(GameObject) && name.StartsWith("prefab:")) return prefabMaker(name.Substring(7));
+            if (type == typeof(GameObject) && name.StartsWith("prefab:"))
+            {
+                // an asset's prefab is given its components once the scenes' wiring exists
+                if (prefabMaker == null) return PrefabFromSpec(new JObject { ["$make"] = new JArray(name.Substring(7).Split('+')), ["name"] = name.Substring(7).Split('+')[0] });
+                return prefabMaker(name.Substring(7));
+            }
+            if (name.StartsWith("$made:"))
+            {
+                GameObject part = made[int.Parse(name.Substring(6))];
+                return type == typeof(GameObject) ? part : typeof(Transform).IsAssignableFrom(type) ? part.transform : part.GetComponent(type);
+            }
             if (type == typeof(TextAsset))
             {
                 var text = new TextAsset(File.ReadAllText(Path.Combine(root, name)));
@@ -166,6 +189,8 @@ namespace GameHost
             if (typeof(Object).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.IsValueType) return null;
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
             if (type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(type);
+            // (a serializable record with no parameterless constructor, such as a range of numbers, is made without one, as Unity does)
+            if (type.IsSerializable && type.IsClass && type.Assembly == GameData.GameAssembly) return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             return null;
         }
 

@@ -14,7 +14,7 @@ namespace GameHost
 {
     // Unity's part: loads the game's data, registers its scenes, starts the first scene (MenuSplash), runs frames and
     // passes on the player's input, typed as lines:
-    //   wait SECONDS | press MAP/ACTION [VALUE] | release MAP/ACTION | mouse X,Y|OBJECT | call TYPE[[OBJECT]].METHOD [ARGS...] | show TYPE[[OBJECT]][.MEMBER...] | show UnityEngine.TYPE.STATIC | find TYPE | scenes | quit
+    //   wait SECONDS | press MAP/ACTION [VALUE] | release MAP/ACTION | mouse X,Y|OBJECT | key <Device>/control | call TYPE[[OBJECT]].METHOD [ARGS: number, enum, asset or object name, x,y(,z), null...] | show TYPE[[OBJECT]][.MEMBER...] | show UnityEngine.TYPE.STATIC | find TYPE | scenes | quit
     public class Game
     {
         public const float Step = 1f / 30f;
@@ -71,14 +71,19 @@ namespace GameHost
             return all.FirstOrDefault(o => o is Component c && c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
         }
 
-        // "Type" or "Type[objectName]": the object of that type, or the one on the object so named (one slot, one trigger...)
+        // "Type", "Type[objectName]" or "Type[N]": the object of that type, the one on the object so named (one slot, one trigger...), or the N-th showing
         public static object FindNamed(string spec, out Type type)
         {
             int open = spec.IndexOf('[');
             type = GameData.GameAssembly.GetType(open < 0 ? spec : spec.Substring(0, open), true);
             if (open < 0) return Find(type);
             string objectName = spec.Substring(open + 1, spec.Length - open - 2);
-            return Object.FindObjectsOfType(type, true).FirstOrDefault(o => o.name == objectName);
+            // "Type[N]": the N-th of those showing (the boxes of a list, in the order they were made)
+            if (int.TryParse(objectName, out int nth)) return Object.FindObjectsOfType(type, true).Where(o => o is Component c && c.gameObject.activeInHierarchy).ElementAtOrDefault(nth);
+            var named = Object.FindObjectsOfType(type, true).Where(o => o.name == objectName).ToList();
+            // one in the active scene first (a clone left in another scene has the same name), then one showing
+            return named.FirstOrDefault(o => o is Component c && c.gameObject.activeInHierarchy && c.gameObject.scene == SceneManager.GetActiveScene())
+                ?? named.FirstOrDefault(o => o is Component c && c.gameObject.activeInHierarchy) ?? named.FirstOrDefault();
         }
 
         public object Call(string target, params string[] args)
@@ -99,9 +104,21 @@ namespace GameHost
         object Parse(string text, Type type)
         {
             if (type == typeof(string)) return text;
+            // "null": no object (the pointer event data that a UI hover passes...)
+            if (text == "null" && !type.IsValueType) return null;
             if (type.IsEnum) return Enum.Parse(type, text);
             if (typeof(ScriptableObject).IsAssignableFrom(type)) return data.Resolve(text, type);
-            if (typeof(Object).IsAssignableFrom(type)) return Object.FindObjectsOfType(type, true).FirstOrDefault(o => o.name == text);
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                // the one in the scene before a prefab's of the same name
+                var named = Object.FindObjectsOfType(type, true).Where(o => o.name == text).ToList();
+                return named.FirstOrDefault(o => o is Component c ? c.gameObject.activeInHierarchy : o is GameObject g && g.activeInHierarchy) ?? named.FirstOrDefault();
+            }
+            if (type == typeof(Vector3) || type == typeof(Vector2))
+            {
+                float[] xyz = text.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                return type == typeof(Vector2) ? (object)new Vector2(xyz[0], xyz[1]) : new Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0f);
+            }
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
@@ -200,6 +217,8 @@ namespace GameHost
                     return string.Join("\n", Object.FindObjectsOfType(GameData.GameAssembly.GetType(rest[0]) ?? typeof(Object).Assembly.GetTypes().First(t => t.Name == rest[0]), true)
                         .Cast<Component>().Select(c => Path(c.transform) + (c.gameObject.activeInHierarchy ? "" : " (inactive)")));
                 case "mouse": return Mouse(rest[0]);
+                // the player presses a device's control, e.g. "<Keyboard>/n", while a rebinding waits for one
+                case "key": return UnityEngine.InputSystem.InputSystem.CompletePendingRebind(rest[0]) ? null : "no rebinding took " + rest[0];
                 case "scenes":
                     return string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name))
                         + " (active " + SceneManager.GetActiveScene().name + ")";

@@ -27,6 +27,9 @@ namespace GameHost
             {
                 settings.Merge(JObject.Parse(File.ReadAllText(file)), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Concat });
             }
+            // the build that is played: GAME_BUILD=Dev, Beta, Production or Demo (ScDebugManager.buildType), else the one in the data
+            string build = Environment.GetEnvironmentVariable("GAME_BUILD");
+            if (!string.IsNullOrEmpty(build)) settings["components"]["ScDebugManager"]["buildType"] = build;
             wiring = new SceneWiring(data, (JObject)settings["components"]);
             layout = (JObject)settings["scenes"];
             animationEvents = (JArray)settings["animationEvents"];
@@ -41,12 +44,14 @@ namespace GameHost
             }
         }
 
-        // A scene: root objects, each with components (by class name), a tag, values for this object's components ("set"),
-        // and child doors ([name, class] or [name, class, {values}], for ScDoorController; several lists add up).
+        // A scene: root objects, each with components (by class name), a tag, a "position" [x, y(, z)], a physics "layer", values for this object's components ("set"),
+        // and child doors ([name, class] or [name, class, {values}], for ScDoorController; several lists add up); "under": the name of
+        // an object of the loaded scenes that this one is a child of (a button inside a window), made when the roots before it are wired.
         void Build(JObject spec)
         {
-            var roots = new List<(GameObject, JObject)>();
+            var roots = new List<(GameObject, JObject, Func<GameObject>)>();
             var doorValues = new List<(Component, JObject)>();
+            var layered = new List<(GameObject, string)>();
             foreach (var obj in spec.Properties())
             {
                 var types = new List<Type>();
@@ -54,31 +59,50 @@ namespace GameHost
                 var doors = new List<JArray>();
                 string tag = null;
                 JObject set = null;
+                JArray position = null;
+                string under = null;
+                string layer = null;
                 foreach (JToken part in (JArray)obj.Value)
                 {
                     if (part is JObject options)
                     {
+                        layer = (string)options["layer"] ?? layer;
+                        position = (JArray)options["position"] ?? position;
                         if (options["doors"] is JArray more) doors.AddRange(more.Cast<JArray>());
                         tag = (string)options["tag"] ?? tag;
-                        set = (JObject)options["set"] ?? set;
+                        // several "set"s (Scenes.json and the files of Scenes/) add up, the later ones winning
+                        if (options["set"] is JObject moreSet) { if (set == null) set = new JObject(); set.Merge(moreSet); }
+                        under = (string)options["under"] ?? under;
                     }
                     else types.Add(GameData.GameAssembly.GetType((string)part) ?? typeof(Object).Assembly.GetType((string)part, true));
                 }
+                if (under != null)
+                {
+                    string name = obj.Name;
+                    roots.Add((null, set, () => wiring.Make(name, ((GameObject)Object.FindObjectsOfType(typeof(GameObject), true).First(g => g.name == under)).transform, types.ToArray())));
+                    continue;
+                }
                 GameObject go = wiring.Make(obj.Name, parent, types.ToArray());
                 if (tag != null) go.tag = tag;
+                if (position != null) go.transform.position = new Vector3((float)position[0], (float)position[1], position.Count > 2 ? (float)position[2] : 0f);
                 foreach (JArray door in doors)
                 {
                     // [name, class] or [name, class, {values for this door}]
                     GameObject doorObj = wiring.Make((string)door[0], go.transform, GameData.GameAssembly.GetType((string)door[1], true));
                     if (door.Count > 2) doorValues.Add((doorObj.GetComponent(GameData.GameAssembly.GetType((string)door[1], true)), (JObject)door[2]));
                 }
-                roots.Add((go, set));
+                roots.Add((go, set, null));
+                if (layer != null) layered.Add((go, layer));
             }
-            foreach (var (go, set) in roots)
+            foreach (var (go, set, later) in roots)
             {
-                wiring.Wire(go, 0, set);
+                wiring.Wire(go ?? later(), 0, set);
             }
             foreach (var (door, values) in doorValues) data.Populate(door, values);
+            // "layer": the physics layer of the object and all its parts (the player's colliders are on one that its own ray skips)
+            foreach (var (go, layer) in layered)
+                foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = LayerMask.NameToLayer(layer);
+            wiring.LayOutPendingPrefabs();
         }
     }
 }

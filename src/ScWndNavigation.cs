@@ -30,7 +30,7 @@ public class ScWndNavigation : ScWindowBhvr
 
         nextLocation = locManager.GetNextLocationSave();
 
-        if (nextLocation.locationData.GetLocation() == Location.greyPlanet)
+        if (nextLocation.locationData.GetLocation() == Location.space)
         {
             navTabMap.ResetTabWindow();
             OpenNavTabMap();

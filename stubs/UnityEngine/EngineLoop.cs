@@ -104,7 +104,8 @@ namespace UnityEngine
             c.stack.Push(routine);
             coroutines.Add(c);
             c.Step();
-            return c;
+            // as Unity does, a coroutine that ends in its first step hands back no Coroutine
+            return c.done ? null : c;
         }
 
         internal static void StopRoutine(MonoBehaviour owner, Func<Coroutine, bool> match)

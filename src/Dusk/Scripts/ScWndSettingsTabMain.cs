@@ -466,7 +466,7 @@ public class ScWndSettingsTabMain : ScWindowBhvrTab
         }
         else if(wndSettingsOverlay != null)
         {
-            wndSettingsOverlay.OpenTabSettingsRebind();
+            wndSettingsOverlay.OpenTabSettingsGraphics();
         }
     }
 

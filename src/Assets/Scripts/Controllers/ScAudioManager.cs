@@ -79,7 +79,7 @@ public class ScAudioManager : MonoBehaviour, IManager
         timeManager.HourUpdateListeners += UpdateHour;
         float startTime = timeManager.GetTime();
         musicFadeDuration = sceneFadeDuration;
-        dayTime = startTime < NightTime && startTime > DayTime; 
+        dayTime = startTime < NightTime && startTime >= DayTime; 
 
         for (int i = 0; i < musicPoolsToResetAtLaunch.Length; i++)
         {

@@ -320,10 +320,7 @@
 	{
 		yield return new WaitForSeconds(0.5f);
 		//we don't ever disable the input action for either Interactive Rebinding, or Hot Key Style Rebinding (something to consider later).
-		if (actionMapName != ActionMapName.HotKeys)
-		{
-			inputAction.Enable();
-		}
+		inputAction.Enable();
 		ScUIManager.Instance.HotKeyControlsChange(HotKeyControls.Rebinding, true);
 		ScGameManager.Instance.AdjustTimeAndPlayerControl();
 		rebindingCleanup = null;

@@ -206,7 +206,7 @@ public class ScMachineSingle : ScBuilding {
     }
 
     void CollectProducedItem() {
-        if (ScInventoryManager.Instance.AddItemToInventory(machineSave.GetProducedItem(), machineSave.amtItemProd, TrackAction.Produced)) {
+        if (ScInventoryManager.Instance.AddItemToInventory(machineSave.GetProducedItem(), machineSave.amtItemProd, TrackAction.Produced, false)) {
             ScItemData producedItem = machineSave.GetProducedItem();
             GameObject newProdObj = Instantiate(producedObjPrefab, itemReadyIcon.gameObject.transform.position, Quaternion.identity, transform.parent);
             SpriteRenderer producedObjSprite = newProdObj.GetComponent<SpriteRenderer>();

@@ -53,10 +53,8 @@ public class ScCounter : MonoBehaviour
     {
         StartCounter(newValue, playSFX);
 
-        while (counterOn != null)
-        {
-            yield return null;
-        }
+        // (a counter already at its value finishes inside StartCounter: its coroutine is done at once)
+        yield return counterOn;
     }
 
     public IEnumerator AnimateCounter()

@@ -1,5 +1,6 @@
 public enum StoreDepartments
 {
+    None,
     Upgrades,
     Customization
 }

@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace GameTests
+{
+    // Jobs 23 (notifications and unlock pop-ups), 41 (music and ambience), 43 (debug tools in a Dev build) and
+    // 44 (the demo build's day cap), from the host's start with its input.
+    public class NotifySoundDebugDemoTests
+    {
+        static T Field<T>(object owner, string name)
+        {
+            for (Type t = owner.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (field != null) return (T)field.GetValue(owner);
+            }
+            throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        static bool Loading() => ScGameManager.Instance.GetGameControllerStat(GameControllers.SceneIsLoading);
+        static bool InScene(string scene) => SceneManager.GetActiveScene().name == scene && !Loading();
+
+        static GameRun InRoom(string build = null)
+        {
+            Environment.SetEnvironmentVariable("GAME_BUILD", build);
+            try
+            {
+                var run = new GameRun();
+                run.Call("ScWndMainMenu.StartNewGame");
+                Assert.True(run.game.WaitUntil(() => InScene("RoomYourRoom"), 60f));
+                run.Wait(1f);
+                return run;
+            }
+            finally { Environment.SetEnvironmentVariable("GAME_BUILD", null); }
+        }
+
+        // the end of the day as the guide's input plays it: summary, closed, next day loaded
+        static void EndDay(GameRun run, string nextScene = "RoomYourRoom")
+        {
+            Assert.True(ClickThroughTexts(run, null), "a window stays open");
+            run.Call("ScEndOfDayManager.EndCurrentDay", "1");
+            Assert.True(run.game.WaitUntil(() => ScUIManager.Instance.currentWnd is ScWndEndOfDaySummary, 30f));
+            run.Call("ScUIManager.CloseWindow");
+            Assert.True(run.game.WaitUntil(() => InScene(nextScene), 60f), "the next day did not start in " + nextScene);
+            run.Wait(1f);
+        }
+
+        // the player clicks through the text boxes that come (the day's announcements...) until the wanted one shows, or none is left
+        static bool ClickThroughTexts(GameRun run, string wanted, float seconds = 30f) => run.game.WaitUntil(() =>
+        {
+            if (wanted == null && Window() == null) return true;
+            if (!(Window() is ScWndText)) return false;
+            if (wanted != null && Text(run) == wanted) return true;
+            run.Call("ScBtnSelectAnywhere.ClickAction");
+            run.Wait(0.5f);
+            return false;
+        }, seconds);
+
+        static string Text(GameRun run) => Field<TMPro.TextMeshProUGUI>(run.Get<ScTextTyper>(), "textUI").text;
+        static ScWindowBhvr Window() => ScUIManager.Instance.currentWnd;
+        static float Credits() => ScPlayerStats.Instance.GetStatValue(PlayerStat.Credits);
+
+        // ---- Job 23: notifications ----
+
+        [Fact]
+        public void SmartNotificationsPlayInTheirSceneOrAfterTheirDaysAndAreThenRemoved()
+        {
+            var run = InRoom();
+            List<ScNotificationSave> smart = ScNotificationManager.Instance.GetNotificationsSave();
+            run.Call("ScNotificationManager.AddSmartNotification", "notify_room"); // RoomYourRoom, at once
+            run.Wait(2f);
+            Assert.IsType<ScWndText>(Window());
+            Assert.Equal("Welcome back to your room, captain.", Text(run));
+            Assert.Empty(smart);
+            run.Call("ScBtnSelectAnywhere.ClickAction");
+            Assert.True(run.game.WaitUntil(() => Window() == null, 10f));
+
+            run.Call("ScNotificationManager.AddSmartNotification", "notify_checkin"); // a day later
+            run.Call("ScNotificationManager.PlayNextNotification");
+            run.Wait(2f);
+            Assert.Null(Window());
+            Assert.Single(smart);
+
+            run.Call("ScEndOfDayManager.EndCurrentDay", "1");
+            Assert.True(run.game.WaitUntil(() => Window() is ScWndEndOfDaySummary, 30f));
+            run.Call("ScUIManager.CloseWindow");
+            Assert.True(run.game.WaitUntil(() => InScene("RoomYourRoom"), 60f));
+            Assert.True(ClickThroughTexts(run, "Captain, the ship's systems are running smoothly."));
+            Assert.Empty(ScNotificationManager.Instance.GetNotificationsSave());
+        }
+
+        [Fact]
+        public void AnUnlockPopUpGiftCreditsAndTheOverflowWindowComeWhenTheClockRuns()
+        {
+            var run = InRoom();
+            float credits = Credits();
+            run.Call("ScNotificationManager.AddCreditsWhenTimeStarts", "50");
+            Assert.Equal(credits, Credits());
+            run.Call("ScLocationManager.UnlockLocation", "location_1"); // queues its unlock pop-up
+            Assert.Null(Window());
+
+            run.Call("ScNotificationManager.PlayNextNotification");
+            run.Wait(1f);
+            Assert.IsType<ScWndUnlockPopUp>(Window());
+            Assert.Equal("Grey Planet", Field<TMPro.TextMeshProUGUI>(Window(), "titleText").text);
+            Assert.Equal(credits + 50, Credits());
+            run.Call("ScUIManager.CloseWindow");
+            Assert.True(run.game.WaitUntil(() => Window() == null, 5f), "the pop-up came back");
+
+            run.Call("ScNotificationManager.InventoryOverflowActivate");
+            run.Call("ScNotificationManager.PlayNextNotification");
+            run.Wait(1f);
+            Assert.Same(ScUIManager.Instance.GetWindowBhvr(global::Window.inventoryOverflow), Window());
+        }
+
+        // ---- Job 41: music and ambience ----
+
+        static ScAudioManager Audio() => ScGameManager.Instance.GetAudioManager();
+
+        [Fact]
+        public void MusicFollowsTheSceneTheDayOfTheWeekAndTheHour()
+        {
+            var run = InRoom();
+            Assert.Equal(DayOfWeek.Sunday, ScGameManager.Instance.GetCalendarManager().GetDayOfWeek());
+            Assert.Equal("music_room_a", Field<ScMusicData>(Audio(), "currentMusic").name); // RoomYourRoom's pool, Sunday's index
+            Assert.Equal("ambience_room_day", Field<ScSoundData>(Audio(), "currentAmbience").name);
+            AudioSource music = Field<AudioSource>(Audio(), "musicSource");
+            Assert.True(music.isPlaying);
+            Assert.Equal(0.8f, music.volume, 1);
+
+            EndDay(run);
+            Assert.Equal(DayOfWeek.Monday, ScGameManager.Instance.GetCalendarManager().GetDayOfWeek());
+            Assert.Equal("music_room_b", Field<ScMusicData>(Audio(), "currentMusic").name);
+            Assert.Equal("ambience_room_day", Field<ScSoundData>(Audio(), "currentAmbience").name);
+            Assert.True(ClickThroughTexts(run, null));
+
+            run.Call("ScTime.SetClock", "1080"); // 6 pm
+            run.Wait(4f);
+            Assert.Null(Field<ScMusicData>(Audio(), "currentMusic"));
+            Assert.True(music.volume <= 0.001f); // faded out
+            Assert.Equal("ambience_room_night", Field<ScSoundData>(Audio(), "currentAmbience").name);
+            Assert.True(ScGameManager.Instance.GetAmbienceController().IsAmbienceNight());
+        }
+
+        [Fact]
+        public void AMenuSceneWithoutTracksFallsBackToTheDefaults()
+        {
+            var run = new GameRun();
+            run.Wait(3f);
+            Assert.Equal("music_default", Field<ScMusicData>(Audio(), "currentMusic").name);
+            Assert.Equal("ambience_default", Field<ScSoundData>(Audio(), "currentAmbience").name);
+        }
+
+        // ---- Job 43: debug tools ----
+
+        [Fact]
+        public void ADevBuildShowsTheToolsWhoseButtonsEditTheGame()
+        {
+            var run = InRoom("Dev");
+            var tools = run.Get<ScDebugGameFunctions>();
+            Assert.True(Field<GameObject>(tools, "toolsPanel").activeSelf);
+            Assert.True(Field<GameObject>(tools, "fpsBtnOn").activeSelf);
+            float credits = Credits();
+            run.Call("ScDebugGameFunctions.AddTenGs");
+            Assert.Equal(credits + 10000, Credits());
+
+            run.Call("ScDebugGameFunctions.SaveAndAdvanceDay");
+            Assert.True(run.game.WaitUntil(() => Window() is ScWndEndOfDaySummary, 30f));
+            run.Call("ScUIManager.CloseWindow");
+            Assert.True(run.game.WaitUntil(() => InScene("RoomYourRoom") && ScGameManager.Instance.GetCalendarManager().GetDate() == 2, 60f));
+        }
+
+        [Fact]
+        public void AProductionBuildHidesTheTools()
+        {
+            var run = InRoom();
+            var tools = run.Get<ScDebugGameFunctions>();
+            Assert.Equal(BuildType.Production, ScGameManager.Instance.GetDebugManager().GetBuildType());
+            Assert.False(Field<GameObject>(tools, "toolsPanel").activeSelf);
+            Assert.False(Field<GameObject>(tools, "fpsBtnOn").activeSelf);
+        }
+
+        // ---- Job 44: the demo ----
+
+        [Fact]
+        public void TheDemoStopsAfterItsDayCapWithTheEndWindow()
+        {
+            var run = InRoom("Demo");
+            ScCalendar calendar = ScGameManager.Instance.GetCalendarManager();
+            Assert.Equal(7, ScGameManager.Instance.GetDebugManager().GetDemoDayCap());
+            EndDay(run); // day 2: within the cap
+            Assert.Equal(2, calendar.GetDate());
+
+            calendar.AdvanceDay(5, false); // day 7, the last one
+            EndDay(run, "DemoLanding");
+            Assert.IsType<ScWndDemoEnd>(Window());
+            Assert.Equal(8, calendar.GetDate());
+
+            run.Call("ScWndDemoEnd.ReturnToMainMenu");
+            Assert.True(run.game.WaitUntil(() => !SceneManager.GetSceneByName("DemoLanding").isLoaded, 10f));
+            Assert.True(run.game.WaitUntil(run.game.MainMenuReady, 60f));
+        }
+    }
+}
