@@ -504,14 +504,15 @@ namespace GameTests
             Give(run, "item_1203", 1);
             EnterPod(run);
             Assert.Same(pod, ScGameManager.Instance.GetAnimalManager().GetActivePodSave());
-            HotBar(run, 3);
+            HotBar(run, 2);
             Click(run, "ScIncubator(Clone)"); // a pepper is no egg
             Assert.Null(pod.itemInIncubator);
+            Assert.Equal(1, Slot(1).itemAmt);
             Dismiss(run);
-            HotBar(run, 2);
+            HotBar(run, 1);
             Click(run, "ScIncubator(Clone)");
             Assert.Equal("item_1216", pod.itemInIncubator.saveID);
-            Assert.Null(Slot(1).item);
+            Assert.Null(Slot(0).item);
             ScAnimalSave xeno = pod.GetAnimalsInPod()[0];
             Assert.Equal(AnimalLifeStage.Egg, xeno.GetAnimalLifeStage());
             Assert.False(pod.readyToHatch);
