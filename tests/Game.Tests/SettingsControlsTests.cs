@@ -80,11 +80,10 @@ namespace GameTests
 
             var next = new GameRun(dataDir: run.dataDir);
             Assert.Equal(Mathf.Log(0.8f) * 20, MusicMixer(), 3); // ScAudioManager.Start
-            // (the host keeps ScWindowResize in the settings tabs: it wakes, reading the kept mode and zoom, when they first open)
+            Assert.Equal(WindowMode.FullScreenMode, next.Get<ScWindowResize>().GetWindowMode()); // ScWindowResize.Awake at boot
+            Assert.Equal(1f, Field<float>(next.Get<ScWindowResize>(), "zoomLevel"));
             next.Call("ScWndMainMenu.OpenSettingsOverlay");
             next.Wait(1f);
-            Assert.Equal(WindowMode.FullScreenMode, next.Get<ScWindowResize>().GetWindowMode());
-            Assert.Equal(1f, Field<float>(next.Get<ScWindowResize>(), "zoomLevel"));
             Assert.Equal(0.8f, Field<UnityEngine.UI.Slider>(Field<ScWndSettingsTabMain>(next.Get<ScWndSettingsOverlay>(), "tabMain"), "musicVolume").value, 3);
         }
 
