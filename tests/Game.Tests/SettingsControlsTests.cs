@@ -191,6 +191,12 @@ namespace GameTests
             run.Call("ScWndSettingsTabRebind.RestoreDefaults");
             Assert.Equal("<Keyboard>/m", map.bindings[index].effectivePath);
             Assert.DoesNotContain("<Keyboard>/j", PlayerPrefs.GetString("rebind_controls"));
+
+            // the cancel key (the UI's cancel binding, ScWndSettingsTabRebind.GetKeyboardCancelBinding) ends a rebinding unchanged
+            run.Call("ScWndSettingsRebindBox.StartRebind");
+            Assert.True(InputSystem.CompletePendingRebind("<Keyboard>/backspace"));
+            Assert.Null(InputSystem.pendingRebind);
+            Assert.Equal("<Keyboard>/m", map.bindings[index].effectivePath);
         }
 
         // ---- Job 7: pause and exit ----
