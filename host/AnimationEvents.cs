@@ -21,7 +21,9 @@ namespace GameHost
         class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals, parameter; public string[] args; public bool enabled, value; public float delay; }
         readonly List<Rule> rules = new List<Rule>();
         readonly List<(float at, Rule rule, Object owner, string[] args)> due = new List<(float, Rule, Object, string[])>();
-        readonly HashSet<(Rule, Object)> running = new HashSet<(Rule, Object)>();
+        // (rule, owner) whose clip plays, with the times its animator had been switched on then: switched off and on again
+        // within one frame, the clip starts again
+        readonly Dictionary<(Rule, Object), int> running = new Dictionary<(Rule, Object), int>();
         readonly Dictionary<(Rule, Object), bool> lastBool = new Dictionary<(Rule, Object), bool>();
         float clock;
 
@@ -56,7 +58,12 @@ namespace GameHost
                     }
                     bool playing = rule.enabled ? found.gameObject.activeInHierarchy && (rule.animator == null || holder is Animator shown && shown != null)
                         : holder is PlayableDirector timeline && timeline != null && timeline.state == PlayState.Playing;
-                    if (rule.trigger == null && playing && running.Add((rule, found))) due.Add((clock + rule.delay, rule, found, rule.args));
+                    int starts = holder is Animator counted && counted != null ? counted.TimesEnabled : 0;
+                    if (rule.trigger == null && playing && (!running.TryGetValue((rule, found), out int started) || started != starts))
+                    {
+                        running[(rule, found)] = starts;
+                        due.Add((clock + rule.delay, rule, found, rule.args));
+                    }
                     if (!playing) running.Remove((rule, found));
                 }
             }

@@ -146,7 +146,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void CalendarShowsBirthdaysAndArrivalsUntilTheirDayHasPassed()
+        public void CalendarShowsBirthdaysArrivalsAndEventsUntilTheirDayHasPassed()
         {
             var run = Day.Start();
             // as navigation puts a planned arrival on the calendar
@@ -160,6 +160,7 @@ namespace GameTests
             Assert.True(Icons(12)[0].gameObject.activeSelf);  // npc_1's
             Assert.False(Icons(6)[0].gameObject.activeSelf);
             Assert.True(Icons(3)[1].gameObject.activeSelf);   // the arrival
+            Assert.True(Icons(20)[2].gameObject.activeSelf);  // the crew's friendship day (a social event, Event_FriendshipDay)
 
             run.Call("ScWndCalendarDay[ScWndCalendarDay4].SelectUI"); // the player moves onto day 5
             var details = window.GetComponent<ScWndCalendarDayDetails>();

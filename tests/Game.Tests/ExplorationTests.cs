@@ -73,6 +73,9 @@ namespace GameTests
             Choose(run, 2);
             run.Call("ScUIManager.CloseWindow");
             run.Wait(1f);
+            run.game.Execute("press Player/Movement 1,0"); // a step out of the captain's chair
+            run.Wait(0.3f);
+            run.game.Execute("release Player/Movement");
             run.Call("ScLocationManager.UnlockExploring", "location_2");
             run.Call("ScDoorElevator[ElevatorDoor].InteractPrimary");
             run.Wait(1f);
@@ -284,6 +287,22 @@ namespace GameTests
             Assert.True(run.game.WaitUntil(() => Window() == "textWindow", 10f)); // the new beacon's text
             ClickThrough(run);
 
+            // the level's treasure chest gives its loot box by box, then (the planet's last level) the exploration pop-up
+            int popUps = Get<IList>(ScNotificationManager.Instance, "unlockPopUpQueue").Count;
+            run.Call("ScTreasureChest.InteractPrimary");
+            run.Wait(1f);
+            ClickThrough(run);
+            Assert.Equal(3, ScInventoryManager.Instance.AmountOfAnItemInInv(Asset<ScItemData>(run, "item_004"), false, null));
+            Assert.Equal(1, ScInventoryManager.Instance.AmountOfAnItemInInv(Asset<ScItemData>(run, "item_503"), false, null));
+            Assert.True(locations.GetCurLocationSave().GetTreasureSave(1).HasCollected());
+            Assert.Equal(popUps + 1, Get<IList>(ScNotificationManager.Instance, "unlockPopUpQueue").Count);
+            Assert.True(run.game.WaitUntil(() => Window() == "unlockPopUp", 5f)); // "planet explored"
+            CloseAll(run);
+            run.Call("ScTreasureChest.InteractPrimary"); // opened already: nothing more
+            run.Wait(1f);
+            Assert.Null(Window());
+            Assert.Equal(3, ScInventoryManager.Instance.AmountOfAnItemInInv(Asset<ScItemData>(run, "item_004"), false, null));
+
             run.Call("ScDoorAwayShip[AwayShip].InteractPrimary");
             run.Wait(1f);
             run.Call("ScWndAwayShip.TravelToShip");
@@ -317,6 +336,24 @@ namespace GameTests
             locations.SetMapLevel(2); // the last explore level (the chain's ceiling, 1)
             locations.CheckForExplorationComplete();
             Assert.Equal(popUps + 1, Get<IList>(ScNotificationManager.Instance, "unlockPopUpQueue").Count);
+        }
+
+        [Fact]
+        public void RelicRefusesAnEmptyHandAndTakesAPieceWhichQueuesTheRelicCinematic()
+        {
+            var run = AtBaseCamp();
+            run.Call("ScRelicObj.InteractPrimary"); // nothing held: the fail clip, then its text
+            Assert.True(run.game.WaitUntil(() => Window() == "textWindow", 5f));
+            Assert.Equal("The relic hums, but nothing happens.", Get<string>(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText"));
+            ClickThrough(run);
+
+            var piece = Asset<ScItemData>(run, "item_520");
+            Assert.True(ScInventoryManager.Instance.AddItemToInventory(piece, 1, TrackAction.Found, true));
+            run.Call("ScPlayerEquippedManager.EquipSlot", "0");
+            run.Call("ScRelicObj.InteractPrimary");
+            Choose(run, 2); // "Place the relic piece?" Yes
+            Assert.Equal(0, ScInventoryManager.Instance.AmountOfAnItemInInv(piece, false, null));
+            Assert.True(ScGameManager.Instance.GetCinematicManager().GetCineSaveList().ContainsKey("Cine_Relic"));
         }
 
         // ---------------------------------------------------------------- job 33: microbes
@@ -445,6 +482,7 @@ namespace GameTests
             Assert.Equal(1, Get<Dictionary<string, int>>(ScTrackerManager.Instance.GetTrackerSave(), "enemiesDict")["enemy_013"]);
             var drops = Object.FindObjectsOfType<ScItemPickup>().Where(p => p.gameObject.scene.name == "PlanetUtopia01").ToList();
             Assert.Equal(2, drops.Count);
+            Assert.True(enemy == null); // the death clip's end removed it
         }
 
         [Fact]

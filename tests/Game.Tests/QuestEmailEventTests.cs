@@ -10,7 +10,7 @@ namespace GameTests
     // Issue 10, jobs 17 (quests, bulletin board), 22 (emails), 39 (Friendship Day) and 40 (cinematics). Data: email_001
     // (from Hermy: adds quest_002, two scrap attached), quest_002 (Vera: collect 3 scrap, turned in to her: a Star Flower,
     // friendship points, email_002 a day later), the bulletin's crop request (quest_tertiary_item, 3 days to expire), the
-    // Friendship Day event (day 2, 10:00-22:00, in the crew quarters).
+    // Friendship Day event (day 20, 10:00-22:00, in the crew quarters).
     public class QuestEmailEventTests
     {
         static ScQuestManager Quests => ScGameManager.Instance.GetQuestManager();
@@ -132,7 +132,7 @@ namespace GameTests
             run.Wait(20);
             ScEventManager events = ScGameManager.Instance.GetEventManager();
             Assert.False(events.IsEventDay());
-            run.Call("ScEndOfDayManager.EndCurrentDay", "1");
+            run.Call("ScEndOfDayManager.EndCurrentDay", "19"); // to day 20
             run.Wait(10);
             run.Call("ScUIManager.CloseWindow");
             run.Wait(20);

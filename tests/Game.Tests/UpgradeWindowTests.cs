@@ -1,9 +1,11 @@
+using System.Linq;
 using Xunit;
 
 namespace GameTests
 {
     // Job 24 through the upgrade register in the player's room (storeItem_003 sells upgrade_001: 500 credits and 5
-    // item_004). ManagerTests follows the bought upgrade to its completion.
+    // item_004). ManagerTests follows the bought upgrade to its completion. A xeno pod (item_1214, built at cell (2,1) of the
+    // room) takes buildupgrade_001 (200 credits and 2 item_004) and becomes item_1290 (Assets/Upgrades.json).
     public class UpgradeWindowTests
     {
         static float Credits => ScPlayerStats.Instance.GetStatValue(PlayerStat.Credits);
@@ -74,6 +76,60 @@ namespace GameTests
             Assert.Equal(499f, Credits);
             Assert.Equal(5, ScInventoryManager.Instance.AmountOfAnItemInInv(supplies, false, null));
             Assert.False(Backpack(run).InConstruction());
+        }
+
+        // the player builds a xeno pod from the hot bar and opens its upgrade from the building's options
+        static ScWndBuildingUpgradeTabDetail OpenPodUpgrade(GameRun run)
+        {
+            ScInventoryManager.Instance.AddItemToInventory(Day.Asset<ScItemData>(run, "item_1214"), 1, TrackAction.Found);
+            Day.Settle(run);
+            foreach (string line in new[] { "press Player/Btn1", "release Player/Btn1", "mouse 2.5,1.5", "wait 0.2",
+                "press Player/PrimaryAction", "wait 0.1", "release Player/PrimaryAction", "wait 1.5" })
+                run.game.Execute(line); // the pod in hand is placed at cell (2,1)
+            run.Call("ScBuildingOptions[PodOptions].InteractPrimary");
+            Assert.IsType<ScWndBuilding>(Day.Window());
+            run.Call("ScWndBuilding.UpgradeBuilding");
+            Assert.True(run.game.WaitUntil(() => Day.Window() is ScWndBuildingUpgrade, 5f));
+            return run.Get<ScWndBuildingUpgradeTabDetail>();
+        }
+
+        static string Pod() => ScGameManager.Instance.GetBuildablesManager().GetAllAnimalPods().Values.Single().GetBuildingItemData().name;
+
+        [Fact]
+        public void PodUpgradeIsBoughtAndThePodIsRebuiltAsTheUpgradedOne()
+        {
+            var run = Day.Start();
+            var supplies = Day.Asset<ScItemData>(run, "item_004");
+            var detail = OpenPodUpgrade(run);
+            ScInventoryManager.Instance.AddItemToInventory(supplies, 2, TrackAction.Found);
+            Assert.Equal("Auto Feeder", Day.Field<TMPro.TextMeshProUGUI>(detail, "upgradeName").text);
+
+            float credits = Credits;
+            run.Call("ScWndBuildingUpgradeTabDetail.PurchaseBuildingUpgrade");
+            Assert.Equal(credits - 200, Credits);
+            Assert.Equal(0, ScInventoryManager.Instance.AmountOfAnItemInInv(supplies, false, null));
+            Assert.Equal("item_1290", Pod());
+            run.Wait(2f);
+            Assert.Equal("The pod feeds its xenos now!", Day.Text()); // the new pod's upgrade sequence
+            Assert.Equal("item_1290", UnityEngine.Object.FindObjectsOfType<ScAnimalPod>().Single(p => p.gameObject.activeInHierarchy).GetBuildingItem().name);
+        }
+
+        [Fact]
+        public void PodUpgradeIsRefusedWithoutTheMaterialsOrTheCredits()
+        {
+            var run = Day.Start();
+            OpenPodUpgrade(run);
+            run.Call("ScWndBuildingUpgradeTabDetail.PurchaseBuildingUpgrade"); // no item_004
+            Assert.Equal("You don't have the materials.", Day.Text());
+            Day.Click(run);
+            run.Wait(1f);
+
+            ScInventoryManager.Instance.AddItemToInventory(Day.Asset<ScItemData>(run, "item_004"), 2, TrackAction.Found);
+            ScPlayerStats.Instance.AdjustStat(PlayerStat.Credits, 199 - Credits); // one short
+            run.Call("ScWndBuildingUpgradeTabDetail.PurchaseBuildingUpgrade");
+            Assert.Equal("Not enough credits.", Day.Text());
+            Assert.Equal(199f, Credits);
+            Assert.Equal("item_1214", Pod());
         }
     }
 }

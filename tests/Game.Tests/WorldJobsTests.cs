@@ -319,6 +319,28 @@ namespace GameTests
         }
 
         [Fact]
+        public void AGardenBotBesideAPlanterWatersItEveryMorning()
+        {
+            var run = DayOne();
+            Give(run, "item_1201", 1);
+            Give(run, "item_1219", 1);
+            Give(run, "item_1202", 1);
+            HotBar(run, 1);
+            Click(run, "2.5,1.5");
+            HotBar(run, 2);
+            Click(run, "3.5,1.5"); // its sprinkler covers the tiles left and right of it
+            HotBar(run, 3);
+            Click(run, "2.5,1");
+            ScPlanterSave planter = Built.plantersDict.Values.Single();
+            Assert.Equal(Built.machGardenBotsDict.Keys.Single(), planter.activeSprklers.Single());
+            Assert.False(planter.watered);
+
+            NextDay(run);
+            planter = Built.plantersDict.Values.Single();
+            Assert.True(planter.watered); // watered by the bot, not by hand
+        }
+
+        [Fact]
         public void APlanterRefusesWhatIsNoSeedAndASecondFertilizer()
         {
             var run = DayOne();
@@ -550,6 +572,83 @@ namespace GameTests
             Assert.Equal(AnimalLifeStage.Baby, pod.GetAnimalsInPod()[1].GetAnimalLifeStage());
             Assert.Equal(AnimalStatus.Stressed, pod.GetAnimalsInPod()[1].GetAttitudeStatus());
             Assert.False(pod.GetFeedSlots()[0]); // eaten
+        }
+
+        [Fact]
+        public void TheFeedSiloTakesOnlyPlantMaterialUpToItsRoomAndGivesItBack()
+        {
+            var run = DayOne();
+            Give(run, "item_1218", 1);
+            Give(run, "item_113", 5);
+            Give(run, "item_1203", 1);
+            HotBar(run, 1);
+            Click(run, "2.5,1.5");
+            Assert.Single(Built.machSilosDict);
+            Assert.Equal(110f, ScPlayerStats.Instance.GetStat(PlayerStat.AnimalFeed).maxValue); // the silo's +10
+            HotBar(run, 3);
+            Click(run, "2.5,1"); // "The silo only takes plant material."
+            Assert.Equal(0f, Stat(PlayerStat.AnimalFeed));
+            Dismiss(run);
+            HotBar(run, 2);
+            Click(run, "2.5,1");
+            Assert.Equal(5f, Stat(PlayerStat.AnimalFeed));
+            Assert.Null(Slot(1).item);
+            HotBar(run, 5);
+            Click(run, "2.5,1", secondary: true); // one back (the pick-up amount)
+            Assert.Equal(4f, Stat(PlayerStat.AnimalFeed));
+            Assert.Equal("item_113", Slot(0).ItemID());
+
+            // full: nothing more goes in
+            ScPlayerStats.Instance.AdjustStat(PlayerStat.AnimalFeed, 200f);
+            HotBar(run, 1);
+            Click(run, "2.5,1"); // "The silo is full: 110/110."
+            Assert.Equal(1, Slot(0).itemAmt);
+        }
+
+        [Fact]
+        public void AXenoIsRenamedAndMovedToAnotherPodFromItsWindow()
+        {
+            var run = DayOne();
+            ScAnimalPodSave pod = BuildPod(run);
+            Give(run, "item_1214", 1);
+            HotBar(run, 1);
+            Click(run, "4.5,1.5");
+            ScAnimalPodSave other = ScGameManager.Instance.GetBuildablesManager().GetAllAnimalPods().Values.Single(p => p != pod);
+            ScAnimalSave xeno = pod.GetAnimalsInPod()[0];
+            xeno.SetUpNewAnimal(run.game.data.All<ScAnimalData>().Single(), AnimalLifeStage.Teen, "Blip");
+
+            // the other pod renamed from its options sign
+            Object.FindObjectsOfType<ScBuildingOptions>().Single(o => o.transform.position.x > 4f).InteractPrimary();
+            run.Wait(0.5f);
+            run.Call("ScWndBuilding.RenameBuilding");
+            run.Wait(1f);
+            Assert.Same(ScUIManager.Instance.GetWindowBhvr(Window.namePod), ScUIManager.Instance.currentWnd);
+            run.Call("ScWndName.UpdateInputFieldFromVirKeyboard", "Barn");
+            run.Call("ScWndName.SetCustomName");
+            Yes(run);
+            Assert.Equal("Barn", other.GetPodName());
+
+            EnterPod(run);
+            ScAnimalBhvr roaming = Object.FindObjectsOfType<ScAnimalBhvr>().Single();
+            Click(run, roaming.name);
+            run.Wait(2f);
+            Click(run, roaming.name); // petted today already: its window
+            run.Call("ScWndAnimalTabStatus.RenameXeno");
+            run.Wait(1f);
+            Assert.Same(ScUIManager.Instance.GetWindowBhvr(Window.nameAnimal), ScUIManager.Instance.currentWnd);
+            run.Call("ScWndName.UpdateInputFieldFromVirKeyboard", "Nibbles"); // what the player typed
+            run.Call("ScWndName.SetCustomName");
+            Yes(run);
+            Assert.Equal("Nibbles", xeno.GetAnimalName());
+
+            Click(run, roaming.name);
+            run.Call("ScWndAnimalTabStatus.MovePods");
+            run.Call("ScWndAnimalPodBox[1].ClickAction"); // the other pod (the first box is this one)
+            Yes(run);
+            Assert.Equal("Nibbles", other.GetAnimalsInPod()[0].GetAnimalName());
+            Assert.Equal(AnimalLifeStage.Teen, other.GetAnimalsInPod()[0].GetAnimalLifeStage());
+            Assert.Equal(AnimalLifeStage.None, xeno.GetAnimalLifeStage());
+            Assert.Empty(Object.FindObjectsOfType<ScAnimalBhvr>());
         }
 
         [Fact]

@@ -64,6 +64,9 @@ namespace UnityEngine
         public bool IsTriggerSet(string name) => P.triggers.Contains(name);
         public IReadOnlyList<string> GetTriggersSet() => P.triggerLog;
         public string GetCurrentStateName() => P.currentState;
+        // Stand-in only: how many times it was switched on (in Unity each time starts its default clip again).
+        public int TimesEnabled { get; private set; }
+        internal override void OnEnableInternal() => TimesEnabled++;
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
