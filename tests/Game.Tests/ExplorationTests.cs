@@ -356,6 +356,47 @@ namespace GameTests
             Assert.True(ScGameManager.Instance.GetCinematicManager().GetCineSaveList().ContainsKey("Cine_Relic"));
         }
 
+        // the spaceboard (upgrade_39) on a surface scene (src/Data/Scenes/board.json): the station recalls it, the player
+        // rides and leaves it, the scene spawns it where it was left, the station calls it back
+        [Fact]
+        public void SpaceboardIsRecalledRiddenLeftWhereDismountedAndRecalledToTheStation()
+        {
+            var run = StartDay();
+            run.Call("ScUpgradeManager.PurchaseUpgrade", "upgrade_39");
+            Run(ScGameManager.Instance.GetUpgradeManager().AdvanceDayUpgrades(1));
+            run.Call("ScSceneManager.SetNewScene", "SurfaceSpaceboard", "Offscreen");
+            Assert.True(run.game.WaitUntil(() => In("SurfaceSpaceboard"), 30f));
+            ScSpaceboardTracker tracker = ScGameManager.Instance.GetPlayerController().GetSpaceboardTracker();
+            Assert.Null(tracker.GetSpaceboardObj()); // left on the ship's deck
+            run.Call("ScSpaceboardStation.InteractPrimary");
+            run.Wait(1f);
+            Assert.Equal("Recall the spaceboard to its station?", Get<string>(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText"));
+            Choose(run, 2);
+            Assert.NotNull(tracker.GetSpaceboardObj());
+
+            run.Call("ScSpaceboard.InteractPrimary");
+            Assert.Equal(PlayerMode.Spaceboard, ScGameManager.Instance.GetPlayerController().GetPlayerMode());
+            Assert.True(tracker.IsPlayerOnBoard());
+            run.game.Execute("press Player/Movement 1,1");
+            run.Wait(1f);
+            run.game.Execute("release Player/Movement");
+            run.Call("ScPlayerController.SetPlayerMode", "Standard");
+            Vector3 left = tracker.GetBoardPos();
+            Assert.Equal("SurfaceSpaceboard", tracker.GetCurrentScene());
+            Assert.True(left.x > 1f);
+
+            run.Call("ScSceneManager.SetNewScene", "RoomYourRoom", "Offscreen");
+            Assert.True(run.game.WaitUntil(() => In("RoomYourRoom"), 30f));
+            run.Call("ScSceneManager.SetNewScene", "SurfaceSpaceboard", "Offscreen");
+            Assert.True(run.game.WaitUntil(() => In("SurfaceSpaceboard"), 30f));
+            ScSpaceboard board = tracker.GetSpaceboardObj(); // spawned by the scene where it was left
+            Assert.Equal(left.x, board.transform.position.x, 3);
+            run.Call("ScSpaceboardStation.InteractPrimary");
+            Choose(run, 2);
+            Assert.True(ScGameManager.Instance.GetPlayerController().IsSpaceboardAtStation());
+            Assert.Equal(0f, board.transform.position.x, 3);
+        }
+
         // ---------------------------------------------------------------- job 33: microbes
 
         // the base camp of Utopia, where one microbe (item_500, a Good one) lives on the walkable tile
