@@ -356,6 +356,21 @@ namespace GameTests
             Assert.True(ScGameManager.Instance.GetCinematicManager().GetCineSaveList().ContainsKey("Cine_Relic"));
         }
 
+        // all five pieces in (as ScRelic.Start unlocks them from the saved count): the relic's portal takes the player through
+        // its door (to the vehicle bay: the past planet's scene is not in the snapshot) and the ship to the Grey Planet
+        [Fact]
+        public void AFullRelicOpensThePortalWhichSwitchesThePlanet()
+        {
+            var run = AtBaseCamp();
+            run.Call("ScRelicObj.UnlockRelicPieces", "5");
+            run.Call("ScRelicObj.InteractPrimary");
+            run.Wait(1f);
+            Assert.Equal("The relic glows. Step through to the past?", Get<string>(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText"));
+            Choose(run, 2);
+            Assert.True(run.game.WaitUntil(() => In("RoomVehicleBay"), 30f));
+            Assert.Equal("location_1", ScGameManager.Instance.GetLocationManager().GetNavigationSave().GetCurLocationID());
+        }
+
         // the spaceboard (upgrade_39) on a surface scene (src/Data/Scenes/board.json): the station recalls it, the player
         // rides and leaves it, the scene spawns it where it was left, the station calls it back
         [Fact]
