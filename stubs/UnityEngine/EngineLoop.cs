@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop (Unity engine, stand-in-only class): runs frames, coroutines, invokes, destroys and posted async continuations.
+// Stand-in for Unity's player loop (Unity engine, stand-in-only class): runs frames, the physics step, coroutines, invokes, destroys and posted async continuations.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,6 +47,7 @@ namespace UnityEngine
                 Time.fixedTime += Time.fixedDeltaTime;
                 foreach (var mb in behaviours.ToArray())
                     if (!mb.destroyed && mb.enabledCalled && mb.started) mb.CallMessage("FixedUpdate");
+                Physics2D.Simulate(Time.deltaTime);
                 foreach (var c in coroutines.ToArray())
                     if (!c.done && c.waiting is WaitForFixedUpdate && c.lastStepFrame < Time.frameCount) c.Step();
             }
@@ -124,6 +125,7 @@ namespace UnityEngine
         public static void Reset()
         {
             InstallContext();
+            Physics2D.Reset();
             foreach (var go in GameObject.all.ToArray())
                 if (!go.destroyed && go.transform.parent == null) go.DestroyGameObject();
             foreach (var go in GameObject.all.ToArray()) go.DestroyGameObject();

@@ -515,8 +515,7 @@ namespace GameTests
 
         static void Shoot(GameRun run)
         {
-            run.Call("ScPlayerAnimReceiver.FireLaser", "Right"); // the laser clip's event
-            run.Call("ScDetectorProjectile[Enemy].OnTriggerEnter2D", "ScProjectile0(Clone)"); // the shot reaches the enemy
+            run.Call("ScPlayerAnimReceiver.FireLaser", "Right"); // the laser clip's event: the shot flies to the enemy
             run.Wait(0.6f);
         }
 

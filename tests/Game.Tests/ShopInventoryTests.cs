@@ -39,8 +39,12 @@ namespace GameTests
         static string Text() => (string)Game.Member(Game.Find(typeof(ScTextTyper)), "activeText");
         static void Run(IEnumerator routine) { while (routine.MoveNext()) { } }
 
-        // Hermy walks up to a counter: the engine's trigger calls the detector with Hermy's collider
-        static void HermyAt(GameRun run, string detector) => run.Call("ScDetectorNPCTrigger[" + detector + "].OnTriggerEnter2D", "HermyAtCounter");
+        // Hermy walks up to a counter: the stand-in's physics sends the detector her trigger
+        static void HermyAt(GameRun run, string detector)
+        {
+            UnityEngine.GameObject.Find("HermyAtCounter").transform.position = UnityEngine.GameObject.Find(detector).transform.position;
+            run.Wait(0.1f);
+        }
 
         static void FillBackpack(GameRun run, int freeSlots = 0)
         {

@@ -263,26 +263,28 @@ namespace GameTests
         [Fact]
         public void TheRegisterOpensOnlyWhileItsOwnerIsAtIt()
         {
-            var run = InCrewQuarters(7f);
+            var run = InCrewQuarters(6f);
             var register = (ScStoreRegister)Game.FindNamed("ScStoreRegister[Register]", out _);
-            var detector = run.Get<ScDetectorNPCTrigger>();
-            void Touch(string npc, bool enter) => detector.GetType().GetMethod(enter ? "OnTriggerEnter2D" : "OnTriggerExit2D",
-                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(detector, new object[] { Npc(npc).GetComponentInChildren<ScNPCCollisionCheck>().GetComponent<Collider2D>() });
+            // the register's detector at Hermy's counter, where her walk day puts her to work
+            ((Component)Game.FindNamed("ScDetectorNPCTrigger[RegisterDetector]", out _)).transform.position = new Vector3(2, 0);
+            run.Wait(0.1f);
 
             register.InteractPrimary();
             Assert.Equal("The register is closed.", Text(run));
             Click(run);
-            Touch("Vera", true); // not the owner
-            Assert.False(register.IsRegisterOpen());
-            Touch("Hermy", true); // the physics' trigger: Hermy walks up to her register
+            run.Call("ScTime.SetClock", "420");
+            run.Wait(3); // the stand-in's physics: Hermy walks up to her register
             Assert.True(register.IsRegisterOpen());
             register.InteractPrimary();
             Click(run);
             Assert.Equal("storeBuyWindow", Window());
             run.Call("ScUIManager.CloseWindow");
             run.Wait(1);
-            Touch("Hermy", false);
+            run.Call("ScTime.SetClock", "720");
+            run.Wait(3); // she leaves at noon
+            Assert.False(register.IsRegisterOpen());
+            Npc("Vera").transform.position = new Vector3(2, 0); // not the owner
+            run.Wait(0.1f);
             Assert.False(register.IsRegisterOpen());
         }
     }

@@ -206,6 +206,9 @@ namespace GameTests
             Give(run, "item_1201", 1);
             HotBar(run, 1);
             Click(run, "2.5,1.5");
+            run.game.Execute("press Player/Movement 0,-1"); // a step back: its item drops out of the player's reach
+            run.Wait(0.4f);
+            run.game.Execute("release Player/Movement");
             HotBar(run, 2);
             Click(run, "2.5,1", secondary: true, hold: 1.6f);
             Assert.Null(Tile(2, 1).GetBuildingData());
@@ -427,7 +430,11 @@ namespace GameTests
             Assert.Equal(98f, Stat(PlayerStat.Energy));
             ScItemPickup seed = Object.FindObjectsOfType<ScItemPickup>().Single();
             Assert.Equal("item_1202", seed.GetPickupItem().saveID);
-            run.Call("ScItemPickup[item_1202].OnTriggerEnter2D", "PlayerCharacter"); // the engine's trigger: the player walks over it
+            run.game.Execute("press Player/Movement 1,0"); // the player walks over it, and back
+            run.Wait(0.5f);
+            run.game.Execute("press Player/Movement -1,0");
+            run.Wait(0.5f);
+            run.game.Execute("release Player/Movement");
             run.Wait(1f);
             Assert.Equal("item_1202", Slot(2).ItemID());
 

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine 2D physics (Unity engine): Physics2D raycasts meet the enabled colliders of active objects by their bounds (nothing else is queried), Rigidbody2D and the Collider2D family hold their state, nothing is simulated.
+// Stand-in for UnityEngine 2D physics (Unity engine): Physics2D raycasts meet the enabled colliders of active objects by their bounds (nothing else is queried); each frame a simulated Rigidbody2D moves by its velocity and trigger contacts (circles as circles, other shapes by their bounds) send OnTriggerEnter2D/OnTriggerExit2D; forces and collisions are not simulated.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,6 +20,10 @@ namespace UnityEngine
     public static class Physics2D
     {
         static readonly HashSet<(Collider2D, Collider2D)> ignoredPairs = new HashSet<(Collider2D, Collider2D)>();
+        // the enabled colliders and bodies of active objects, and the trigger contacts of the last step
+        internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+        internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>(), touching = new HashSet<(Collider2D, Collider2D)>();
 
         const int DefaultRaycastLayers = ~(1 << 2); // all but Ignore Raycast
 
@@ -72,16 +77,87 @@ namespace UnityEngine
         }
         public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) =>
             ignoredPairs.Contains((collider1, collider2)) || ignoredPairs.Contains((collider2, collider1));
+
+        // The physics step of a frame (after FixedUpdate): bodies move by their velocity; then a trigger and another collider,
+        // one of them on a body, that start to overlap get OnTriggerEnter2D, and those that part get OnTriggerExit2D.
+        internal static void Simulate(float deltaTime)
+        {
+            foreach (var body in bodies)
+                if (body.simulated && body.bodyType != RigidbodyType2D.Static && body.velocity != Vector2.zero) body.position += body.velocity * deltaTime;
+            if (bodies.Count == 0 && contacts.Count == 0) return;
+            int n = colliders.Count;
+            var live = colliders.ToArray();
+            var attached = new Rigidbody2D[n];
+            var box = new Bounds?[n];
+            for (int i = 0; i < n; i++) attached[i] = live[i].AttachedBody();
+            for (int i = 0; i < n; i++)
+            {
+                if (attached[i] == null || !attached[i].simulated) continue;
+                for (int j = 0; j < n; j++)
+                {
+                    // each pair once, not two colliders of one body, and a collider on a body left out of the simulation is not there
+                    if (j == i || attached[j] == attached[i] || attached[j] != null && (j < i || !attached[j].simulated)) continue;
+                    if (!live[i].isTrigger && !live[j].isTrigger) continue;
+                    if (!Overlap(live[i], box[i] ??= live[i].bounds, live[j], box[j] ??= live[j].bounds) || GetIgnoreCollision(live[i], live[j])) continue;
+                    touching.Add(live[i].CreationId < live[j].CreationId ? (live[i], live[j]) : (live[j], live[i]));
+                }
+            }
+            foreach (var pair in contacts.ToArray())
+                if (!touching.Contains(pair) && contacts.Remove(pair)) Send("OnTriggerExit2D", pair);
+            foreach (var pair in touching)
+                // (not one disabled by an earlier message of this step)
+                if (pair.Item1.isActiveAndEnabled && pair.Item2.isActiveAndEnabled && contacts.Add(pair)) Send("OnTriggerEnter2D", pair);
+            touching.Clear();
+        }
+
+        // circles as circles, the other shapes by their bounds
+        static bool Overlap(Collider2D a, Bounds ba, Collider2D b, Bounds bb)
+        {
+            if (ba.min.x >= bb.max.x || bb.min.x >= ba.max.x || ba.min.y >= bb.max.y || bb.min.y >= ba.max.y) return false;
+            if (a is CircleCollider2D && b is CircleCollider2D) return ((Vector2)(ba.center - bb.center)).magnitude < ba.extents.x + bb.extents.x;
+            if (b is CircleCollider2D) (ba, bb, a) = (bb, ba, b);
+            if (!(a is CircleCollider2D)) return true;
+            Vector2 c = ba.center, nearest = new Vector2(Mathf.Clamp(c.x, bb.min.x, bb.max.x), Mathf.Clamp(c.y, bb.min.y, bb.max.y));
+            return (c - nearest).magnitude < ba.extents.x;
+        }
+
+        // A collider that is disabled, deactivated or destroyed parts from its contacts at once (as Physics2D.callbacksOnDisable).
+        internal static void Part(Collider2D collider)
+        {
+            foreach (var pair in contacts.ToArray())
+                if ((ReferenceEquals(pair.Item1, collider) || ReferenceEquals(pair.Item2, collider)) && contacts.Remove(pair)) Send("OnTriggerExit2D", pair);
+        }
+
+        static void Send(string message, (Collider2D, Collider2D) pair)
+        {
+            Send(message, pair.Item1, pair.Item2);
+            // (a contact that the first side's message ended at once is not entered on the other)
+            if (message == "OnTriggerExit2D" || contacts.Contains(pair)) Send(message, pair.Item2, pair.Item1);
+        }
+
+        // to the collider's object and, if it is another, its body's object (disabled scripts too, as Unity does)
+        static void Send(string message, Collider2D self, Collider2D other)
+        {
+            if (!self) return;
+            self.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            var body = self.AttachedBody();
+            if (body != null && body.gameObject != self.gameObject) body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+        }
+
+        internal static void Reset() { contacts.Clear(); touching.Clear(); colliders.Clear(); bodies.Clear(); }
     }
 
     public class Rigidbody2D : Component
     {
+        internal override void OnEnableInternal() => Physics2D.bodies.Add(this);
+        internal override void OnDisableInternal() => Physics2D.bodies.Remove(this);
+
         public Vector2 velocity { get; set; }
         public RigidbodyType2D bodyType { get; set; }
         public bool simulated { get; set; } = true;
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public void MovePosition(Vector2 position) => this.position = position;
-        // No simulation: forces are not integrated.
+        // Forces are not integrated.
         public void AddForce(Vector2 force) { }
         public void AddForce(Vector2 force, ForceMode2D mode) { }
         public void AddRelativeForce(Vector2 relativeForce) { }
@@ -94,6 +170,18 @@ namespace UnityEngine
         public Vector2 offset { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
         public bool OverlapPoint(Vector2 point) => false;
+        internal override void OnEnableInternal() => Physics2D.colliders.Add(this);
+        internal override void OnDisableInternal() { Physics2D.colliders.Remove(this); Physics2D.Part(this); }
+        // the body on this object or the nearest one above it
+        internal Rigidbody2D AttachedBody()
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var body = t.gameObject.GetComponent<Rigidbody2D>();
+                if (body != null) return body;
+            }
+            return null;
+        }
     }
 
     public class BoxCollider2D : Collider2D
