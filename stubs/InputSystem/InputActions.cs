@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.InputSystem's actions (InputAction and its CallbackContext, InputActionMap, InputActionAsset, InputActionReference, InputBinding, InputControlScheme, IInputActionCollection2) and Utilities.ReadOnlyArray (Unity Input System package): actions built from the asset JSON, enabled per action and map, raising started/performed/canceled with the value the host gave.
+// Stand-in for UnityEngine.InputSystem's actions (InputAction and its CallbackContext, InputActionMap, InputActionAsset, InputActionReference, InputBinding, InputControlScheme, IInputActionCollection2) and Utilities.ReadOnlyArray (Unity Input System package): actions built from the asset JSON, enabled per action and map, raising started/performed/canceled with the value the host gave, a press counting in the frame of its callbacks.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -112,9 +112,9 @@ namespace UnityEngine.InputSystem
         }
 
         public bool IsPressed() => m_Enabled && m_InProgress;
-        public bool WasPressedThisFrame() => m_Enabled && m_PressedFrame == Time.frameCount;
-        public bool WasReleasedThisFrame() => m_Enabled && m_ReleasedFrame == Time.frameCount;
-        public bool WasPerformedThisFrame() => m_Enabled && m_PerformedFrame == Time.frameCount;
+        public bool WasPressedThisFrame() => m_Enabled && m_PressedFrame == InputSystem.currentFrame;
+        public bool WasReleasedThisFrame() => m_Enabled && m_ReleasedFrame == InputSystem.currentFrame;
+        public bool WasPerformedThisFrame() => m_Enabled && m_PerformedFrame == InputSystem.currentFrame;
         public bool triggered => WasPerformedThisFrame();
 
         public override string ToString() => (actionMap != null ? actionMap.name + "/" : "") + name;
@@ -125,13 +125,18 @@ namespace UnityEngine.InputSystem
             m_Value = value ?? (m_Type == "Button" ? (object)1f : null);
             m_PerformedFrame = InputSystem.inputFrame;
             var ctx = new CallbackContext(this);
-            if (!m_InProgress)
+            InputSystem.s_CallbackDepth++;
+            try
             {
-                m_InProgress = true;
-                m_PressedFrame = InputSystem.inputFrame;
-                started?.Invoke(ctx);
+                if (!m_InProgress)
+                {
+                    m_InProgress = true;
+                    m_PressedFrame = InputSystem.inputFrame;
+                    started?.Invoke(ctx);
+                }
+                performed?.Invoke(ctx);
             }
-            performed?.Invoke(ctx);
+            finally { InputSystem.s_CallbackDepth--; }
             return true;
         }
 
@@ -147,7 +152,9 @@ namespace UnityEngine.InputSystem
             if (!m_InProgress) return;
             m_InProgress = false;
             m_ReleasedFrame = InputSystem.inputFrame;
-            canceled?.Invoke(new CallbackContext(this));
+            InputSystem.s_CallbackDepth++;
+            try { canceled?.Invoke(new CallbackContext(this)); }
+            finally { InputSystem.s_CallbackDepth--; }
             m_Value = null;
         }
     }

@@ -78,8 +78,11 @@ namespace UnityEngine.InputSystem
         }
 
         // Input given between frames belongs to the next frame (as Unity reads input at the start of a frame):
-        // an action pressed now reports WasPressedThisFrame during that frame only.
+        // an action pressed now reports WasPressedThisFrame in its own callbacks and during that frame only.
         internal static int inputFrame => Time.frameCount + 1;
+        internal static int s_CallbackDepth;
+        // the frame that the input queries answer for: the input's own frame while its callbacks run
+        internal static int currentFrame => s_CallbackDepth > 0 ? inputFrame : Time.frameCount;
 
         internal static IEnumerable<InputDevice> AllDevices => s_Devices;
 
