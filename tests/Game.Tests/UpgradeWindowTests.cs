@@ -83,7 +83,7 @@ namespace GameTests
         {
             ScInventoryManager.Instance.AddItemToInventory(Day.Asset<ScItemData>(run, "item_1214"), 1, TrackAction.Found);
             Day.Settle(run);
-            foreach (string line in new[] { "press Player/Btn1", "release Player/Btn1", "mouse 2.5,1.5", "wait 0.2",
+            foreach (string line in new[] { "press Player/Btn1", "release Player/Btn1", "mouse " + WorldJobsTests.OnScreen("2.5,1.5"), "wait 0.2",
                 "press Player/PrimaryAction", "wait 0.1", "release Player/PrimaryAction", "wait 1.5" })
                 run.game.Execute(line); // the pod in hand is placed at cell (2,1)
             run.Call("ScBuildingOptions[PodOptions].InteractPrimary");

@@ -37,11 +37,20 @@ namespace GameTests
 
         static ScItemData Item(GameRun run, string name) => run.game.data.All<ScItemData>().Single(i => i.name == name);
 
+        // the screen point where the camera shows a world point "x,y" (an object's name stays)
+        internal static string OnScreen(string where)
+        {
+            if (!where.Contains(',')) return where;
+            float[] xy = where.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            Vector3 point = Camera.main.WorldToScreenPoint(new Vector3(xy[0], xy[1]));
+            return System.FormattableString.Invariant($"{point.x},{point.y}");
+        }
+
         // the mouse over a point or an object, a click of the primary (or secondary) button, the action's clip played out
         static void Click(GameRun run, string where, bool secondary = false, float hold = 0.1f)
         {
             string button = secondary ? "Player/SecondaryAction" : "Player/PrimaryAction";
-            run.game.Execute("mouse " + where);
+            run.game.Execute("mouse " + OnScreen(where));
             run.Wait(0.2f);
             run.game.Execute("press " + button);
             run.Wait(hold);

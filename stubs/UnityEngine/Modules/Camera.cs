@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine camera and canvas types (Unity engine): Camera (Camera.main, identity-like screen/world conversions), Canvas, CanvasGroup: state holders, nothing is drawn.
+// Stand-in for UnityEngine camera and canvas types (Unity engine): Camera (Camera.main, screen/world conversions about its position at the screen's centre), Canvas, CanvasGroup: state holders, nothing is drawn.
 using System.Linq;
 
 namespace UnityEngine
@@ -13,10 +13,23 @@ namespace UnityEngine
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
 
-        // No projection: a screen point is taken as the world point and back, keeping the depth given.
-        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
-        public Ray ScreenPointToRay(Vector3 pos) => new Ray(new Vector3(pos.x, pos.y, transform.position.z), Vector3.forward);
+        // About the camera's position, the camera at the screen's centre, a screen pixel to a world unit (the stand-in's camera
+        // follows no one, so the scene's whole layout stays on the screen); a screen point's depth is its distance in front of the camera.
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + position.x - pixelWidth * 0.5f, c.y + position.y - pixelHeight * 0.5f, c.z + position.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(pixelWidth * 0.5f + position.x - c.x, pixelHeight * 0.5f + position.y - c.y, position.z - c.z);
+        }
+        public Ray ScreenPointToRay(Vector3 pos)
+        {
+            Vector3 p = ScreenToWorldPoint(pos);
+            return new Ray(new Vector3(p.x, p.y, transform.position.z), Vector3.forward);
+        }
     }
 
     public class Canvas : Behaviour
