@@ -14,7 +14,7 @@ namespace GameHost
 {
     // Unity's part: loads the game's data, registers its scenes, starts the first scene (MenuSplash), runs frames and
     // passes on the player's input, typed as lines:
-    //   wait SECONDS | press MAP/ACTION [VALUE] | release MAP/ACTION | mouse X,Y|OBJECT | key <Device>/control | call TYPE[[OBJECT]].METHOD [ARGS: number, enum, asset or object name, x,y(,z), null...] | show TYPE[[OBJECT]][.MEMBER...] | show UnityEngine.TYPE.STATIC | find TYPE | scenes | quit
+    //   wait SECONDS | press MAP/ACTION [VALUE] | release MAP/ACTION | mouse X,Y|OBJECT | type [FIELD] TEXT | key <Device>/control | call TYPE[[OBJECT]].METHOD [ARGS: number, enum, asset or object name, x,y(,z), null...] | show TYPE[[OBJECT]][.MEMBER...] | show UnityEngine.TYPE.STATIC | find TYPE | scenes | quit
     public class Game
     {
         public const float Step = 1f / 30f;
@@ -190,6 +190,26 @@ namespace GameHost
             return null;
         }
 
+        // The player types into the input field that has focus (else the one of the window in front, or the one showing), or
+        // into the named one, as a keyboard would: the field takes focus, what it held is selected and replaced key by key,
+        // each raising its value events.
+        public string TypeText(string rest)
+        {
+            var fields = Object.FindObjectsOfType<TMPro.TMP_InputField>();
+            int space = rest.IndexOf(' ');
+            TMPro.TMP_InputField field = space > 0 ? fields.FirstOrDefault(f => f.name == rest.Substring(0, space)) : null;
+            Transform front = ScUIManager.Instance != null && ScUIManager.Instance.currentWnd != null ? ScUIManager.Instance.currentWnd.transform : null;
+            var inFront = fields.Where(f => front != null && f.transform.IsChildOf(front)).ToArray();
+            if (field != null) rest = rest.Substring(space + 1).Trim();
+            else field = fields.FirstOrDefault(f => f.isFocused) ?? (inFront.Length == 1 ? inFront[0] : fields.Length == 1 ? fields[0] : null);
+            if (field == null) return "no input field has focus; showing: " + string.Join(", ", fields.Select(f => f.name));
+            string text = rest.Length >= 2 && rest.StartsWith("\"") && rest.EndsWith("\"") ? rest.Substring(1, rest.Length - 2) : rest;
+            if (!field.isFocused) field.ActivateInputField();
+            if (field.text.Length > 0) field.text = "";
+            foreach (char key in text) field.text += key;
+            return null;
+        }
+
         static object ParseValue(string value)
         {
             if (value == null) return null;
@@ -217,6 +237,7 @@ namespace GameHost
                     return string.Join("\n", Object.FindObjectsOfType(GameData.GameAssembly.GetType(rest[0]) ?? typeof(Object).Assembly.GetTypes().First(t => t.Name == rest[0]), true)
                         .Cast<Component>().Select(c => Path(c.transform) + (c.gameObject.activeInHierarchy ? "" : " (inactive)")));
                 case "mouse": return Mouse(rest[0]);
+                case "type": return TypeText(line.Trim().Substring(4).Trim());
                 // the player presses a device's control, e.g. "<Keyboard>/n", while a rebinding waits for one
                 case "key": return UnityEngine.InputSystem.InputSystem.CompletePendingRebind(rest[0]) ? null : "no rebinding took " + rest[0];
                 case "scenes":
