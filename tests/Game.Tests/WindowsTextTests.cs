@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace GameTests
+{
+    // Issue 19: windows and texts laid out as the scenes would, from the host's start with its input.
+    public class WindowsTextTests
+    {
+        [Fact]
+        public void QueuedNotificationsShowOneAfterTheOtherAndCloseByThemselves()
+        {
+            var run = new GameRun();
+            run.Call("ScWndMainMenu.StartNewGame");
+            Assert.True(run.game.WaitUntil(() => Day.In("RoomYourRoom"), 60f));
+            var widget = run.Get<ScWidgetNotification>();
+            var text = Day.Field<TMPro.TextMeshProUGUI>(Day.Field<ScTextTyper>(widget, "notifyTyper"), "textUI");
+            ScNotificationManager.Instance.AddNotification("night_mode", null, true);
+            ScNotificationManager.Instance.AddNotification("midnight_warning", null, true);
+            var shown = new List<string>();
+            Assert.True(run.game.WaitUntil(() =>
+            {
+                if (widget.gameObject.activeSelf && (shown.Count == 0 || shown[^1] != text.text)) shown.Add(text.text);
+                return shown.Count == 3 && !widget.gameObject.activeSelf;
+            }, 15f), string.Join(" | ", shown));
+            // the room's own "A new day begins." (on the ship at 6:00), then the two queued ones
+            Assert.Equal(new[] { "A new day begins.", "Night has fallen.", "It's almost midnight. Time for bed." }, shown);
+        }
+    }
+}
