@@ -160,6 +160,9 @@ namespace GameHost
                 ConstructorInfo ctor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(c => c.GetParameters().Length).First();
                 obj = (Object)ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
                 obj.name = name;
+                // an input action's reference ("Player/PrimaryAction") holds that action of the input actions asset
+                if (obj is UnityEngine.InputSystem.InputActionReference reference && assets.TryGetValue("PlayerInputActions", out ScriptableObject actions)
+                    && ((UnityEngine.InputSystem.InputActionAsset)actions).FindAction(name, false) is UnityEngine.InputSystem.InputAction action) reference.Set(action);
                 placeholders[key] = obj;
             }
             return obj;

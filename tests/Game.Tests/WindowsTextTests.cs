@@ -25,5 +25,23 @@ namespace GameTests
             // the room's own "A new day begins." (on the ship at 6:00), then the two queued ones
             Assert.Equal(new[] { "A new day begins.", "Night has fallen.", "It's almost midnight. Time for bed." }, shown);
         }
+
+        [Fact]
+        public void AVolumeButtonChangesTheMixerAtOnceDownToItsMinimum()
+        {
+            var run = Day.Start();
+            Day.Press(run, "HotKeys/BtnSettings");
+            run.Wait(1f);
+            var tab = run.Get<ScWndSettingsTabMain>();
+            var mixer = Day.Field<UnityEngine.Audio.AudioMixer>(ScGameManager.Instance.GetAudioManager(), "masterMixer");
+            run.Call("ScWndSettingsTabMain.DecreaseMusicVolume"); // the slider's change calls ChangeMusicVolume
+            Assert.True(mixer.GetFloat("musicVol", out float volume));
+            Assert.Equal(UnityEngine.Mathf.Log(0.9f) * 20, volume, 3);
+            for (int i = 0; i < 10; i++) run.Call("ScWndSettingsTabMain.DecreaseMusicVolume");
+            Assert.Equal(0.001f, Day.Field<UnityEngine.UI.Slider>(tab, "musicVolume").value);
+            Assert.True(mixer.GetFloat("musicVol", out volume));
+            Assert.Equal(UnityEngine.Mathf.Log(0.001f) * 20, volume, 3);
+            Assert.True(Day.Field<ScSelectableUI>(tab, "btnMusicMinus").IsDisabled());
+        }
     }
 }
