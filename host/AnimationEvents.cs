@@ -16,11 +16,17 @@ namespace GameHost
     // "boolean" with its "value", receiver ("Method" on the owner, or "Type.Method"), delay; "integer" with "equals" (a number or
     // Enum.member) plays the clip only for that value of the animator's integer; "args" for a "Type.Method" receiver, where
     // "$int:NAME" is the animator's integer NAME when the clip started ("parameter": NAME is args ["$int:NAME"]). Every rule that waits for a trigger sees it.
+    // A timeline ("signals", the owner's PlayableDirector as animator) plays its signals in order, each at its time
+    // {"at", "receiver", "args"}, its time running only while it plays (a line of text pauses it); the rule of the
+    // timeline's "scene", else the one without a scene.
     public class AnimationEvents
     {
-        class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals, parameter; public string[] args; public bool enabled, value; public float delay; }
+        class Signal { public float at; public string receiver; public string[] args; }
+        class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals, parameter, scene; public string[] args; public bool enabled, value; public float delay; public List<Signal> signals; }
         readonly List<Rule> rules = new List<Rule>();
-        readonly List<(float at, Rule rule, Object owner, string[] args)> due = new List<(float, Rule, Object, string[])>();
+        readonly List<(float at, Rule rule, Object owner, string receiver, string[] args)> due = new List<(float, Rule, Object, string, string[])>();
+        // the next signal of each timeline
+        readonly Dictionary<PlayableDirector, int> nextSignal = new Dictionary<PlayableDirector, int>();
         // (rule, owner) whose clip plays, with the times its animator had been switched on then: switched off and on again
         // within one frame, the clip starts again
         readonly Dictionary<(Rule, Object), int> running = new Dictionary<(Rule, Object), int>();
@@ -46,14 +52,19 @@ namespace GameHost
                     {
                         seen.Add((animator, rule.trigger));
                         if (rule.integer == null || animator.GetInteger(rule.integer) == IntegerValue(rule.equals))
-                            due.Add((clock + rule.delay, rule, found, (rule.args ?? (rule.parameter != null ? new[] { "$int:" + rule.parameter } : null))?.Select(a => a.StartsWith("$int:") ? animator.GetInteger(a.Substring(5)).ToString() : a).ToArray()));
+                            due.Add((clock + rule.delay, rule, found, rule.receiver, (rule.args ?? (rule.parameter != null ? new[] { "$int:" + rule.parameter } : null))?.Select(a => a.StartsWith("$int:") ? animator.GetInteger(a.Substring(5)).ToString() : a).ToArray()));
                     }
                     // a bool parameter set to the rule's value starts the clip
                     if (rule.boolean != null)
                     {
                         bool now = holder is Animator withBool && withBool != null && withBool.GetBool(rule.boolean);
-                        if (lastBool.TryGetValue((rule, found), out bool before) && before != now && now == rule.value) due.Add((clock + rule.delay, rule, found, rule.args));
+                        if (lastBool.TryGetValue((rule, found), out bool before) && before != now && now == rule.value) due.Add((clock + rule.delay, rule, found, rule.receiver, rule.args));
                         lastBool[(rule, found)] = now;
+                        continue;
+                    }
+                    if (rule.signals != null)
+                    {
+                        if (holder is PlayableDirector director && director != null && director.state == PlayState.Playing && PlaysHere(rule, found)) Play(director, rule, found, step);
                         continue;
                     }
                     bool playing = rule.enabled ? found.gameObject.activeInHierarchy && (rule.animator == null || holder is Animator shown && shown != null)
@@ -62,12 +73,13 @@ namespace GameHost
                     if (rule.trigger == null && playing && (!running.TryGetValue((rule, found), out int started) || started != starts))
                     {
                         running[(rule, found)] = starts;
-                        due.Add((clock + rule.delay, rule, found, rule.args));
+                        due.Add((clock + rule.delay, rule, found, rule.receiver, rule.args));
                     }
                     if (!playing) running.Remove((rule, found));
                 }
             }
             foreach (var (animator, trigger) in seen) animator.ResetTrigger(trigger);
+            foreach (PlayableDirector gone in nextSignal.Keys.Where(d => d == null).ToList()) nextSignal.Remove(gone);
             foreach (var item in due.Where(d => d.at <= clock).ToList())
             {
                 due.Remove(item);
@@ -75,14 +87,30 @@ namespace GameHost
                 // as in Unity, an exception in an animation event is logged and the frame goes on
                 try
                 {
-                    if (item.rule.receiver.Contains('.')) game.Call(item.rule.receiver, item.args ?? new string[0]);
-                    else item.owner.GetType().GetMethod(item.rule.receiver, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(item.owner, null);
+                    if (item.receiver.Contains('.')) game.Call(item.receiver, item.args ?? new string[0]);
+                    else item.owner.GetType().GetMethod(item.receiver, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(item.owner, null);
                 }
                 catch (TargetInvocationException e)
                 {
                     Debug.LogException(e.InnerException);
                 }
             }
+        }
+
+        bool PlaysHere(Rule rule, Component owner) => rule.scene != null ? rule.scene == owner.gameObject.scene.name
+            : !rules.Any(r => r.signals != null && r.owner == rule.owner && r.scene == owner.gameObject.scene.name);
+
+        // the timeline runs on by a frame up to its next signal, which is sent when its time comes (one a frame, so that
+        // a signal that pauses the timeline holds the next ones)
+        void Play(PlayableDirector director, Rule rule, Component owner, float step)
+        {
+            int next = nextSignal.TryGetValue(director, out int n) ? n : 0;
+            if (next >= rule.signals.Count) return;
+            Signal signal = rule.signals[next];
+            director.time = Math.Min(director.time + step, signal.at);
+            if (director.time < signal.at) return;
+            nextSignal[director] = next + 1;
+            due.Add((clock, rule, owner, signal.receiver, signal.args));
         }
 
         static int IntegerValue(string value)
