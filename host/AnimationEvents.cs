@@ -16,15 +16,19 @@ namespace GameHost
     // "boolean" with its "value", receiver ("Method" on the owner, or "Type.Method"), delay; "integer" with "equals" (a number or
     // Enum.member) plays the clip only for that value of the animator's integer; "args" for a "Type.Method" receiver, where
     // "$int:NAME" is the animator's integer NAME when the clip started ("parameter": NAME is args ["$int:NAME"]). Every rule that waits for a trigger sees it.
+    // "floats": {"x": 1} plays the clip only for those values of the animator's floats (the clip of a blend tree); a "trigger" with a
+    // "boolean": the clip that the trigger started ends when the boolean turns to its "value" (a held action's end); "scene": only the
+    // owner in that scene (one cinematic's timeline).
     public class AnimationEvents
     {
-        class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals, parameter; public string[] args; public bool enabled, value; public float delay; }
+        class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals, parameter, scene; public string[] args; public bool enabled, value; public float delay; public Dictionary<string, float> floats; }
         readonly List<Rule> rules = new List<Rule>();
         readonly List<(float at, Rule rule, Object owner, string[] args)> due = new List<(float, Rule, Object, string[])>();
         // (rule, owner) whose clip plays, with the times its animator had been switched on then: switched off and on again
         // within one frame, the clip starts again
         readonly Dictionary<(Rule, Object), int> running = new Dictionary<(Rule, Object), int>();
         readonly Dictionary<(Rule, Object), bool> lastBool = new Dictionary<(Rule, Object), bool>();
+        readonly HashSet<(Rule, Object)> holding = new HashSet<(Rule, Object)>();
         float clock;
 
         public void Load(JArray list)
@@ -41,18 +45,23 @@ namespace GameHost
                 Type ownerType = GameData.GameAssembly.GetType(rule.owner, true);
                 foreach (Component found in Object.FindObjectsOfType(ownerType, true).Cast<Component>())
                 {
+                    if (rule.scene != null && found.gameObject.scene.name != rule.scene) continue;
                     object holder = rule.animator == "$self" ? found.GetComponent<Animator>() : rule.animator == null ? null : Game.Member(found, rule.animator);
                     if (rule.trigger != null && holder is Animator animator && animator != null && animator.IsTriggerSet(rule.trigger))
                     {
                         seen.Add((animator, rule.trigger));
-                        if (rule.integer == null || animator.GetInteger(rule.integer) == IntegerValue(rule.equals))
-                            due.Add((clock + rule.delay, rule, found, (rule.args ?? (rule.parameter != null ? new[] { "$int:" + rule.parameter } : null))?.Select(a => a.StartsWith("$int:") ? animator.GetInteger(a.Substring(5)).ToString() : a).ToArray()));
+                        if ((rule.integer == null || animator.GetInteger(rule.integer) == IntegerValue(rule.equals)) && (rule.floats == null || rule.floats.All(f => animator.GetFloat(f.Key) == f.Value)))
+                        {
+                            if (rule.boolean != null) holding.Add((rule, found));
+                            else due.Add((clock + rule.delay, rule, found, (rule.args ?? (rule.parameter != null ? new[] { "$int:" + rule.parameter } : null))?.Select(a => a.StartsWith("$int:") ? animator.GetInteger(a.Substring(5)).ToString() : a).ToArray()));
+                        }
                     }
-                    // a bool parameter set to the rule's value starts the clip
+                    // a bool parameter set to the rule's value starts the clip (or ends the one that the rule's trigger started)
                     if (rule.boolean != null)
                     {
                         bool now = holder is Animator withBool && withBool != null && withBool.GetBool(rule.boolean);
-                        if (lastBool.TryGetValue((rule, found), out bool before) && before != now && now == rule.value) due.Add((clock + rule.delay, rule, found, rule.args));
+                        if (lastBool.TryGetValue((rule, found), out bool before) && before != now && now == rule.value && (rule.trigger == null || holding.Remove((rule, found))))
+                            due.Add((clock + rule.delay, rule, found, rule.args));
                         lastBool[(rule, found)] = now;
                         continue;
                     }

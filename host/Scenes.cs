@@ -35,6 +35,8 @@ namespace GameHost
             animationEvents = (JArray)settings["animationEvents"];
         }
 
+        static Vector3 At(JArray position) => new Vector3((float)position[0], (float)position[1], position.Count > 2 ? (float)position[2] : 0f);
+
         public void RegisterAll()
         {
             foreach (var scene in layout.Properties())
@@ -44,14 +46,16 @@ namespace GameHost
             }
         }
 
-        // A scene: root objects, each with components (by class name), a tag, a "position" [x, y(, z)], a physics "layer", values for this object's components ("set"),
-        // and child doors ([name, class] or [name, class, {values}], for ScDoorController; several lists add up); "under": the name of
-        // an object of the loaded scenes that this one is a child of (a button inside a window), made when the roots before it are wired.
+        // A scene: root objects, each with components (by class name), a tag, a "position" [x, y(, z)], a physics "layer", the shape of
+        // its colliders ("collider", SceneWiring.Place), values for this object's components ("set"), and child doors ([name, class] or
+        // [name, class, {values}], for ScDoorController; several lists add up; "ScDoorStandard+BoxCollider2D": a door with the collider
+        // that the player clicks, its "position" and "collider" among the values); "under": the name of an object of the loaded scenes that this one is
+        // a child of (a button inside a window, a register's detector), made when the roots before it are wired.
         void Build(JObject spec)
         {
             var roots = new List<(GameObject, JObject, Func<GameObject>)>();
             var doorValues = new List<(Component, JObject)>();
-            var layered = new List<(GameObject, string)>();
+            var placed = new List<(Func<GameObject>, JObject, JArray)>();
             foreach (var obj in spec.Properties())
             {
                 var types = new List<Type>();
@@ -61,12 +65,13 @@ namespace GameHost
                 JObject set = null;
                 JArray position = null;
                 string under = null;
-                string layer = null;
+                var place = new JObject();
                 foreach (JToken part in (JArray)obj.Value)
                 {
                     if (part is JObject options)
                     {
-                        layer = (string)options["layer"] ?? layer;
+                        if (options["layer"] != null) place["layer"] = options["layer"];
+                        if (options["collider"] != null) place["collider"] = options["collider"];
                         position = (JArray)options["position"] ?? position;
                         if (options["doors"] is JArray more) doors.AddRange(more.Cast<JArray>());
                         tag = (string)options["tag"] ?? tag;
@@ -79,29 +84,38 @@ namespace GameHost
                 if (under != null)
                 {
                     string name = obj.Name;
-                    roots.Add((null, set, () => wiring.Make(name, ((GameObject)Object.FindObjectsOfType(typeof(GameObject), true).First(g => g.name == under)).transform, types.ToArray())));
+                    GameObject made = null;
+                    roots.Add((null, set, () => made = wiring.Make(name, ((GameObject)Object.FindObjectsOfType(typeof(GameObject), true).First(g => g.name == under)).transform, types.ToArray())));
+                    placed.Add((() => made, place, position));
                     continue;
                 }
                 GameObject go = wiring.Make(obj.Name, parent, types.ToArray());
                 if (tag != null) go.tag = tag;
-                if (position != null) go.transform.position = new Vector3((float)position[0], (float)position[1], position.Count > 2 ? (float)position[2] : 0f);
+                if (position != null) go.transform.position = At(position);
                 foreach (JArray door in doors)
                 {
-                    // [name, class] or [name, class, {values for this door}]
-                    GameObject doorObj = wiring.Make((string)door[0], go.transform, GameData.GameAssembly.GetType((string)door[1], true));
-                    if (door.Count > 2) doorValues.Add((doorObj.GetComponent(GameData.GameAssembly.GetType((string)door[1], true)), (JObject)door[2]));
+                    // [name, class] or [name, class, {values for this door}]; "Class+Collider": the door's components
+                    Type[] doorTypes = ((string)door[1]).Split('+').Select(SceneWiring.TypeNamed).ToArray();
+                    GameObject doorObj = wiring.Make((string)door[0], go.transform, doorTypes);
+                    if (door.Count > 2 && door[2]["position"] is JArray doorAt) doorObj.transform.position = At(doorAt);
+                    if (door.Count > 2) doorValues.Add((doorObj.GetComponent(doorTypes[0]), (JObject)door[2]));
+                    placed.Add((() => doorObj, door.Count > 2 ? (JObject)door[2] : null, null));
                 }
                 roots.Add((go, set, null));
-                if (layer != null) layered.Add((go, layer));
+                placed.Add((() => go, place, null));
             }
             foreach (var (go, set, later) in roots)
             {
                 wiring.Wire(go ?? later(), 0, set);
             }
             foreach (var (door, values) in doorValues) data.Populate(door, values);
-            // "layer": the physics layer of the object and all its parts (the player's colliders are on one that its own ray skips)
-            foreach (var (go, layer) in layered)
-                foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = LayerMask.NameToLayer(layer);
+            // "layer": the physics layer of the object and all its parts (the player's colliders are on one that its own ray skips); "collider": their
+            // shape; a part made under another object is put at its "position" in the world
+            foreach (var (go, place, at) in placed)
+            {
+                if (at != null) go().transform.position = At(at);
+                SceneWiring.Place(go(), place);
+            }
             wiring.LayOutPendingPrefabs();
         }
     }
