@@ -1,0 +1,39 @@
+using System.Linq;
+using GameHost;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace GameTests
+{
+    // Issue 18: world objects laid out as a scene holds them (src/Data/Scenes/jobs9-13.json), each in its own place with its
+    // own collider, reached by the player's ray: the mouse over the object, the primary button pressed.
+    public class WorldLayoutTests
+    {
+        static void Press(GameRun run, string over, float hold = 0.1f)
+        {
+            run.game.Execute("mouse " + over);
+            run.Wait(0.2f);
+            run.game.Execute("press Player/PrimaryAction");
+            run.Wait(hold);
+            run.game.Execute("release Player/PrimaryAction");
+            run.Wait(1f);
+        }
+
+        static string Line(GameRun run) => (string)Game.Member(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText");
+
+        [Fact]
+        public void ThePlayersRayMeetsTheRegisterInItsPlaceNotItsDetector()
+        {
+            var run = new GameRun();
+            run.Call("ScWndMainMenu.StartNewGame");
+            Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == "RoomYourRoom", 60f));
+            run.Wait(3f);
+            run.game.Execute("press Player/Movement 1,1"); // up to the counters
+            run.Wait(1f);
+            run.game.Execute("release Player/Movement");
+            Press(run, "StoreRegister");
+            Assert.Equal("The register is closed.", Line(run)); // Hermy is not at the counter
+        }
+    }
+}
