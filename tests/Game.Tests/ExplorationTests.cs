@@ -428,8 +428,14 @@ namespace GameTests
         static ScMicrobeRhythmMain FindMicrobe(GameRun run)
         {
             Assert.Equal(1, ScGameManager.Instance.GetMicrobeManager().GetMicrobeCount());
-            run.Call("ScMicrobeWorldObj.SetDistanceAndDirection");
-            run.Call("ScMicrobeWorldObj.InteractWithToolStop"); // the detector's hit, as MicrobeDetectorComplete passes it on
+            // the player, at the shuttle, stands on the microbe (its collider on the Water layer that the detector's ray looks at)
+            Assert.True(ScInventoryManager.Instance.AddItemToInventory(Asset<ScItemData>(run, "item_387"), 1, TrackAction.Found, true));
+            run.Call("ScPlayerEquippedManager.EquipSlot", "0");
+            run.game.Execute("mouse 4,4");
+            run.Wait(0.2f);
+            run.game.Execute("press Player/PrimaryAction"); // the detector
+            run.Wait(0.1f);
+            run.game.Execute("release Player/PrimaryAction");
             Assert.True(run.game.WaitUntil(() => run.Get<ScMicrobeRhythmMain>() != null && Get<bool>(run.Get<ScMicrobeRhythmMain>(), "startPlaying"), 20f));
             Assert.Equal(0, ScGameManager.Instance.GetMicrobeManager().GetMicrobeCount());
             return run.Get<ScMicrobeRhythmMain>();
@@ -440,7 +446,9 @@ namespace GameTests
         {
             var run = AtBaseCamp();
             ScMicrobeRhythmMain game = FindMicrobe(run);
-            run.game.Execute("press Player/PrimaryAction"); // on the beat: a perfect hit fills the DNA bar at once
+            // the pulse shrinks from its starting scale to the Perfect ring (0.9-1.09): on the beat, a perfect hit fills the DNA bar at once
+            Assert.True(run.game.WaitUntil(() => Get<Transform>(run.Get<ScMicrobeRhythmPulse>(), "localPulseTransform").localScale.x < 1.05f, 5f));
+            run.game.Execute("press Player/PrimaryAction");
             run.Wait(0.1f);
             run.game.Execute("release Player/PrimaryAction");
             Assert.Equal(1f, Get<float>(game, "perfectHits"));
@@ -513,11 +521,19 @@ namespace GameTests
             return run;
         }
 
-        static void Shoot(GameRun run)
+        // the laser pressed at the enemy (held to charge): its clip's fire event shoots when the button is let go
+        static ScProjectile Shoot(GameRun run, float hold = 0.1f)
         {
-            run.Call("ScPlayerAnimReceiver.FireLaser", "Right"); // the laser clip's event
+            run.game.Execute("mouse Enemy");
+            run.Wait(0.2f);
+            run.game.Execute("press Player/PrimaryAction");
+            run.Wait(hold);
+            run.game.Execute("release Player/PrimaryAction");
+            run.Wait(0.3f);
+            ScProjectile shot = Object.FindObjectsOfType<ScProjectile>().Where(p => !(p is ScEnemyProjectile)).OrderBy(p => Get<float>(p, "timePast")).First();
             run.Call("ScDetectorProjectile[Enemy].OnTriggerEnter2D", "ScProjectile0(Clone)"); // the shot reaches the enemy
             run.Wait(0.6f);
+            return shot;
         }
 
         [Fact]
@@ -529,10 +545,15 @@ namespace GameTests
             ScEnemyBhvr enemy = run.Get<ScEnemyBhvr>();
             Assert.Equal(20f, enemy.GetEnemyCurrentHealth());
 
-            Shoot(run);
+            Assert.Equal(10f, Shoot(run).GetProjectileDamageAmount());
             Assert.Equal(10f, enemy.GetEnemyCurrentHealth()); // the laser gun's damage
             Assert.NotEqual(EnemyState.dead, enemy.GetEnemyState());
-            Shoot(run);
+            // hit, it turns on the player and fires its shot back, which hurts as it reaches the player
+            Assert.True(run.game.WaitUntil(() => Object.FindObjectsOfType<ScEnemyProjectile>().Any(), 5f));
+            run.Call("ScEnemyProjectile[EnemyProjectile(Clone)].OnTriggerEnter2D", "PlayerCharacter");
+            Assert.Equal(90f, Stat(PlayerStat.Health));
+            run.Wait(1f);
+            Assert.Equal(20f, Shoot(run, hold: 1.3f).GetProjectileDamageAmount()); // held: a charged shot
             Assert.Equal(EnemyState.dead, enemy.GetEnemyState());
             run.Wait(1.5f);
             Assert.Equal(1, Get<Dictionary<string, int>>(ScTrackerManager.Instance.GetTrackerSave(), "enemiesDict")["enemy_013"]);

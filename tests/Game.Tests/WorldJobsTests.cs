@@ -434,6 +434,9 @@ namespace GameTests
             HotBar(run, 2);
             Click(run, "Debris(Clone)", hold: 2f);
             Assert.Equal(TileOccupiedBy.Nothing, Tile(7, 4).GetTileOccupiedBy());
+            float energy = Stat(PlayerStat.Energy);
+            run.Wait(2.5f);
+            Assert.Equal(energy, Stat(PlayerStat.Energy)); // the ray stopped with the release: no more drain
             Assert.Equal("item_004", Object.FindObjectsOfType<ScItemPickup>().Single().GetPickupItem().saveID);
         }
 
