@@ -415,7 +415,7 @@ namespace GameTests
         // ---------------------------------------------------------------- job 33: microbes
 
         // the base camp of Utopia, where one microbe (item_500, a Good one) lives on the walkable tile
-        static GameRun AtBaseCamp()
+        internal static GameRun AtBaseCamp()
         {
             var run = AtVehicleBayOverUtopia();
             CloseAll(run);

@@ -35,5 +35,27 @@ namespace GameTests
             Press(run, "StoreRegister");
             Assert.Equal("The register is closed.", Line(run)); // Hermy is not at the counter
         }
+
+        // three pieces in already; the fourth and the fifth placed by the player, each relic cinematic's end raising the index
+        [Fact]
+        public void TheLastTwoPlacedPiecesOpenTheRelicsPortal()
+        {
+            var run = ExplorationTests.AtBaseCamp();
+            for (int i = 0; i < 3; i++) run.Call("ScContentUnlocker.IncreaseRelicIndex");
+            Assert.True(ScInventoryManager.Instance.AddItemToInventory(SocialTests.Asset<ScItemData>(run, "item_520"), 2, TrackAction.Found, true));
+            run.Call("ScPlayerEquippedManager.EquipSlot", "0");
+            foreach (string cine in new[] { "Cine_Relic", "Cine_RelicFinal" })
+            {
+                Press(run, "Relic");
+                Assert.Equal("Place the relic piece?", Line(run));
+                run.Call("ScTextTyper.ChooseOption", "2");
+                Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == cine, 10f));
+                Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == "LocationUtopiaCenter"
+                    && !ScGameManager.Instance.GetGameControllerStat(GameControllers.SceneIsLoading), 20f));
+            }
+            Assert.Equal(5, ScGameManager.Instance.GetLocationManager().GetNavigationSave().GetRelicPiecesIndex());
+            Press(run, "Relic");
+            Assert.Equal("The relic glows. Step through to the past?", Line(run));
+        }
     }
 }
