@@ -622,7 +622,7 @@ namespace GameTests
 
             ScGameManager.Instance.GetHoloSimManager().UnlockHoloSimProgram(Asset<ScItemData>(run, "item_510"), false);
             Go(run, "ScDoorStandardClick[DoorCryogen].InteractPrimary", "RoomCryogen"); // the program's own scene
-            ScUIManager.Instance.OpenWindow(global::Window.holoSim);
+            run.Call("ScBtnOpenWindow[HoloSimConsole].ClickAction"); // its holo-sim console
             run.Wait(1f);
             Assert.Equal("holoSimWindow", Window());
             Assert.False(box.gameObject.activeSelf);

@@ -22,6 +22,15 @@ namespace GameTests
 
         static string Line(GameRun run) => (string)Game.Member(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText");
 
+        static void ClickAway(GameRun run)
+        {
+            for (int i = 0; i < 4 && ScUIManager.Instance.currentWnd != null; i++)
+            {
+                run.Call("ScBtnSelectAnywhere.ClickAction");
+                run.Wait(0.6f);
+            }
+        }
+
         [Fact]
         public void ThePlayersRayMeetsTheRegisterInItsPlaceNotItsDetector()
         {
@@ -56,6 +65,28 @@ namespace GameTests
             Assert.Equal(5, ScGameManager.Instance.GetLocationManager().GetNavigationSave().GetRelicPiecesIndex());
             Press(run, "Relic");
             Assert.Equal("The relic glows. Step through to the past?", Line(run));
+        }
+
+        // the crew quarters at 7:00: Hermy at work, the ship's cat, the television, the water cooler and the notice answer a click
+        [Fact]
+        public void TheCrewAndTheCrewRoomsThingsAnswerAClick()
+        {
+            var run = SocialTests.InCrewQuarters(7f);
+            Press(run, "Hermy(Clone)");
+            Assert.Equal(10f, SocialTests.Save("npc_0").GetFriendshipPts()); // the day's first talk
+            ClickAway(run);
+            Press(run, "Kitty(Clone)");
+            Assert.Equal(SocialTests.NpcLine("npc_2", "Acquaintance"), Line(run));
+            ClickAway(run);
+            foreach (var (thing, line) in new[] { ("Television", "tv_show"), ("WaterCooler", "water_cooler_info"), ("CrewNotice", "crew_notice") })
+            {
+                Press(run, thing);
+                Assert.Equal(ScLocalizationManager.Instance.GetText(line).TextSet[0].Text, Line(run));
+                ClickAway(run);
+            }
+            run.Call("ScBtnOpenWindow[HoloSimConsole].ClickAction");
+            run.Wait(1f);
+            Assert.Same(ScUIManager.Instance.GetWindowBhvr(Window.holoSim), ScUIManager.Instance.currentWnd);
         }
     }
 }
