@@ -19,10 +19,12 @@ namespace GameHost
     // A timeline ("signals", the owner's PlayableDirector as animator) plays its signals in order, each at its time
     // {"at", "receiver", "args"}, its time running only while it plays (a line of text pauses it); the rule of the
     // timeline's "scene", else the one without a scene.
+    // "floats": {"x": 1} plays the clip only for those values of the animator's floats (the clip of a blend tree); a "trigger" with a
+    // "boolean": the clip that the trigger started ends when the boolean turns to its "value" (a held action's end).
     public class AnimationEvents
     {
         class Signal { public float at; public string receiver; public string[] args; }
-        class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals, parameter, scene; public string[] args; public bool enabled, value; public float delay; public List<Signal> signals; }
+        class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals, parameter, scene; public string[] args; public bool enabled, value; public float delay; public List<Signal> signals; public Dictionary<string, float> floats; }
         readonly List<Rule> rules = new List<Rule>();
         readonly List<(float at, Rule rule, Object owner, string receiver, string[] args)> due = new List<(float, Rule, Object, string, string[])>();
         // the next signal of each timeline
@@ -31,6 +33,7 @@ namespace GameHost
         // within one frame, the clip starts again
         readonly Dictionary<(Rule, Object), int> running = new Dictionary<(Rule, Object), int>();
         readonly Dictionary<(Rule, Object), bool> lastBool = new Dictionary<(Rule, Object), bool>();
+        readonly HashSet<(Rule, Object)> holding = new HashSet<(Rule, Object)>();
         float clock;
 
         public void Load(JArray list)
@@ -47,18 +50,23 @@ namespace GameHost
                 Type ownerType = GameData.GameAssembly.GetType(rule.owner, true);
                 foreach (Component found in Object.FindObjectsOfType(ownerType, true).Cast<Component>())
                 {
+                    if (rule.scene != null && found.gameObject.scene.name != rule.scene) continue;
                     object holder = rule.animator == "$self" ? found.GetComponent<Animator>() : rule.animator == null ? null : Game.Member(found, rule.animator);
                     if (rule.trigger != null && holder is Animator animator && animator != null && animator.IsTriggerSet(rule.trigger))
                     {
                         seen.Add((animator, rule.trigger));
-                        if (rule.integer == null || animator.GetInteger(rule.integer) == IntegerValue(rule.equals))
-                            due.Add((clock + rule.delay, rule, found, rule.receiver, (rule.args ?? (rule.parameter != null ? new[] { "$int:" + rule.parameter } : null))?.Select(a => a.StartsWith("$int:") ? animator.GetInteger(a.Substring(5)).ToString() : a).ToArray()));
+                        if ((rule.integer == null || animator.GetInteger(rule.integer) == IntegerValue(rule.equals)) && (rule.floats == null || rule.floats.All(f => animator.GetFloat(f.Key) == f.Value)))
+                        {
+                            if (rule.boolean != null) holding.Add((rule, found));
+                            else due.Add((clock + rule.delay, rule, found, rule.receiver, (rule.args ?? (rule.parameter != null ? new[] { "$int:" + rule.parameter } : null))?.Select(a => a.StartsWith("$int:") ? animator.GetInteger(a.Substring(5)).ToString() : a).ToArray()));
+                        }
                     }
-                    // a bool parameter set to the rule's value starts the clip
+                    // a bool parameter set to the rule's value starts the clip (or ends the one that the rule's trigger started)
                     if (rule.boolean != null)
                     {
                         bool now = holder is Animator withBool && withBool != null && withBool.GetBool(rule.boolean);
-                        if (lastBool.TryGetValue((rule, found), out bool before) && before != now && now == rule.value) due.Add((clock + rule.delay, rule, found, rule.receiver, rule.args));
+                        if (lastBool.TryGetValue((rule, found), out bool before) && before != now && now == rule.value && (rule.trigger == null || holding.Remove((rule, found))))
+                            due.Add((clock + rule.delay, rule, found, rule.receiver, rule.args));
                         lastBool[(rule, found)] = now;
                         continue;
                     }

@@ -277,12 +277,14 @@ namespace GameHost
     {
         readonly object root;
         public NameOnlyConverter(object root) { this.root = root; }
-        public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
+        // an engine object by its name, an event by the names of its listeners' methods
+        public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType) || typeof(Delegate).IsAssignableFrom(objectType);
         public override bool CanRead => false;
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) => throw new NotSupportedException();
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            if (ReferenceEquals(value, root))
+            if (value is Delegate listeners) writer.WriteValue(string.Join(", ", listeners.GetInvocationList().Select(d => d.Method.Name)));
+            else if (ReferenceEquals(value, root))
             {
                 writer.WriteStartObject();
                 foreach (FieldInfo field in UnityFieldResolver.SerializedFields(value.GetType()).Concat(value.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => !f.IsDefined(typeof(SerializeField)))).Distinct())

@@ -265,9 +265,6 @@ namespace GameTests
         {
             var run = InCrewQuarters(6f);
             var register = (ScStoreRegister)Game.FindNamed("ScStoreRegister[Register]", out _);
-            // the register's detector at Hermy's counter, where her walk day puts her to work
-            ((Component)Game.FindNamed("ScDetectorNPCTrigger[RegisterDetector]", out _)).transform.position = new Vector3(2, 0);
-            run.Wait(0.1f);
 
             register.InteractPrimary();
             Assert.Equal("The register is closed.", Text(run));
