@@ -105,8 +105,9 @@ namespace GameHost
             }
         }
 
-        bool PlaysHere(Rule rule, Component owner) => rule.scene != null ? rule.scene == owner.gameObject.scene.name
-            : !rules.Any(r => r.signals != null && r.owner == rule.owner && r.scene == owner.gameObject.scene.name);
+        // (a rule with a scene has met only owners in its scene)
+        bool PlaysHere(Rule rule, Component owner) => rule.scene != null
+            || !rules.Any(r => r.signals != null && r.owner == rule.owner && r.scene == owner.gameObject.scene.name);
 
         // the timeline runs on by a frame up to its next signal, which is sent when its time comes (one a frame, so that
         // a signal that pauses the timeline holds the next ones)

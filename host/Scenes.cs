@@ -35,8 +35,6 @@ namespace GameHost
             animationEvents = (JArray)settings["animationEvents"];
         }
 
-        static Vector3 At(JArray position) => new Vector3((float)position[0], (float)position[1], position.Count > 2 ? (float)position[2] : 0f);
-
         public void RegisterAll()
         {
             foreach (var scene in layout.Properties())
@@ -91,13 +89,13 @@ namespace GameHost
                 }
                 GameObject go = wiring.Make(obj.Name, parent, types.ToArray());
                 if (tag != null) go.tag = tag;
-                if (position != null) go.transform.position = At(position);
+                if (position != null) go.transform.position = SceneWiring.At(position);
                 foreach (JArray door in doors)
                 {
                     // [name, class] or [name, class, {values for this door}]; "Class+Collider": the door's components
                     Type[] doorTypes = ((string)door[1]).Split('+').Select(SceneWiring.TypeNamed).ToArray();
                     GameObject doorObj = wiring.Make((string)door[0], go.transform, doorTypes);
-                    if (door.Count > 2 && door[2]["position"] is JArray doorAt) doorObj.transform.position = At(doorAt);
+                    if (door.Count > 2 && door[2]["position"] is JArray doorAt) doorObj.transform.position = SceneWiring.At(doorAt);
                     if (door.Count > 2) doorValues.Add((doorObj.GetComponent(doorTypes[0]), (JObject)door[2]));
                     placed.Add((() => doorObj, door.Count > 2 ? (JObject)door[2] : null, null));
                 }
@@ -113,7 +111,7 @@ namespace GameHost
             // shape; a part made under another object is put at its "position" in the world
             foreach (var (go, place, at) in placed)
             {
-                if (at != null) go().transform.position = At(at);
+                if (at != null) go().transform.position = SceneWiring.At(at);
                 SceneWiring.Place(go(), place);
             }
             wiring.LayOutPendingPrefabs();

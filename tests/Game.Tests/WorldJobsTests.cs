@@ -47,7 +47,7 @@ namespace GameTests
         }
 
         // the mouse over a point or an object, a click of the primary (or secondary) button, the action's clip played out
-        static void Click(GameRun run, string where, bool secondary = false, float hold = 0.1f)
+        internal static void Click(GameRun run, string where, bool secondary = false, float hold = 0.1f)
         {
             string button = secondary ? "Player/SecondaryAction" : "Player/PrimaryAction";
             run.game.Execute("mouse " + OnScreen(where));

@@ -10,16 +10,6 @@ namespace GameTests
     // own collider, reached by the player's ray: the mouse over the object, the primary button pressed.
     public class WorldLayoutTests
     {
-        static void Press(GameRun run, string over, float hold = 0.1f)
-        {
-            run.game.Execute("mouse " + over);
-            run.Wait(0.2f);
-            run.game.Execute("press Player/PrimaryAction");
-            run.Wait(hold);
-            run.game.Execute("release Player/PrimaryAction");
-            run.Wait(1f);
-        }
-
         static string Line(GameRun run) => (string)Game.Member(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText");
 
         static void ClickAway(GameRun run)
@@ -41,7 +31,7 @@ namespace GameTests
             run.game.Execute("press Player/Movement 1,1"); // up to the counters
             run.Wait(1f);
             run.game.Execute("release Player/Movement");
-            Press(run, "StoreRegister");
+            WorldJobsTests.Click(run, "StoreRegister");
             Assert.Equal("The register is closed.", Line(run)); // Hermy is not at the counter
         }
 
@@ -55,7 +45,7 @@ namespace GameTests
             run.Call("ScPlayerEquippedManager.EquipSlot", "0");
             foreach (string cine in new[] { "Cine_Relic", "Cine_RelicFinal" })
             {
-                Press(run, "Relic");
+                WorldJobsTests.Click(run, "Relic");
                 Assert.Equal("Place the relic piece?", Line(run));
                 run.Call("ScTextTyper.ChooseOption", "2");
                 Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == cine, 10f));
@@ -63,7 +53,7 @@ namespace GameTests
                     && !ScGameManager.Instance.GetGameControllerStat(GameControllers.SceneIsLoading), 20f));
             }
             Assert.Equal(5, ScGameManager.Instance.GetLocationManager().GetNavigationSave().GetRelicPiecesIndex());
-            Press(run, "Relic");
+            WorldJobsTests.Click(run, "Relic");
             Assert.Equal("The relic glows. Step through to the past?", Line(run));
         }
 
@@ -72,15 +62,15 @@ namespace GameTests
         public void TheCrewAndTheCrewRoomsThingsAnswerAClick()
         {
             var run = SocialTests.InCrewQuarters(7f);
-            Press(run, "Hermy(Clone)");
+            WorldJobsTests.Click(run, "Hermy(Clone)");
             Assert.Equal(10f, SocialTests.Save("npc_0").GetFriendshipPts()); // the day's first talk
             ClickAway(run);
-            Press(run, "Kitty(Clone)");
+            WorldJobsTests.Click(run, "Kitty(Clone)");
             Assert.Equal(SocialTests.NpcLine("npc_2", "Acquaintance"), Line(run));
             ClickAway(run);
             foreach (var (thing, line) in new[] { ("Television", "tv_show"), ("WaterCooler", "water_cooler_info"), ("CrewNotice", "crew_notice") })
             {
-                Press(run, thing);
+                WorldJobsTests.Click(run, thing);
                 Assert.Equal(ScLocalizationManager.Instance.GetText(line).TextSet[0].Text, Line(run));
                 ClickAway(run);
             }
