@@ -24,8 +24,10 @@ namespace GameHost
     public class AnimationEvents
     {
         class Signal { public float at; public string receiver; public string[] args; }
-        class Rule { public string owner, animator, trigger, receiver, boolean, integer, equals, parameter, scene; public string[] args; public bool enabled, value; public float delay; public List<Signal> signals; public Dictionary<string, float> floats; }
+        class Rule { public Type ownerType; public string owner, animator, trigger, receiver, boolean, integer, equals, parameter, scene; public string[] args; public bool enabled, value; public float delay; public List<Signal> signals; public Dictionary<string, float> floats; }
         readonly List<Rule> rules = new List<Rule>();
+        // the rules whose owner each class of component is
+        readonly Dictionary<Type, int[]> rulesOfType = new Dictionary<Type, int[]>();
         readonly List<(float at, Rule rule, Object owner, string receiver, string[] args)> due = new List<(float, Rule, Object, string, string[])>();
         // the next signal of each timeline
         readonly Dictionary<PlayableDirector, int> nextSignal = new Dictionary<PlayableDirector, int>();
@@ -39,16 +41,27 @@ namespace GameHost
         public void Load(JArray list)
         {
             foreach (JObject rule in list) rules.Add(rule.ToObject<Rule>());
+            foreach (Rule rule in rules) rule.ownerType = GameData.GameAssembly.GetType(rule.owner, true);
+            rulesOfType.Clear();
         }
 
         public void Check(float step, Game game)
         {
             clock += step;
             var seen = new List<(Animator, string)>();
-            foreach (Rule rule in rules)
+            // the owners of each rule, found in one pass over the loaded objects
+            var owners = rules.Select(r => new List<Component>()).ToArray();
+            foreach (Component component in Object.FindObjectsOfType(typeof(Component), true))
             {
-                Type ownerType = GameData.GameAssembly.GetType(rule.owner, true);
-                foreach (Component found in Object.FindObjectsOfType(ownerType, true).Cast<Component>())
+                Type type = component.GetType();
+                if (!rulesOfType.TryGetValue(type, out int[] ofType))
+                    rulesOfType[type] = ofType = Enumerable.Range(0, rules.Count).Where(i => rules[i].ownerType.IsAssignableFrom(type)).ToArray();
+                foreach (int i in ofType) owners[i].Add(component);
+            }
+            for (int i = 0; i < rules.Count; i++)
+            {
+                Rule rule = rules[i];
+                foreach (Component found in owners[i])
                 {
                     if (rule.scene != null && found.gameObject.scene.name != rule.scene) continue;
                     object holder = rule.animator == "$self" ? found.GetComponent<Animator>() : rule.animator == null ? null : Game.Member(found, rule.animator);

@@ -244,7 +244,8 @@ namespace UnityEngine
         }
 
         // ---- find ----
-        internal static IEnumerable<GameObject> AllInLoadedScenes() => all.ToArray().Where(g => !g.destroyed && g.sceneData != null && g.sceneData.isLoaded);
+        internal bool inLoadedScene => !destroyed && sceneData != null && sceneData.isLoaded;
+        internal static IEnumerable<GameObject> AllInLoadedScenes() => all.ToArray().Where(g => g.inLoadedScene);
 
         public static GameObject Find(string name)
         {

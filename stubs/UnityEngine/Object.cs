@@ -203,14 +203,17 @@ namespace UnityEngine
         public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
         public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
 
+        // (read in place, not copied: its callers change nothing while they read)
         static IEnumerable<Object> FindAll(Type type, bool includeInactive)
         {
-            foreach (var go in GameObject.AllInLoadedScenes())
+            bool gameObjects = type.IsAssignableFrom(typeof(GameObject));
+            for (int g = 0; g < GameObject.all.Count; g++)
             {
-                if (!includeInactive && !go.activeInHierarchy) continue;
-                if (type.IsAssignableFrom(typeof(GameObject))) { yield return go; continue; }
-                foreach (var c in go.components.ToArray())
-                    if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
+                GameObject go = GameObject.all[g];
+                if (!go.inLoadedScene || !includeInactive && !go.activeInHierarchy) continue;
+                if (gameObjects) { yield return go; continue; }
+                for (int i = 0; i < go.components.Count; i++)
+                    if (!go.components[i].destroyed && type.IsInstanceOfType(go.components[i])) yield return go.components[i];
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Object))
                 foreach (var so in ScriptableObject.live.ToArray())

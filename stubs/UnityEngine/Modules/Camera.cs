@@ -1,12 +1,16 @@
 // Stand-in for UnityEngine camera and canvas types (Unity engine): Camera (Camera.main, screen/world conversions about its position at the screen's centre), Canvas, CanvasGroup: state holders, nothing is drawn.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+        // every camera made, in the order made (as FindObjectsOfType would find them), so that Camera.main needs no search
+        static readonly List<Camera> made = new List<Camera>();
+        public Camera() { made.RemoveAll(c => c.destroyed); made.Add(this); }
         public static Camera main =>
-            FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
+            made.FirstOrDefault(c => !c.destroyed && c.gameObject.inLoadedScene && c.isActiveAndEnabled && c.CompareTag("MainCamera"));
 
         public float orthographicSize { get; set; } = 5f;
         public Color backgroundColor { get; set; }
