@@ -17,6 +17,8 @@ namespace GameTests
         public GameRun(bool toMainMenu = true, string dataDir = null)
         {
             this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "lkg-tests", Guid.NewGuid().ToString("N"));
+            // the last run's game ends first, so that what its objects save as they go is written to its own folder
+            EngineLoop.Reset();
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", this.dataDir);
             game = new Game();
             game.Boot();
