@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using GameHost;
@@ -13,7 +11,7 @@ namespace GameTests
     {
         static ScLocalizationManager SetUpEnglish()
         {
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "lkg-tests", Guid.NewGuid().ToString("N")));
+            GameRun.UseDataFolder();
             var data = new GameData(GameData.FindDataFolder());
             data.LoadAll();
             ScLocalizationManager.Instance = null;
