@@ -72,13 +72,23 @@ namespace GameTests
             Assert.Equal(2, ScGameManager.Instance.GetCalendarManager().GetDate());
         }
 
+        // (issue 24: the first quest is made available and listed once, and loads in the state it was saved in)
+        static ScQuestSave FirstQuestListedOnce(GameRun run)
+        {
+            Assert.Single((System.Collections.IList)GameHost.Game.Member(run.Get<ScWndQuestTabList>(), "mainQuestBoxes"));
+            Assert.Single((System.Collections.IList)GameHost.Game.Member(ScGameManager.Instance.GetQuestManager(), "questsActiveForCommentary"));
+            return ScGameManager.Instance.GetQuestManager().GetQuestSaveDict()["quest_001"];
+        }
+
         [Fact]
         public void ASavedGameLoadsFromTheMainMenu()
         {
             var run = FirstDaySaved();
+            Assert.Equal(QuestState.Active, FirstQuestListedOnce(run).GetQuestState());
             run.Call("ScSceneManager.ReturnToMainMenu");
             Assert.True(run.game.WaitUntil(run.game.MainMenuReady, 60f));
             Assert.Equal(1, ScGameManager.Instance.GetCalendarManager().GetDate());
+            run.Wait(2f); // the menu's intro plays to its end before the player chooses
 
             run.Call("ScWndMainMenu.OpenLoadSaveOverlay");
             run.Wait(1f);
@@ -86,6 +96,7 @@ namespace GameTests
             Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == "RoomYourRoom" && !Loading(), 60f));
             Assert.Equal(2, ScGameManager.Instance.GetCalendarManager().GetDate());
             Assert.Equal(Path.GetFileName(SaveFiles(run).Single()), ScGameManager.Instance.GetActiveSaveName());
+            Assert.Equal(QuestState.Active, FirstQuestListedOnce(run).GetQuestState());
         }
     }
 }

@@ -1,5 +1,6 @@
 public enum QuestState
 {
+    None,
     Available,
     Active,
     Completed,
