@@ -185,6 +185,10 @@ namespace GameTests
             run.Call("ScWndNavigationOverlay.ConfirmDeparture");
             Choose(run, 2);
             Assert.True(run.game.WaitUntil(() => In("DeckYourDeck"), 30f)); // after the take-off cinematic
+            ScPlayerController player = ScGameManager.Instance.GetPlayerController(); // seated in the captain's chair
+            Assert.Equal("CaptnChairSpawn", ScGameManager.Instance.GetSceneManager().GetDoor());
+            Assert.Equal(PlayerState.SitCaptain, player.GetCurrentState());
+            Assert.Equal(GameObject.Find("CaptainsChair").transform.position, player.transform.position);
 
             ScNavigationSave nav = locations.GetNavigationSave();
             Assert.Equal(30f, Stat(PlayerStat.Fuel)); // 50 - fuelRequired 20

@@ -35,11 +35,15 @@ namespace GameTests
             Assert.Equal("The register is closed.", Line(run)); // Hermy is not at the counter
         }
 
-        // three pieces in already; the fourth and the fifth placed by the player, each relic cinematic's end raising the index
+        // the buried shellship at base camp; three pieces in already; the fourth and the fifth placed by the player, each relic
+        // cinematic's end raising the index
         [Fact]
         public void TheLastTwoPlacedPiecesOpenTheRelicsPortal()
         {
             var run = ExplorationTests.AtBaseCamp();
+            WorldJobsTests.Click(run, "Shellship"); // Hermy's quest not taken yet
+            Assert.Equal(ScLocalizationManager.Instance.GetText("shellship_buried").TextSet[0].Text, Line(run));
+            ClickAway(run);
             for (int i = 0; i < 3; i++) run.Call("ScContentUnlocker.IncreaseRelicIndex");
             Assert.True(ScInventoryManager.Instance.AddItemToInventory(SocialTests.Asset<ScItemData>(run, "item_520"), 2, TrackAction.Found, true));
             run.Call("ScPlayerEquippedManager.EquipSlot", "0");
