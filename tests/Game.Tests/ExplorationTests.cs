@@ -438,6 +438,8 @@ namespace GameTests
             run.game.Execute("release Player/PrimaryAction");
             Assert.True(run.game.WaitUntil(() => run.Get<ScMicrobeRhythmMain>() != null && Get<bool>(run.Get<ScMicrobeRhythmMain>(), "startPlaying"), 20f));
             Assert.Equal(0, ScGameManager.Instance.GetMicrobeManager().GetMicrobeCount());
+            // the detector's clip counted the microbes as it started: a find queues no "No microbes here."
+            Assert.DoesNotContain(Get<ScGeneralText>(ScNotificationManager.Instance, "noMicrobesNotify"), Get<List<ScGeneralText>>(ScNotificationManager.Instance, "notifyQueue"));
             return run.Get<ScMicrobeRhythmMain>();
         }
 
