@@ -167,6 +167,11 @@ namespace GameTests
             float credits = Credits();
             run.Call("ScDebugGameFunctions.AddTenGs");
             Assert.Equal(credits + 10000, Credits());
+            run.Call("ScDebugGameFunctions.OpenOrCloseCreditsWindow"); // its button opens the credits window
+            Assert.True(Field<GameObject>(tools, "creditsWindow").activeSelf);
+            Assert.Null(run.game.Execute("type 250"));                 // the one input field showing
+            run.Call("ScDebugGameFunctions.AdjustCredits");
+            Assert.Equal(credits + 10250, Credits());
 
             run.Call("ScDebugGameFunctions.SaveAndAdvanceDay");
             Assert.True(run.game.WaitUntil(() => Window() is ScWndEndOfDaySummary, 30f));
@@ -182,6 +187,8 @@ namespace GameTests
             Assert.Equal(BuildType.Production, ScGameManager.Instance.GetDebugManager().GetBuildType());
             Assert.False(Field<GameObject>(tools, "toolsPanel").activeSelf);
             Assert.False(Field<GameObject>(tools, "fpsBtnOn").activeSelf);
+            foreach (string window in new[] { "creditsWindow", "fuelWindow", "advanceDaysWindow" })
+                Assert.False(Field<GameObject>(tools, window).activeSelf, window);
         }
 
         // ---- Job 44: the demo ----
