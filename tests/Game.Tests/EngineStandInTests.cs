@@ -5,25 +5,11 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 17: what Unity does by itself, done by the engine stand-in (stubs/) on the first day in RoomYourRoom: a trigger
-    // met by a body is sent its contacts, a body moves by its velocity, a press counts in the frame of its callbacks.
+    // Issue 17: what Unity does by itself, done by the engine stand-in (stubs/) on the first day in RoomYourRoom: a body moves
+    // by its velocity, a press counts in the frame of its callbacks (a trigger met by a body that walks up to it and leaves:
+    // SocialTests.TheRegisterOpensOnlyWhileItsOwnerIsAtIt).
     public class EngineStandInTests
     {
-        [Fact]
-        public void HermyAtTheCounterOpensTheRegisterAndHerLeavingClosesIt()
-        {
-            var run = Day.Start();
-            var register = (ScStoreRegister)Game.FindNamed("ScStoreRegister[StoreRegister]", out _);
-            Transform hermy = GameObject.Find("HermyAtCounter").transform;
-            Vector3 away = hermy.position;
-            hermy.position = GameObject.Find("StoreRegisterDetector").transform.position;
-            run.Wait(0.1f);
-            Assert.True(register.IsRegisterOpen());
-            hermy.position = away;
-            run.Wait(0.1f);
-            Assert.False(register.IsRegisterOpen());
-        }
-
         [Fact]
         public void ALaserShotTravelsByItsVelocity()
         {

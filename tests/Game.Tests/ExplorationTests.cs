@@ -585,6 +585,13 @@ namespace GameTests
             var run = OnDeck();
             ScHoloSimSave holo = ScGameManager.Instance.GetHoloSimManager().GetHoloSimSave();
             Assert.False(holo.IsHoloSimProgramUnlocked("item_510"));
+            run.Call("ScBtnOpenWindow[HoloSimConsole].ClickAction"); // the holo-sim console on the deck
+            run.Wait(1f);
+            Assert.Equal("holoSimWindow", Window());
+            ScWndHoloSimBox box = Get<List<ScWndHoloSimBox>>(run.Get<ScWndHoloSim>(), "holoSimOptions").Single();
+            Assert.False(box.gameObject.activeSelf); // nothing to run yet
+            CloseAll(run);
+
             Assert.True(ScInventoryManager.Instance.AddItemToInventory(Asset<ScItemData>(run, "item_510"), 1, TrackAction.Found, true));
             Assert.True(ScInventoryManager.Instance.AddItemToInventory(Asset<ScItemData>(run, "item_511"), 1, TrackAction.Found, true));
             Assert.True(holo.IsHoloSimProgramNew("item_510"));
@@ -601,31 +608,14 @@ namespace GameTests
             Assert.False(holo.IsLibraryContentNew("item_511"));
             CloseAll(run);
 
-            ScUIManager.Instance.OpenWindow(global::Window.holoSim);
+            run.Call("ScBtnOpenWindow[HoloSimConsole].ClickAction");
             run.Wait(1f);
+            Assert.True(box.gameObject.activeSelf); // the Beach Program, whose scene is the crew quarters
             run.Call("ScWndHoloSimBox.ClickAction");
             Assert.Equal(LoadingScreens.HoloSim, Get<LoadingScreens>(ScGameManager.Instance.GetSceneManager(), "loadingTransition"));
             Assert.True(run.game.WaitUntil(() => In("RoomCryogen"), 30f));
             Assert.Equal("HoloSimSpawnPoint", ScGameManager.Instance.GetSceneManager().GetDoor());
             Assert.False(holo.IsHoloSimProgramNew("item_510"));
-        }
-
-        [Fact]
-        public void HoloSimOffersOnlyUnlockedProgramsAwayFromTheirOwnScene()
-        {
-            var run = OnDeck();
-            ScUIManager.Instance.OpenWindow(global::Window.holoSim);
-            run.Wait(1f);
-            ScWndHoloSimBox box = Get<List<ScWndHoloSimBox>>(run.Get<ScWndHoloSim>(), "holoSimOptions").Single();
-            Assert.False(box.gameObject.activeSelf); // not unlocked yet
-            CloseAll(run);
-
-            ScGameManager.Instance.GetHoloSimManager().UnlockHoloSimProgram(Asset<ScItemData>(run, "item_510"), false);
-            Go(run, "ScDoorStandardClick[DoorCryogen].InteractPrimary", "RoomCryogen"); // the program's own scene
-            run.Call("ScBtnOpenWindow[HoloSimConsole].ClickAction"); // its holo-sim console
-            run.Wait(1f);
-            Assert.Equal("holoSimWindow", Window());
-            Assert.False(box.gameObject.activeSelf);
         }
     }
 }

@@ -8,7 +8,8 @@ using Xunit;
 namespace GameTests
 {
     // Issue 9, jobs 9-14: the inventory, storage bins, buying, selling, crafting and the museum, driven as the host's input drives
-    // them (hot keys, slot clicks, window buttons, the world objects of RoomYourRoom in src/Data/Scenes/jobs9.json).
+    // them (hot keys, slot clicks, window buttons, the world objects of RoomYourRoom in src/Data/Scenes/jobs9.json and of the
+    // crew quarters, where Hermy keeps the store's register, the museum's and the Bin Bot, in jobs10.json and crew.json).
     // Data: item_004 scrap metal (sells 5, bought in fives for 10), item_007 flowers (sells 15), item_002 seeds (sells 10),
     // item_911 (can not be sold), item_302 storage bin (storeItem_004: 150 credits, one only, unlocks storeItem_005 the next day),
     // item_006 the stew recipe (2 item_003 + 1 item_004 make item_301), miniCollection_001 (item_004, reward: 100 credits).
@@ -39,11 +40,26 @@ namespace GameTests
         static string Text() => (string)Game.Member(Game.Find(typeof(ScTextTyper)), "activeText");
         static void Run(IEnumerator routine) { while (routine.MoveNext()) { } }
 
-        // Hermy walks up to a counter: the stand-in's physics sends the detector her trigger
-        static void HermyAt(GameRun run, string detector)
+        static void GoTo(GameRun run, string scene, string door)
         {
-            UnityEngine.GameObject.Find("HermyAtCounter").transform.position = UnityEngine.GameObject.Find(detector).transform.position;
-            run.Wait(0.1f);
+            run.Call("ScSceneManager.SetNewScene", scene, door);
+            Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == scene
+                && !ScGameManager.Instance.GetGameControllerStat(GameControllers.SceneIsLoading), 60f));
+        }
+
+        // the day started, the player goes to the crew quarters, where Hermy sleeps until 6:30
+        static GameRun InCrewQuarters()
+        {
+            var run = DayStarted();
+            GoTo(run, "RoomCryogen", "DoorCryogen");
+            return run;
+        }
+
+        // at 7:00 Hermy has walked up to her counters: the stand-in's physics sends their detectors her trigger
+        static void HermyAtWork(GameRun run)
+        {
+            run.Call("ScTime.SetClock", "420");
+            run.Wait(3f);
         }
 
         static void FillBackpack(GameRun run, int freeSlots = 0)
@@ -222,8 +238,8 @@ namespace GameTests
 
         static void OpenStore(GameRun run)
         {
-            HermyAt(run, "StoreRegisterDetector");
-            run.Call("ScStoreRegister[StoreRegister].InteractPrimary");
+            HermyAtWork(run);
+            run.Call("ScStoreRegister[Register].InteractPrimary");
             run.Wait(1f);
             Next(run);                                        // Hermy's greeting
             Next(run);
@@ -242,8 +258,8 @@ namespace GameTests
         [Fact]
         public void BuyingTakesCreditsGivesTheItemSellsOutTheLimitedOneAndUnlocksTheNextDay()
         {
-            var run = DayStarted();
-            run.Call("ScStoreRegister[StoreRegister].InteractPrimary");   // nobody at the counter
+            var run = InCrewQuarters();
+            run.Call("ScStoreRegister[Register].InteractPrimary");   // nobody at the counter
             run.Wait(1f);
             Assert.Equal("The register is closed.", Text());
             Next(run);
@@ -269,7 +285,7 @@ namespace GameTests
         [Fact]
         public void PurchaseIsRefusedWithoutCreditsOrRoom()
         {
-            var run = DayStarted();
+            var run = InCrewQuarters();
             OpenStore(run);
             ScPlayerStats.Instance.AdjustStat(PlayerStat.Credits, 100 - Credits());
             BuyBox(run, 2);                                   // 150 credits: no
@@ -310,7 +326,8 @@ namespace GameTests
             run.Call("ScUIManager.CloseWindow");
             run.Wait(1f);
 
-            HermyAt(run, "BinBotDetector");
+            GoTo(run, "RoomCryogen", "DoorCryogen");
+            HermyAtWork(run);
             run.game.Execute("press Player/Btn2");            // the scrap metal in hand goes into the bin
             run.Wait(0.5f);
             run.Call("ScBinBotObj.InteractPrimary");
@@ -343,7 +360,7 @@ namespace GameTests
         [Fact]
         public void SellingRefusesUnsellableItemsAndAnAbsentBinBot()
         {
-            var run = DayStarted();
+            var run = InCrewQuarters();
             Add(run, "item_911", 1);
             float credits = Credits();
             run.Call("ScBinBotObj.InteractPrimary");          // nobody at the sell bin
@@ -351,7 +368,7 @@ namespace GameTests
             Assert.Equal("Bin Bot is away. Come back later.", Text());
             Next(run);
 
-            HermyAt(run, "BinBotDetector");
+            HermyAtWork(run);
             run.game.Execute("press Player/Btn1");
             run.Wait(0.5f);
             run.Call("ScBinBotObj.InteractPrimary");
@@ -360,6 +377,7 @@ namespace GameTests
             Next(run);
             Assert.Empty(ScGameManager.Instance.GetBuildablesManager().GetSellBinList());
 
+            GoTo(run, "RoomYourRoom", "Offscreen");
             run.Call("ScStoreRegister[SellCounter].InteractPrimary");
             run.Wait(1f);
             Next(run);
@@ -425,7 +443,7 @@ namespace GameTests
 
         static void OpenMuseum(GameRun run)
         {
-            HermyAt(run, "MuseumRegisterDetector");
+            HermyAtWork(run);
             run.Call("ScMuseumRegister.InteractPrimary");
             run.Wait(1f);
             Next(run);                                        // Hermy's greeting
@@ -436,7 +454,7 @@ namespace GameTests
         [Fact]
         public void DonationIsRecordedAndTheCollectionRewardPaid()
         {
-            var run = DayStarted();
+            var run = InCrewQuarters();
             Add(run, "item_004", 2);
             float credits = Credits();
             OpenMuseum(run);
@@ -466,7 +484,7 @@ namespace GameTests
         [Fact]
         public void MuseumRefusesAClosedCounterAStackAndASecondCopy()
         {
-            var run = DayStarted();
+            var run = InCrewQuarters();
             Add(run, "item_004", 3);
             run.Call("ScMuseumRegister.InteractPrimary");     // Hermy is not there
             run.Wait(1f);

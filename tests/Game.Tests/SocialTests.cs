@@ -254,24 +254,39 @@ namespace GameTests
             Assert.NotNull(Npcs.GetNPCInScene(Save("npc_1").npcData)); // Vera comes in at 7:00
             Assert.Equal(0, (int)Game.Member(Npc("Hermy").GetComponent<ScNPCMovement>(), "curNPCState")); // Hermy is up
 
+            // at 8:00 the ship's cat goes through its pet door, which opens only for it (src/Data/Scenes/crew.json)
+            var petDoor = run.Get<ScDoorInteriorPet>();
+            bool PetDoorOpen() => (bool)Game.Member(petDoor, "doorOpen");
+            Assert.False(PetDoorOpen());
+            run.Call("ScTime.SetClock", "480");
+            Assert.True(run.game.WaitUntil(PetDoorOpen, 10f));
+            Assert.True(run.game.WaitUntil(() => !PetDoorOpen() && Npc("Kitty").transform.position.x == -2f, 10f)); // closed behind it
+
             run.Call("ScTime.SetClock", "720");
             run.Wait(3);
             Assert.Null(Npcs.GetNPCInScene(Save("npc_0").npcData)); // Hermy leaves at noon
             Assert.Equal("DeckYourDeck", Npcs.FindNPCOnShip(Save("npc_0").npcData, false));
         }
 
+        // her store's register, the museum's register and the Bin Bot beside it (src/Data/Scenes/crew.json)
         [Fact]
         public void TheRegisterOpensOnlyWhileItsOwnerIsAtIt()
         {
             var run = InCrewQuarters(6f);
             var register = (ScStoreRegister)Game.FindNamed("ScStoreRegister[Register]", out _);
+            var museum = run.Get<ScMuseumRegister>();
+            var binBot = run.Get<ScBinBotObj>();
+            bool MuseumOpen() => (bool)Game.Member(museum, "registerOpen");
+            bool BinBotOpen() => (bool)Game.Member(binBot, "npcPresent");
 
             register.InteractPrimary();
             Assert.Equal("The register is closed.", Text(run));
             Click(run);
+            Assert.False(MuseumOpen() || BinBotOpen());
             run.Call("ScTime.SetClock", "420");
             run.Wait(3); // the stand-in's physics: Hermy walks up to her register
             Assert.True(register.IsRegisterOpen());
+            Assert.True(MuseumOpen() && BinBotOpen());
             register.InteractPrimary();
             Click(run);
             Assert.Equal("storeBuyWindow", Window());
@@ -280,6 +295,7 @@ namespace GameTests
             run.Call("ScTime.SetClock", "720");
             run.Wait(3); // she leaves at noon
             Assert.False(register.IsRegisterOpen());
+            Assert.False(MuseumOpen() || BinBotOpen());
             Npc("Vera").transform.position = new Vector3(2, 0); // not the owner
             run.Wait(0.1f);
             Assert.False(register.IsRegisterOpen());

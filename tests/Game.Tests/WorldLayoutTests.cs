@@ -6,8 +6,8 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 18: world objects laid out as a scene holds them (src/Data/Scenes/jobs9-13.json), each in its own place with its
-    // own collider, reached by the player's ray: the mouse over the object, the primary button pressed.
+    // Issue 18: world objects laid out as a scene holds them (src/Data/Scenes/jobs9-13.json, crew.json), each in its own place
+    // with its own collider, reached by the player's ray: the mouse over the object, the primary button pressed.
     public class WorldLayoutTests
     {
         static string Line(GameRun run) => (string)Game.Member(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText");
@@ -19,20 +19,6 @@ namespace GameTests
                 run.Call("ScBtnSelectAnywhere.ClickAction");
                 run.Wait(0.6f);
             }
-        }
-
-        [Fact]
-        public void ThePlayersRayMeetsTheRegisterInItsPlaceNotItsDetector()
-        {
-            var run = new GameRun();
-            run.Call("ScWndMainMenu.StartNewGame");
-            Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == "RoomYourRoom", 60f));
-            run.Wait(3f);
-            run.game.Execute("press Player/Movement 1,1"); // up to the counters
-            run.Wait(1f);
-            run.game.Execute("release Player/Movement");
-            WorldJobsTests.Click(run, "StoreRegister");
-            Assert.Equal("The register is closed.", Line(run)); // Hermy is not at the counter
         }
 
         // three pieces in already; the fourth and the fifth placed by the player, each relic cinematic's end raising the index
@@ -57,7 +43,8 @@ namespace GameTests
             Assert.Equal("The relic glows. Step through to the past?", Line(run));
         }
 
-        // the crew quarters at 7:00: Hermy at work, the ship's cat, the television, the water cooler and the notice answer a click
+        // the crew quarters at 7:00: Hermy at work, the ship's cat (petted or played with: its action ends and the player has
+        // control again), the television, the water cooler, the notice, and Hermy's museum register and Bin Bot answer a click
         [Fact]
         public void TheCrewAndTheCrewRoomsThingsAnswerAClick()
         {
@@ -66,17 +53,31 @@ namespace GameTests
             Assert.Equal(10f, SocialTests.Save("npc_0").GetFriendshipPts()); // the day's first talk
             ClickAway(run);
             WorldJobsTests.Click(run, "Kitty(Clone)");
-            Assert.Equal(SocialTests.NpcLine("npc_2", "Acquaintance"), Line(run));
-            ClickAway(run);
+            Assert.Equal(SocialTests.NpcLine("npc_2", "Acquaintance"), Line(run)); // Pet or Play?
+            run.Call("ScTextTyper.ChooseOption", "2");
+            run.Wait(0.5f);
+            Assert.True(ScGameManager.Instance.GetGameControllerStat(GameControllers.MiniSequence));
+            Assert.Equal(2, SocialTests.Npc("Kitty").GetComponent<Animator>().GetInteger("npcAction")); // its play action
+            run.Wait(1f); // the action clip's end
+            Assert.False(ScGameManager.Instance.GetGameControllerStat(GameControllers.MiniSequence));
             foreach (var (thing, line) in new[] { ("Television", "tv_show"), ("WaterCooler", "water_cooler_info"), ("CrewNotice", "crew_notice") })
             {
                 WorldJobsTests.Click(run, thing);
                 Assert.Equal(ScLocalizationManager.Instance.GetText(line).TextSet[0].Text, Line(run));
                 ClickAway(run);
             }
-            run.Call("ScBtnOpenWindow[HoloSimConsole].ClickAction");
+            WorldJobsTests.Click(run, "MuseumRegister");
+            Assert.Equal("Welcome to the museum! Do you have something to donate?", Line(run));
+            for (int i = 0; i < 2; i++) { run.Call("ScBtnSelectAnywhere.ClickAction"); run.Wait(1f); }
+            Assert.Same(ScUIManager.Instance.GetWindowBhvr(Window.collections), ScUIManager.Instance.currentWnd);
+            run.Call("ScUIManager.CloseWindow");
             run.Wait(1f);
-            Assert.Same(ScUIManager.Instance.GetWindowBhvr(Window.holoSim), ScUIManager.Instance.currentWnd);
+            Assert.Equal("Come back soon!", Line(run));
+            ClickAway(run);
+            SocialTests.Hold(run, "item_004");
+            WorldJobsTests.Click(run, "BinBot"); // the stack in hand goes into the sell bin
+            Assert.Equal("item_004", ScGameManager.Instance.GetBuildablesManager().GetSellBinList().Single().ItemID());
+            Assert.Null(ScPlayerEquippedManager.Instance.GetEquipItem().item);
         }
     }
 }
