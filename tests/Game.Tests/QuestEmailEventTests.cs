@@ -184,7 +184,15 @@ namespace GameTests
             run.Wait(2);
             run.Call("ScTextTyper.ChooseOption", "2");
             Click(run);
-            run.Wait(10);
+            // then the day's cinematic: each crew member's card by their friendship, shown in the cards window
+            Assert.True(run.game.WaitUntil(() => ScUIManager.Instance.currentWnd is ScWndEvFriendshipCards, 20f));
+            Assert.Equal("Cine_FriendshipDay", Active);
+            var cards = run.Get<ScWndEvFriendshipCards>();
+            Assert.Equal("The crew turned over 2 cards for you.", (string)Game.Member(cards, "summaryText.text"));
+            Assert.Equal(new[] { "1", "1", "0" }, new[] { "cardTotal01", "cardTotal02", "cardTotal03" }.Select(f => (string)Game.Member(cards, f + ".text")));
+            run.Call("ScUIManager.CloseWindow");
+            Assert.True(run.game.WaitUntil(() => Active == "RoomCryogen" && ScGameManager.Instance.GetGameState() == GameState.Normal, 20f));
+            Assert.Equal("email_friendship_reward", Emails.GetActiveEmails().Single().saveID); // every crew member's card: the top level's reward
             Assert.Equal("RoomCryogen", Active);
             Assert.Equal(EventState.Post, events.GetEventState());
             Assert.Equal(GameState.Normal, ScGameManager.Instance.GetGameState());
@@ -202,7 +210,7 @@ namespace GameTests
             ScCinematicData wedding = Asset<ScCinematicData>(run, "Cine_Wedding");
             cines.AddCinematicToSaveList(wedding); // two days to wait
             cines.AddCinematicToSaveList(wedding); // once only
-            Assert.Single(cines.GetCineSaveList());
+            Assert.Single(cines.GetCineSaveList(), c => c.Key == "Cine_Wedding");
             Assert.Null(cines.CheckForCinematic("RoomYourRoom"));
             Run(cines.AdvanceDayCine(1));
             Assert.Null(cines.CheckForCinematic("RoomYourRoom"));
@@ -216,6 +224,31 @@ namespace GameTests
             run.Wait(20);
             string save = System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(run.dataDir, "Saves"), "*.json").Single());
             Assert.Contains("Cine_Wedding", save);
+        }
+
+        [Fact]
+        public void NewYearsEveWithTheSuitorPlaysOnTheYearsLastDayAndTheChosenResolutionRaisesItsStat()
+        {
+            var run = new GameRun();
+            run.Call("ScWndMainMenu.StartNewGame");
+            run.Wait(20);
+            ScCinematicManager cines = ScGameManager.Instance.GetCinematicManager();
+            Assert.True(cines.IsCineAlreadyInList("Cine_NewYearsEve02")); // queued by the intro for the year's last day
+            Assert.Null(cines.CheckForCinematic("DeckYourDeck")); // not before its day
+
+            run.Call("ScEndOfDayManager.EndCurrentDay", "111"); // to quarter 4, day 28
+            Assert.True(run.game.WaitUntil(() => ScUIManager.Instance.currentWnd is ScWndEndOfDaySummary, 30f));
+            run.Call("ScUIManager.CloseWindow");
+            Assert.True(run.game.WaitUntil(() => Active == "RoomYourRoom" && !ScGameManager.Instance.GetGameControllerStat(GameControllers.SceneIsLoading), 30f));
+            run.Call("ScSceneManager.SetNewScene", "DeckYourDeck", "DoorYourRoom"); // out on the deck
+            Assert.True(run.game.WaitUntil(() => Window() == "textWindow" && Text(run).StartsWith("Vera: What will you"), 20f));
+            Assert.Equal("Cine_NewYearsEve02", Active);
+            float crew = ScPlayerStats.Instance.GetStatPendingValue(PlayerStat.Crew);
+            run.Wait(2); // the line typed, its options shown
+            run.Call("ScTextTyper.ChooseOption", "1"); // my crew
+            Assert.Equal(crew + 5f, ScPlayerStats.Instance.GetStatPendingValue(PlayerStat.Crew));
+            Assert.True(run.game.WaitUntil(() => Active == "DeckYourDeck" && ScGameManager.Instance.GetGameState() == GameState.Normal, 20f));
+            Assert.False(cines.IsCineAlreadyInList("Cine_NewYearsEve02"));
         }
 
         [Fact]

@@ -567,7 +567,16 @@ namespace GameTests
             Assert.Equal(AnimalLifeStage.Baby, xeno.GetAnimalLifeStage());
             Assert.Equal("animal_1201", xeno.GetAnimalID());
             Assert.Null(pod.itemInIncubator);
-            Assert.True(ScGameManager.Instance.GetCinematicManager().GetCineSaveList().ContainsKey("Cine_EggHatch"));
+
+            // the hatch's cinematic plays at once, in the pod, and the hatch is tracked at its end
+            Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == "Cine_EggHatch", 10f));
+            Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == "RoomPod01" && !Busy(), 20f));
+            Assert.Equal(1, ScTrackerManager.Instance.GetTrackerSave().GetAnimalsHatchedCount());
+            Assert.True(ScGameManager.Instance.GetStoreManager().GetStoreItemSave(run.game.data.All<ScStoreItemData>().Single(s => s.name == "storeItem_egg")).IsStoreItemAvailable()); // its egg now sold
+            Assert.Empty(ScGameManager.Instance.GetCinematicManager().GetCineSaveList());
+            run.Call("ScSceneManager.SetNewScene", "LocationUtopiaCenter", "AwayShip"); // no cine waits there
+            Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == "LocationUtopiaCenter" && !Busy(), 20f));
+            Assert.Equal(1f, Time.timeScale);
         }
 
         [Fact]
