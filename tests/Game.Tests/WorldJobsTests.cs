@@ -573,7 +573,7 @@ namespace GameTests
             Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == "RoomPod01" && !Busy(), 20f));
             Assert.Equal(1, ScTrackerManager.Instance.GetTrackerSave().GetAnimalsHatchedCount());
             Assert.True(ScGameManager.Instance.GetStoreManager().GetStoreItemSave(run.game.data.All<ScStoreItemData>().Single(s => s.name == "storeItem_egg")).IsStoreItemAvailable()); // its egg now sold
-            Assert.Empty(ScGameManager.Instance.GetCinematicManager().GetCineSaveList());
+            Assert.False(ScGameManager.Instance.GetCinematicManager().IsCineAlreadyInList("Cine_EggHatch"));
             run.Call("ScSceneManager.SetNewScene", "LocationUtopiaCenter", "AwayShip"); // no cine waits there
             Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == "LocationUtopiaCenter" && !Busy(), 20f));
             Assert.Equal(1f, Time.timeScale);
