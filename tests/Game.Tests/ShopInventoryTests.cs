@@ -173,7 +173,8 @@ namespace GameTests
             run.Call("ScPlayerEquippedManager.BuildItem", "2,2,0", "Environment", "Down", "0");
             run.Wait(1f);
             var bins = (IDictionary)Game.Member(ScGameManager.Instance.GetBuildablesManager(), "builtSave.storageDict");
-            return bins.Values.Cast<ScStorageBinSave>().Single();
+            // (the room's own bin, built in at the start, is another)
+            return (ScStorageBinSave)bins[ScGameManager.Instance.GetMapManager().GetMapSave("RoomYourRoom").GetAllTiles()[2][2].GetBuildingGuid()];
         }
 
         [Fact]
@@ -185,8 +186,7 @@ namespace GameTests
             Add(run, "item_004", 3);
             Add(run, "item_007", 2);
 
-            run.Call("ScStorageBin.InteractPrimary");
-            run.Wait(1f);
+            WorldJobsTests.Click(run, "2.5,2");             // the bin under the mouse
             Assert.Equal("storageWindow", Window());
             Click(run, "ScWndInventorySlotFirstTen0");        // a click sends a stack across while the bin is open
             Click(run, "ScWndInventorySlotFirstTen1");
@@ -212,10 +212,10 @@ namespace GameTests
             Assert.Equal(new[] { ("item_004", 3) }, bin.GetStorageBinList().Where(s => s.item != null).Select(s => (s.ItemID(), s.itemAmt)));
 
             // a bin with things inside is not torn down
-            run.Call("ScStorageBin.InteractSecondary");
-            run.Wait(2f);
-            Assert.Single((IDictionary)Game.Member(ScGameManager.Instance.GetBuildablesManager(), "builtSave.storageDict"));
-            Assert.NotNull(Game.Find(typeof(ScStorageBin)));
+            WorldJobsTests.Click(run, "2.5,2", secondary: true);
+            run.Wait(1f);
+            Assert.True(((IDictionary)Game.Member(ScGameManager.Instance.GetBuildablesManager(), "builtSave.storageDict")).Contains(bin.GetStorageBinID()));
+            Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<ScStorageBin>().Length);
         }
 
         // ---- Job 11: buying ----

@@ -248,6 +248,59 @@ namespace GameTests
             Assert.Null(Slot(1).item);
         }
 
+        static GameObject Light(Component lamp) => (GameObject)GameHost.Game.Member(lamp.GetComponent<ScLightManualSwitch>(), "lightObj");
+
+        // issue 26 (8, 9): a stone path (ground, its pieces joining up by ScSmartGroundData), a rug (flat), a floor lamp and a
+        // table lamp (item_1261-1264, Assets/build.json) whose lights are switched and kept over the day's save; the storage
+        // bin that the room is built with holds its starting items (Scenes/build.json)
+        [Fact]
+        public void GroundAndFlatPiecesArePlacedTheLampsKeepTheirLightAndTheBuiltInBinHoldsItsItems()
+        {
+            var run = DayOne();
+            Give(run, "item_1261", 2);
+            Give(run, "item_1262", 1);
+            Give(run, "item_1263", 1);
+            Give(run, "item_1211", 1);
+            Give(run, "item_1264", 1);
+            HotBar(run, 1);
+            Click(run, "2.5,0.5");
+            Click(run, "3.5,0.5");
+            Assert.Equal("item_1261", Tile(2, 0).GetGroundObjID());
+            Assert.Equal(1, Tile(2, 0).GetGroundObjGuide().GetSpriteIndex()); // the path's end, beside the other piece
+            Assert.Equal(2, Object.FindObjectsOfType<ScGroundObjs>().Length);
+            Assert.Null(Slot(0).item);
+            HotBar(run, 2);
+            Click(run, "4.5,0.5");
+            Assert.Equal("item_1262", Tile(4, 0).GetFlatObjData().saveID);
+            Assert.NotNull(Object.FindObjectsOfType<ScFlatBuildObj>().SingleOrDefault());
+
+            HotBar(run, 3);
+            Click(run, "2.5,1.5");
+            HotBar(run, 4);
+            Click(run, "1.5,1.5");
+            HotBar(run, 5);
+            Click(run, "1.5,1.8"); // the table lamp on the table
+            HotBar(run, 6); // empty-handed, each lamp switched on
+            Click(run, "2.5,1");
+            Click(run, "ScTableTopObjSingle(Clone)");
+            Assert.Equal(1, Built.decorationDict.Values.Single().GetFirstIndex());
+            Assert.Equal(1, Built.decorTableDict.Values.Single().GetAllTableTopSaves().Single().GetActiveState());
+
+            run.game.Execute("press Player/Movement 1,0");
+            run.Wait(1f);
+            run.game.Execute("release Player/Movement");
+            Click(run, "ScStorageBin(Clone)");
+            Assert.Same(ScUIManager.Instance.GetWindowBhvr(Window.storage), ScUIManager.Instance.currentWnd);
+            Assert.Equal(new[] { ("item_002", 5), ("item_004", 10) },
+                Built.storageDict.Values.Single().GetStorageBinList().Where(s => s.item != null).Select(s => (s.ItemID(), s.itemAmt)));
+            run.Call("ScUIManager.CloseWindow");
+
+            NextDay(run);
+            Assert.True(Light(Object.FindObjectsOfType<ScDecorationWithOptions>().Single()).activeSelf);
+            Assert.True(Light(Object.FindObjectsOfType<ScTableTopObjSingle>().Single()).activeSelf);
+            Assert.Equal(2, Object.FindObjectsOfType<ScGroundObjs>().Length);
+        }
+
         // ---- job 26: customizing ----
 
         [Fact]
