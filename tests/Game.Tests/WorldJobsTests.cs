@@ -677,6 +677,30 @@ namespace GameTests
             Assert.Equal(1, Slot(0).itemAmt);
         }
 
+        // issue 26 (10): the pod room's feed bin (item_1265, built in) takes plant material and gives back the pick-up amount
+        // that the building window's feed tab sets
+        [Fact]
+        public void TheFeedTabSetsHowMuchThePodsFeedBinGivesBack()
+        {
+            var run = DayOne();
+            BuildPod(run);
+            Give(run, "item_113", 10);
+            EnterPod(run);
+            HotBar(run, 1);
+            Click(run, "ScFeedSystemBin(Clone)");
+            Assert.Equal(10f, Stat(PlayerStat.AnimalFeed));
+            Click(run, "FeedBinOptions");
+            Assert.Same(ScUIManager.Instance.GetWindowBhvr(Window.building), ScUIManager.Instance.currentWnd);
+            run.Call("ScWndBuilding.OpenBuildingSupportTab"); // the manage button
+            for (int i = 0; i < 4; i++) run.Call("ScWndBuildingTabFeed.IncreasePickupAmt");
+            Assert.Equal("5", ((TMPro.TextMeshProUGUI)GameHost.Game.Member(run.Get<ScWndBuildingTabFeed>(), "pickupAmtText")).text);
+            run.Call("ScUIManager.CloseWindow");
+            run.Wait(0.5f);
+            Click(run, "ScFeedSystemBin(Clone)", secondary: true);
+            Assert.Equal(5f, Stat(PlayerStat.AnimalFeed));
+            Assert.Equal(5, Slot(0).itemAmt);
+        }
+
         [Fact]
         public void AXenoIsRenamedAndMovedToAnotherPodFromItsWindow()
         {
