@@ -174,6 +174,52 @@ namespace GameTests
             Assert.True(run.game.WaitUntil(() => InScene("RoomYourRoom") && ScGameManager.Instance.GetCalendarManager().GetDate() == 2, 60f));
         }
 
+        // issue 26 (11): the main menu's debug canvas starts a dev game without its cines; in the room its ambience loop fades in;
+        // held buttons repeat (the hot-bar bumper, a volume button); the scroll bindings' pair is swapped in the rebind tab
+        [Fact]
+        public void ADevNewGameSkipsTheCinesAndHeldButtonsRepeat()
+        {
+            Environment.SetEnvironmentVariable("GAME_BUILD", "Dev");
+            GameRun run;
+            try { run = new GameRun(); }
+            finally { Environment.SetEnvironmentVariable("GAME_BUILD", null); }
+            var loaded = new List<string>();
+            Action<Scene, LoadSceneMode> record = (scene, mode) => loaded.Add(scene.name);
+            SceneManager.sceneLoaded += record;
+            Assert.True(Field<CanvasGroup>(run.Get<ScMainMenuController>(), "debugCanvas").gameObject.activeSelf);
+            run.Call("ScDebugNewGameSkipCine.NewGameWithoutCines");
+            Assert.True(run.game.WaitUntil(() => InScene("RoomYourRoom"), 60f));
+            SceneManager.sceneLoaded -= record;
+            Assert.DoesNotContain("Cine_Intro", loaded);
+            Assert.Empty(ScGameManager.Instance.GetCinematicManager().GetCineSaveList());
+            run.Wait(1f);
+            AudioSource hum = Field<AudioSource>(run.Get<ScSoundLoop>(), "audioSource");
+            Assert.True(hum.isPlaying);
+            Assert.Equal(0.4f, hum.volume, 1);
+
+            run.game.Execute("press Player/IncreaseInvSlot");
+            run.Wait(1f);
+            run.game.Execute("release Player/IncreaseInvSlot");
+            Assert.InRange(ScPlayerEquippedManager.Instance.GetSelectedSlotNumber(), 5, 9); // one, then one each tenth of a second
+
+            run.game.Execute("press HotKeys/BtnSettings");
+            run.game.Execute("release HotKeys/BtnSettings");
+            run.Wait(1f);
+            run.Call("ScBtnHoldTimer[VolumeHoldTimer].HotZoneActive", "0"); // the mouse over the music's minus, held
+            run.game.Execute("press UI/Click");
+            run.Wait(1f);
+            run.game.Execute("release UI/Click");
+            Assert.InRange(Field<UnityEngine.UI.Slider>(run.Get<ScWndSettingsTabMain>(), "musicVolume").value, 0.2f, 0.6f);
+
+            run.Call("ScWndSettings.OpenTabSettingsRebind");
+            run.Call("ScWndSettingsRebindScroller[ScrollBindings].FlipKeyboardScroller");
+            run.Call("ScUIManager.CloseWindow");
+            var player = ScInputManager.Instance.GetPlayerInputActions().Player;
+            Assert.Equal("<Mouse>/scroll/up", player.IncreaseInvSlot.bindings[0].effectivePath);
+            Assert.Equal("<Mouse>/scroll/down", player.DecreaseInvSlot.bindings[0].effectivePath);
+            Assert.Contains("scroll/up", ScPlayerPrefsManager.GetRebindControls());
+        }
+
         [Fact]
         public void AProductionBuildHidesTheTools()
         {

@@ -150,6 +150,9 @@ namespace GameTests
             Assert.Equal(EventState.Active, events.GetEventState());
 
             Hold(run, "item_friendcard");
+            WorldJobsTests.Click(run, "PlayerFriendBox"); // the player's own box takes no card
+            Assert.Equal("You can't leave a card in your own box.", Text(run));
+            Click(run);
             run.Call("ScEventFriendBox.InteractPrimary");
             run.Wait(2);
             run.Call("ScTextTyper.ChooseOption", "2");

@@ -139,7 +139,7 @@ namespace GameTests
         {
             Press(run, "HotKeys/BtnSettings");
             run.Call("ScWndSettingsTabMain.OpenRebindWindow");
-            var box = run.Get<ScWndSettingsRebindBox>();
+            var box = (ScWndSettingsRebindBox)GameHost.Game.FindNamed("ScWndSettingsRebindBox[RebindBox0]", out _);
             Assert.Equal("HotKeys/BtnMap", Field<InputActionReference>(box, "inputActionRef").name);
             return box;
         }
@@ -151,7 +151,7 @@ namespace GameTests
             ScWndSettingsRebindBox box = OpenRebindTab(run);
             Assert.Equal("M", Field<TMPro.TextMeshProUGUI>(box, "actionText").text);
 
-            run.Call("ScWndSettingsRebindBox.StartRebind");
+            run.Call("ScWndSettingsRebindBox[RebindBox0].StartRebind");
             Assert.Null(run.game.Execute("key <Keyboard>/n"));
             Assert.Equal("N", Field<TMPro.TextMeshProUGUI>(box, "actionText").text);
             Assert.Contains("<Keyboard>/n", PlayerPrefs.GetString("rebind_controls"));
@@ -174,7 +174,7 @@ namespace GameTests
             int index = map.GetBindingIndex("Keyboard&Mouse");
 
             // 1 picks the first hot-bar slot (Player map): the binding goes back to M and the rebinding waits for another key
-            run.Call("ScWndSettingsRebindBox.StartRebind");
+            run.Call("ScWndSettingsRebindBox[RebindBox0].StartRebind");
             Assert.True(InputSystem.CompletePendingRebind("<Keyboard>/1"));
             Assert.Equal("<Keyboard>/m", map.bindings[index].effectivePath);
             Assert.NotNull(InputSystem.pendingRebind);
@@ -183,9 +183,9 @@ namespace GameTests
             Assert.Equal("<Keyboard>/j", map.bindings[index].effectivePath);
 
             run.Wait(1f);
-            run.Call("ScWndSettingsRebindBox.SetBindingToDefault");
+            run.Call("ScWndSettingsRebindBox[RebindBox0].SetBindingToDefault");
             Assert.Equal("<Keyboard>/m", map.bindings[index].effectivePath);
-            run.Call("ScWndSettingsRebindBox.StartRebind");
+            run.Call("ScWndSettingsRebindBox[RebindBox0].StartRebind");
             Assert.True(InputSystem.CompletePendingRebind("<Keyboard>/j"));
             run.Wait(1f);
             run.Call("ScWndSettingsTabRebind.RestoreDefaults");
@@ -193,7 +193,7 @@ namespace GameTests
             Assert.DoesNotContain("<Keyboard>/j", PlayerPrefs.GetString("rebind_controls"));
 
             // the cancel key (the UI's cancel binding, ScWndSettingsTabRebind.GetKeyboardCancelBinding) ends a rebinding unchanged
-            run.Call("ScWndSettingsRebindBox.StartRebind");
+            run.Call("ScWndSettingsRebindBox[RebindBox0].StartRebind");
             Assert.True(InputSystem.CompletePendingRebind("<Keyboard>/backspace"));
             Assert.Null(InputSystem.pendingRebind);
             Assert.Equal("<Keyboard>/m", map.bindings[index].effectivePath);
