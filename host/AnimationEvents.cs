@@ -19,6 +19,8 @@ namespace GameHost
     // A timeline ("signals", the owner's PlayableDirector as animator) plays its signals in order, each at its time
     // {"at", "receiver", "args"}, its time running only while it plays (a line of text pauses it); the rule of the
     // timeline's "scene", else the one without a scene.
+    // An "enabled" rule whose animator is a part (a GameObject member: a shot's impact sprite) plays its clip each time that part is
+    // switched on.
     // "floats": {"x": 1} plays the clip only for those values of the animator's floats (the clip of a blend tree); a "trigger" with a
     // "boolean": the clip that the trigger started ends when the boolean turns to its "value" (a held action's end).
     public class AnimationEvents
@@ -88,7 +90,8 @@ namespace GameHost
                         if (holder is PlayableDirector director && director != null && director.state == PlayState.Playing && PlaysHere(rule, found)) Play(director, rule, found, step);
                         continue;
                     }
-                    bool playing = rule.enabled ? found.gameObject.activeInHierarchy && (rule.animator == null || holder is Animator shown && shown != null)
+                    bool playing = rule.enabled ? found.gameObject.activeInHierarchy && (rule.animator == null || holder is Animator shown && shown != null
+                        || holder is GameObject part && part != null && part.activeInHierarchy)
                         : holder is PlayableDirector timeline && timeline != null && timeline.state == PlayState.Playing;
                     int starts = holder is Animator counted && counted != null ? counted.TimesEnabled : 0;
                     if (rule.trigger == null && playing && (!running.TryGetValue((rule, found), out int started) || started != starts))
