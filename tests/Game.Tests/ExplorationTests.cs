@@ -510,7 +510,7 @@ namespace GameTests
         // ---------------------------------------------------------------- job 37: combat
 
         // the first explore level of Utopia, where a Dust Crawler (enemy_013, 20 health) waits
-        static GameRun OnExploreLevel()
+        internal static GameRun OnExploreLevel()
         {
             var run = AtVehicleBayOverUtopia();
             CloseAll(run);
@@ -522,7 +522,7 @@ namespace GameTests
         }
 
         // the laser pressed at the enemy (held to charge): its clip's fire event shoots when the button is let go
-        static ScProjectile Shoot(GameRun run, float hold = 0.1f)
+        internal static ScProjectile Shoot(GameRun run, float hold = 0.1f)
         {
             run.game.Execute("mouse Enemy");
             run.Wait(0.2f);
@@ -570,9 +570,9 @@ namespace GameTests
             run.Wait(1f);
             run.Call("ScPlayerController.DamageCharacter", "60", "Enemy", "1");
             Assert.Equal(0f, Stat(PlayerStat.Health));
-            run.Call("ScPlayerAnimReceiver.ActionHit", "PassOut"); // the pass-out clip's event
-            run.Wait(0.5f);
-            Assert.True(Get<IDictionary>(ScGameManager.Instance.GetCinematicManager(), "cineSaveDict").Count > 0);
+            // the pass-out clip's end: the exhausted cinematic plays at once, and its end ends the day
+            Assert.True(run.game.WaitUntil(() => In("Cine_Exhausted"), 20f));
+            Assert.True(run.game.WaitUntil(() => Window() == "endOfDaySummary", 30f));
         }
 
         // ---------------------------------------------------------------- job 38: holo-sim and library
