@@ -20,13 +20,14 @@ namespace GameHost
     // {"at", "receiver", "args"}, its time running only while it plays (a line of text pauses it); the rule of the
     // timeline's "scene", else the one without a scene.
     // An "enabled" rule whose animator is a part (a GameObject member: a shot's impact sprite) plays its clip each time that part is
-    // switched on.
+    // switched on. A rule with a "part" (instead of a receiver) switches that part, an object so named below the animator's object,
+    // on or off ("active") when its time comes, as a clip that animates the part's active state (an attack's hitbox).
     // "floats": {"x": 1} plays the clip only for those values of the animator's floats (the clip of a blend tree); a "trigger" with a
     // "boolean": the clip that the trigger started ends when the boolean turns to its "value" (a held action's end).
     public class AnimationEvents
     {
         class Signal { public float at; public string receiver; public string[] args; }
-        class Rule { public Type ownerType; public string owner, animator, trigger, receiver, boolean, integer, equals, parameter, scene; public string[] args; public bool enabled, value; public float delay; public List<Signal> signals; public Dictionary<string, float> floats; }
+        class Rule { public Type ownerType; public string owner, animator, trigger, receiver, boolean, integer, equals, parameter, scene, part; public string[] args; public bool enabled, value, active; public float delay; public List<Signal> signals; public Dictionary<string, float> floats; }
         readonly List<Rule> rules = new List<Rule>();
         // the rules whose owner each class of component is
         readonly Dictionary<Type, int[]> rulesOfType = new Dictionary<Type, int[]>();
@@ -108,6 +109,7 @@ namespace GameHost
             {
                 due.Remove(item);
                 if (item.owner == null || item.rule.enabled && !((Component)item.owner).gameObject.activeInHierarchy) continue;
+                if (item.rule.part != null) { SwitchPart(item.rule, (Component)item.owner); continue; }
                 // as in Unity, an exception in an animation event is logged and the frame goes on
                 try
                 {
@@ -119,6 +121,13 @@ namespace GameHost
                     Debug.LogException(e.InnerException);
                 }
             }
+        }
+
+        static void SwitchPart(Rule rule, Component owner)
+        {
+            object holder = rule.animator == "$self" ? owner.GetComponent<Animator>() : Game.Member(owner, rule.animator);
+            Transform under = holder is Component animator && animator != null ? animator.transform : owner.transform;
+            under.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == rule.part)?.gameObject.SetActive(rule.active);
         }
 
         // (a rule with a scene has met only owners in its scene)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object (Unity engine): names, instance ids, Unity's null rule, Instantiate/Destroy/Find.
+// Stand-in for UnityEngine.Object (Unity engine): names, instance ids, Unity's null rule, Instantiate (serialized records copied with the object, references inside the copied hierarchy redirected)/Destroy/Find.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -133,32 +133,46 @@ namespace UnityEngine
             foreach (var f in InstanceFields(src.GetType()))
             {
                 if (f.IsInitOnly && f.FieldType.IsValueType && false) continue;
-                f.SetValue(dst, Redirect(f.GetValue(src), map));
+                f.SetValue(dst, Redirect(f.GetValue(src), map, Serialized(f)));
             }
         }
 
-        static object Redirect(object v, Dictionary<object, object> map)
+        static bool Serialized(FieldInfo f) => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+
+        // a serialized record (a [Serializable] class of the game's own) is the copy's own, as Unity copies it with the object
+        static bool IsRecord(Type t) => t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray
+            && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System") && t.Assembly != typeof(Object).Assembly;
+
+        static object Redirect(object v, Dictionary<object, object> map, bool serialized = false)
         {
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var n) ? n : v;
             if (v is Array arr && !(v is string))
             {
                 var na = (Array)arr.Clone();
-                for (int i = 0; i < na.Length; i++) na.SetValue(RedirectElem(na.GetValue(i), map), i);
+                for (int i = 0; i < na.Length; i++) na.SetValue(RedirectElem(na.GetValue(i), map, serialized), i);
                 return na;
             }
             var vt = v.GetType();
             if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var nl = (IList)Activator.CreateInstance(vt);
-                foreach (var e in (IList)v) nl.Add(RedirectElem(e, map));
+                foreach (var e in (IList)v) nl.Add(RedirectElem(e, map, serialized));
                 return nl;
             }
             // UnityEvents and other holders are shared by reference unless they are engine event objects
             if (v is Events.UnityEventBase ue) return ue.CloneFor(map);
+            if (serialized && IsRecord(vt))
+            {
+                if (map.TryGetValue(v, out var copied)) return copied;
+                object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
+                map[v] = copy;
+                foreach (var f in InstanceFields(vt)) f.SetValue(copy, Redirect(f.GetValue(v), map, Serialized(f)));
+                return copy;
+            }
             return v;
         }
-        static object RedirectElem(object e, Dictionary<object, object> map) => e is Object o && map.TryGetValue(o, out var n) ? n : e;
+        static object RedirectElem(object e, Dictionary<object, object> map, bool serialized) => e is Object ? Redirect(e, map) : serialized && e != null && IsRecord(e.GetType()) ? Redirect(e, map, true) : e;
 
         // ---- Destroy ----
         public static void Destroy(Object obj) => Destroy(obj, 0f);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine 2D physics (Unity engine): Physics2D raycasts meet the enabled colliders of active objects by their bounds (nothing else is queried); each frame a simulated Rigidbody2D moves by its velocity and trigger contacts (circles as circles, other shapes by their bounds) send OnTriggerEnter2D/OnTriggerExit2D; forces and collisions are not simulated.
+// Stand-in for UnityEngine 2D physics (Unity engine): Physics2D raycasts meet the enabled colliders of active objects by their bounds (nothing else is queried); each frame a simulated Rigidbody2D moves by its velocity and trigger contacts (circles as circles, other shapes by their bounds) send OnTriggerEnter2D/OnTriggerExit2D, and two solid colliders, one on a dynamic body, that meet send OnCollisionEnter2D/OnCollisionExit2D; forces and collision responses are not simulated (bodies pass through each other).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -24,6 +24,8 @@ namespace UnityEngine
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>(), touching = new HashSet<(Collider2D, Collider2D)>();
+        // the same for two solid colliders that meet
+        static readonly HashSet<(Collider2D, Collider2D)> collisions = new HashSet<(Collider2D, Collider2D)>(), meeting = new HashSet<(Collider2D, Collider2D)>();
 
         const int DefaultRaycastLayers = ~(1 << 2); // all but Ignore Raycast
 
@@ -84,7 +86,7 @@ namespace UnityEngine
         {
             foreach (var body in bodies)
                 if (body.simulated && body.bodyType != RigidbodyType2D.Static && body.velocity != Vector2.zero) body.position += body.velocity * deltaTime;
-            if (bodies.Count == 0 && contacts.Count == 0) return;
+            if (bodies.Count == 0 && contacts.Count == 0 && collisions.Count == 0) return;
             int n = colliders.Count;
             var live = colliders.ToArray();
             var attached = new Rigidbody2D[n];
@@ -97,9 +99,10 @@ namespace UnityEngine
                 {
                     // each pair once, not two colliders of one body, and a collider on a body left out of the simulation is not there
                     if (j == i || attached[j] == attached[i] || attached[j] != null && (j < i || !attached[j].simulated)) continue;
-                    if (!live[i].isTrigger && !live[j].isTrigger) continue;
+                    bool solid = !live[i].isTrigger && !live[j].isTrigger;
+                    if (solid && attached[i].bodyType != RigidbodyType2D.Dynamic && (attached[j] == null || attached[j].bodyType != RigidbodyType2D.Dynamic)) continue;
                     if (!Overlap(live[i], box[i] ??= live[i].bounds, live[j], box[j] ??= live[j].bounds) || GetIgnoreCollision(live[i], live[j])) continue;
-                    touching.Add(live[i].CreationId < live[j].CreationId ? (live[i], live[j]) : (live[j], live[i]));
+                    (solid ? meeting : touching).Add(live[i].CreationId < live[j].CreationId ? (live[i], live[j]) : (live[j], live[i]));
                 }
             }
             foreach (var pair in contacts.ToArray())
@@ -108,6 +111,11 @@ namespace UnityEngine
                 // (not one disabled by an earlier message of this step)
                 if (pair.Item1.isActiveAndEnabled && pair.Item2.isActiveAndEnabled && contacts.Add(pair)) Send("OnTriggerEnter2D", pair);
             touching.Clear();
+            foreach (var pair in collisions.ToArray())
+                if (!meeting.Contains(pair) && collisions.Remove(pair)) SendCollision("OnCollisionExit2D", pair);
+            foreach (var pair in meeting)
+                if (pair.Item1.isActiveAndEnabled && pair.Item2.isActiveAndEnabled && collisions.Add(pair)) SendCollision("OnCollisionEnter2D", pair);
+            meeting.Clear();
         }
 
         // circles as circles, the other shapes by their bounds
@@ -126,6 +134,15 @@ namespace UnityEngine
         {
             foreach (var pair in contacts.ToArray())
                 if ((ReferenceEquals(pair.Item1, collider) || ReferenceEquals(pair.Item2, collider)) && contacts.Remove(pair)) Send("OnTriggerExit2D", pair);
+            foreach (var pair in collisions.ToArray())
+                if ((ReferenceEquals(pair.Item1, collider) || ReferenceEquals(pair.Item2, collider)) && collisions.Remove(pair)) SendCollision("OnCollisionExit2D", pair);
+        }
+
+        // each side is told of the other's collider
+        static void SendCollision(string message, (Collider2D, Collider2D) pair)
+        {
+            Send(message, pair.Item1, new Collision2D { collider = pair.Item2 });
+            Send(message, pair.Item2, new Collision2D { collider = pair.Item1 });
         }
 
         static void Send(string message, (Collider2D, Collider2D) pair)
@@ -136,7 +153,7 @@ namespace UnityEngine
         }
 
         // to the collider's object and, if it is another, its body's object (disabled scripts too, as Unity does)
-        static void Send(string message, Collider2D self, Collider2D other)
+        static void Send(string message, Collider2D self, object other)
         {
             if (!self) return;
             self.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
@@ -144,7 +161,7 @@ namespace UnityEngine
             if (body != null && body.gameObject != self.gameObject) body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
         }
 
-        internal static void Reset() { contacts.Clear(); touching.Clear(); colliders.Clear(); bodies.Clear(); }
+        internal static void Reset() { contacts.Clear(); touching.Clear(); collisions.Clear(); meeting.Clear(); colliders.Clear(); bodies.Clear(); }
     }
 
     public class Rigidbody2D : Component
