@@ -63,9 +63,10 @@ namespace GameTests
             run.Wait(3f);
             Assert.True(shot == null); // its impact clip's end removed it
 
-            // back down beside the enemy, within its attack radius: each of its shots (a pool of three) comes back to be fired again
+            // back down beside the enemy, within its attack radius, clear of the shuttle's door zone (walked into, it opens the away-ship
+            // window): each of its shots (a pool of three) comes back to be fired again
+            Walk(run, "1,0", 0.4f);
             Walk(run, "0,-1", 1f);
-            Walk(run, "1,0", 0.3f);
             float before = Health();
             Assert.True(run.game.WaitUntil(() => Health() <= before - 50f, 30f), "health " + Health());
             Assert.Equal(SceneManager.GetActiveScene().name, "PlanetUtopia01");

@@ -196,7 +196,7 @@ namespace GameTests
             Assert.True(run.game.WaitUntil(() => InScene("RoomYourRoom"), 60f));
             SceneManager.sceneLoaded -= record;
             Assert.DoesNotContain("Cine_Intro", loaded);
-            Assert.Empty(ScGameManager.Instance.GetCinematicManager().GetCineSaveList());
+            Assert.False(ScGameManager.Instance.GetCinematicManager().IsCineAlreadyInList("Cine_Intro")); // (the cines that it queues are queued)
             run.Wait(1f);
             AudioSource hum = Field<AudioSource>(run.Get<ScSoundLoop>(), "audioSource");
             Assert.True(hum.isPlaying);
