@@ -52,9 +52,9 @@ namespace GameHost
         {
             clock += step;
             var seen = new List<(Animator, string)>();
-            // the owners of each rule, found in one pass over the loaded objects
+            // the owners of each rule (the game's classes), found in one pass over the loaded scripts
             var owners = rules.Select(r => new List<Component>()).ToArray();
-            foreach (Component component in Object.FindObjectsOfType(typeof(Component), true))
+            foreach (Component component in Object.FindObjectsOfType(typeof(MonoBehaviour), true))
             {
                 Type type = component.GetType();
                 if (!rulesOfType.TryGetValue(type, out int[] ofType))

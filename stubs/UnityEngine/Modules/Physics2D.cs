@@ -45,9 +45,10 @@ namespace UnityEngine
         {
             Vector2 dir = direction.sqrMagnitude > 0f ? direction.normalized : Vector2.zero;
             var hits = new List<(RaycastHit2D hit, float z)>();
-            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+            // (the enabled colliders, kept as they are switched on, in the order of their objects, as a search of the loaded scenes finds them)
+            foreach (Collider2D c in colliders.Where(c => c.isActiveAndEnabled && c.gameObject.inLoadedScene).OrderBy(c => c.gameObject.CreationId).ThenBy(c => c.gameObject.components.IndexOf(c)).ToList())
             {
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float z = c.transform.position.z;
                 if (z < minDepth || z > maxDepth) continue;
                 Bounds b = c.bounds;
