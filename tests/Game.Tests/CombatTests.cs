@@ -14,13 +14,6 @@ namespace GameTests
     {
         static float Health() => ScPlayerStats.Instance.GetStatValue(PlayerStat.Health);
 
-        static void Walk(GameRun run, string direction, float seconds)
-        {
-            run.game.Execute("press Player/Movement " + direction);
-            run.Wait(seconds);
-            run.game.Execute("release Player/Movement");
-        }
-
         static void Equip(GameRun run, string item)
         {
             ScItemData laser = run.game.data.All<ScItemData>().Single(i => i.name == item);
@@ -49,14 +42,10 @@ namespace GameTests
             var run = ExplorationTests.OnExploreLevel();
             Equip(run, "item_79");
             Transform player = ScGameManager.Instance.GetPlayerController().transform;
-            Walk(run, "0,1", 1f); // up, away from the origin
+            WorldJobsTests.Walk(run, "0,1", 1f); // up, away from the origin
             Assert.True(player.position.y > 3f);
 
-            run.game.Execute("mouse Enemy");
-            run.Wait(0.2f);
-            run.game.Execute("press Player/PrimaryAction");
-            run.Wait(0.1f);
-            run.game.Execute("release Player/PrimaryAction");
+            Fire(run, "Enemy");
             Assert.True(run.game.WaitUntil(() => Object.FindObjectsOfType<ScProjectile>().Any(p => !(p is ScEnemyProjectile) && p.gameObject.scene.name == "PlanetUtopia01"), 1f));
             ScProjectile shot = Object.FindObjectsOfType<ScProjectile>().Single(p => !(p is ScEnemyProjectile) && p.gameObject.scene.name == "PlanetUtopia01");
             Assert.True(Vector3.Distance(shot.transform.position, player.position) < 1.5f, "the shot started at " + shot.transform.position + ", the player stands at " + player.position);
@@ -65,8 +54,8 @@ namespace GameTests
 
             // back down beside the enemy, within its attack radius, clear of the shuttle's door zone (walked into, it opens the away-ship
             // window): each of its shots (a pool of three) comes back to be fired again
-            Walk(run, "1,0", 0.4f);
-            Walk(run, "0,-1", 1f);
+            WorldJobsTests.Walk(run, "1,0", 0.4f);
+            WorldJobsTests.Walk(run, "0,-1", 1f);
             float before = Health();
             Assert.True(run.game.WaitUntil(() => Health() <= before - 50f, 30f), "health " + Health());
             Assert.Equal(SceneManager.GetActiveScene().name, "PlanetUtopia01");
@@ -106,7 +95,7 @@ namespace GameTests
             }
             void Hold(float seconds) => run.game.WaitUntil(() => Watch(() => false), seconds);
             Assert.Single(InLevel<ScEnemyBhvr>());
-            Walk(run, "1,0", 0.5f); // within the brute's sight: it comes and swings at the player
+            WorldJobsTests.Walk(run, "1,0", 0.5f); // within the brute's sight: it comes and swings at the player
             Assert.True(run.game.WaitUntil(() => Watch(() => hits.Contains(5f)), 10f), string.Join(",", hits));
             Transform player = ScGameManager.Instance.GetPlayerController().transform;
             float stand = player.position.x;

@@ -10,34 +10,13 @@ namespace GameTests
     // bunk door (opens as she passes, refuses the player below Friend) and Vera's bunk plate. The player walks and clicks.
     public class DoorsTests
     {
-        static string Line() => (string)Game.Member(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText");
-
         static string Text(string key) => ScLocalizationManager.Instance.GetText(key).TextSet[0].Text;
-
-        static bool In(string scene) => SceneManager.GetActiveScene().name == scene
-            && !ScGameManager.Instance.GetGameControllerStat(GameControllers.SceneIsLoading);
-
-        static void Walk(GameRun run, string direction, float seconds)
-        {
-            run.game.Execute("press Player/Movement " + direction);
-            run.Wait(seconds);
-            run.game.Execute("release Player/Movement");
-        }
-
-        static void ClickAway(GameRun run)
-        {
-            for (int i = 0; i < 4 && ScUIManager.Instance.currentWnd != null; i++)
-            {
-                run.Call("ScBtnSelectAnywhere.ClickAction");
-                run.Wait(0.6f);
-            }
-        }
 
         static void Read(GameRun run, string thing, string text)
         {
             WorldJobsTests.Click(run, thing);
-            Assert.Equal(text, Line());
-            ClickAway(run);
+            Assert.Equal(text, WorldLayoutTests.Line(run));
+            WorldLayoutTests.ClickAway(run);
         }
 
         [Fact]
@@ -45,16 +24,16 @@ namespace GameTests
         {
             var run = new GameRun();
             run.Call("ScWndMainMenu.StartNewGame");
-            Assert.True(run.game.WaitUntil(() => In("RoomYourRoom"), 60f));
+            Assert.True(run.game.WaitUntil(() => Day.In("RoomYourRoom"), 60f));
             run.Wait(1f);
-            Walk(run, "0,1", 0.5f); // up into the recharge pod
+            WorldJobsTests.Walk(run, "0,1", 0.5f); // up into the recharge pod
             run.Wait(1f);
-            Assert.Equal(Text("confirm_recharge_enter"), Line());
+            Assert.Equal(Text("confirm_recharge_enter"), WorldLayoutTests.Line(run));
             run.Call("ScTextTyper.ChooseOption", "1");
             run.Wait(1f);
-            Walk(run, "1,0", 0.78f); // over to the doorway, and down into it
-            Walk(run, "0,-1", 1f);
-            Assert.True(run.game.WaitUntil(() => In("DeckYourDeck"), 30f));
+            WorldJobsTests.Walk(run, "1,0", 0.78f); // over to the doorway, and down into it
+            WorldJobsTests.Walk(run, "0,-1", 1f);
+            Assert.True(run.game.WaitUntil(() => Day.In("DeckYourDeck"), 30f));
             Assert.Equal("DoorYourRoom", ScGameManager.Instance.GetSceneManager().GetDoor());
 
             Read(run, "CaptainsLog", Text("captain_log_0"));
@@ -63,12 +42,12 @@ namespace GameTests
 
             run.Call("ScTime.SetClock", "30"); // 0:30, lights out
             WorldJobsTests.Click(run, "DoorCryogen");
-            Assert.Equal(Text("crew_quarters_closed"), Line());
-            ClickAway(run);
+            Assert.Equal(Text("crew_quarters_closed"), WorldLayoutTests.Line(run));
+            WorldLayoutTests.ClickAway(run);
             Assert.Equal("DeckYourDeck", SceneManager.GetActiveScene().name);
             run.Call("ScTime.SetClock", "420");
             WorldJobsTests.Click(run, "DoorCryogen");
-            Assert.True(run.game.WaitUntil(() => In("RoomCryogen"), 30f));
+            Assert.True(run.game.WaitUntil(() => Day.In("RoomCryogen"), 30f));
         }
 
         [Fact]
@@ -95,7 +74,7 @@ namespace GameTests
             run.Wait(1f);
             run.Call("ScTextTyper.ChooseOption", "2");
             run.Wait(1f);
-            ClickAway(run);
+            WorldLayoutTests.ClickAway(run);
             Assert.Equal(credits - 40, ScPlayerStats.Instance.GetStatValue(PlayerStat.Credits));
             Assert.Equal("item_007", ScInventoryManager.Instance.GetInventorySave()[0].ItemID());
             Read(run, "StoreTableItem", Text("store_sold_out"));
@@ -108,7 +87,7 @@ namespace GameTests
             ScCollectionMiniSave mini = ScGameManager.Instance.GetCollectionManager().GetMiniCollectionSave("miniCollection_001");
             mini.ItemDonated(SocialTests.Asset<ScItemData>(run, "item_004"));
             run.Call("ScSceneManager.SetNewScene", "RoomCryogen", "DoorCryogen");
-            Assert.True(run.game.WaitUntil(() => In("RoomCryogen"), 30f));
+            Assert.True(run.game.WaitUntil(() => Day.In("RoomCryogen"), 30f));
             Read(run, "MuseumItem", "Scrap metal from an old hull. It still shines.");
             Read(run, "MuseumSign", "Shiny Rocks: 1/1 donated.");
         }

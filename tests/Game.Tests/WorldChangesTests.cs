@@ -34,9 +34,7 @@ namespace GameTests
             Assert.True(run.game.WaitUntil(() => Day.In("Cine_PirateStickUp"), 10f));
             Assert.True(run.game.WaitUntil(() => Day.In("LocationUtopiaCenter"), 30f));
 
-            run.game.Execute("press Player/Movement 0,1"); // up onto the pirates' lookout
-            run.Wait(0.6f);
-            run.game.Execute("release Player/Movement");
+            WorldJobsTests.Walk(run, "0,1", 0.6f); // up onto the pirates' lookout
             Assert.True(ScGameManager.Instance.GetCinematicManager().IsCineAlreadyInList("Cine_PirateStickUp"));
             Assert.DoesNotContain("specialObj_lookout", ScGameManager.Instance.GetMapManager().GetSpecialObjSave("LocationUtopiaCenter").GetActiveObjs());
         }

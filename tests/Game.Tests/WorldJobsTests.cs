@@ -58,6 +58,14 @@ namespace GameTests
             run.Wait(1.2f);
         }
 
+        // the movement held for a time, then let go
+        internal static void Walk(GameRun run, string direction, float seconds)
+        {
+            run.game.Execute("press Player/Movement " + direction);
+            run.Wait(seconds);
+            run.game.Execute("release Player/Movement");
+        }
+
         static void WalkToTheFarEnd(GameRun run)
         {
             run.game.Execute("press Player/Movement 1,0");
@@ -286,9 +294,7 @@ namespace GameTests
             Assert.Equal(1, Built.decorationDict.Values.Single().GetFirstIndex());
             Assert.Equal(1, Built.decorTableDict.Values.Single().GetAllTableTopSaves().Single().GetActiveState());
 
-            run.game.Execute("press Player/Movement 1,0");
-            run.Wait(1f);
-            run.game.Execute("release Player/Movement");
+            Walk(run, "1,0", 1f);
             Click(run, "ScStorageBin(Clone)");
             Assert.Same(ScUIManager.Instance.GetWindowBhvr(Window.storage), ScUIManager.Instance.currentWnd);
             Assert.Equal(new[] { ("item_002", 5), ("item_004", 10) },

@@ -10,9 +10,9 @@ namespace GameTests
     // with its own collider, reached by the player's ray: the mouse over the object, the primary button pressed.
     public class WorldLayoutTests
     {
-        static string Line(GameRun run) => (string)Game.Member(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText");
+        internal static string Line(GameRun run) => (string)Game.Member(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText");
 
-        static void ClickAway(GameRun run)
+        internal static void ClickAway(GameRun run)
         {
             for (int i = 0; i < 4 && ScUIManager.Instance.currentWnd != null; i++)
             {
