@@ -232,9 +232,7 @@ namespace GameTests
         [Fact]
         public void NewYearsEveWithTheSuitorPlaysOnTheYearsLastDayAndTheChosenResolutionRaisesItsStat()
         {
-            var run = new GameRun();
-            run.Call("ScWndMainMenu.StartNewGame");
-            run.Wait(20);
+            var run = Day.Start();
             ScCinematicManager cines = ScGameManager.Instance.GetCinematicManager();
             Assert.True(cines.IsCineAlreadyInList("Cine_NewYearsEve02")); // queued by the intro for the year's last day
             Assert.Null(cines.CheckForCinematic("DeckYourDeck")); // not before its day
