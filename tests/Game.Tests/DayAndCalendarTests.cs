@@ -32,7 +32,7 @@ namespace GameTests
             return top == null ? null : top.GetComponentInChildren<ScTextTyper>();
         }
 
-        static bool Read(GameRun run) => run.game.WaitUntil(() => Typer() != null && Field<bool>(Typer(), "textFinished"), 10f);
+        internal static bool Read(GameRun run) => run.game.WaitUntil(() => Typer() != null && Field<bool>(Typer(), "textFinished"), 10f);
 
         // the player reads the text to its end, then clicks anywhere to go on, or picks an option
         public static void Click(GameRun run)
@@ -199,14 +199,16 @@ namespace GameTests
             Day.Settle(run);
             run.Call("ScNextDayTrigger.InteractPrimary");
             Assert.IsType<ScWndText>(Day.Window());
-            Day.Choose(run, 1); // "No"
+            Assert.True(Day.Read(run));
+            run.Call("ScWndTextOption[0].ClickAction"); // the "No" box
             Assert.True(run.game.WaitUntil(() => Day.Window() == null, 5f));
             Assert.True(Day.In("RoomYourRoom"));
             Assert.False(ScGameManager.Instance.GetGameControllerStat(GameControllers.EndOfDay));
 
             Day.Settle(run);
             run.Call("ScNextDayTrigger.InteractPrimary");
-            Day.Choose(run, 2); // "Yes"
+            Assert.True(Day.Read(run));
+            run.Call("ScWndTextOption[1].ClickAction"); // the "Yes" box
             Assert.True(ScGameManager.Instance.GetGameControllerStat(GameControllers.EndOfDay));
             Assert.True(run.game.WaitUntil(() => Day.In("SummaryEndOfDay"), 30f));
             Day.CloseSummaryToNextDay(run);

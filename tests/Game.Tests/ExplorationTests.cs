@@ -489,6 +489,13 @@ namespace GameTests
             Assert.Equal(0, ScInventoryManager.Instance.AmountOfAnItemInInv(Asset<ScItemData>(run, "item_500"), false, null));
             Assert.Equal(0, ScInventoryManager.Instance.AmountOfAnItemInInv(Asset<ScItemData>(run, "item_501"), false, null));
             Assert.Null(Window());
+
+            // the trip's location plate has closed: the detector, with no microbe left, shows its notice
+            var text = Get<TMPro.TextMeshProUGUI>(run.Get<ScWidgetNotification>(), "notifyTyper.textUI");
+            run.game.Execute("press Player/PrimaryAction");
+            run.Wait(0.1f);
+            run.game.Execute("release Player/PrimaryAction");
+            Assert.True(run.game.WaitUntil(() => text.text == "No microbes here.", 20f));
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace GameTests
         static float Credits => ScPlayerStats.Instance.GetStatValue(PlayerStat.Credits);
 
         // the player talks at the register: Hermy's greeting, then the upgrade list
-        static ScWndUpgrade OpenRegister(GameRun run)
+        internal static ScWndUpgrade OpenRegister(GameRun run)
         {
             Day.Settle(run);
             run.Call("ScStoreRegister[UpgradeRegister].InteractPrimary");
@@ -45,12 +45,12 @@ namespace GameTests
             Assert.True(Backpack(run).InConstruction());
             Assert.True(run.game.WaitUntil(() => Day.Window() is ScWndText, 5f)); // Hermy: "Your backpack is bigger now!"
 
-            // bought once (limitedPurchase 1): the register has nothing more to show
+            // bought once (limitedPurchase 1): the register shows only the other upgrades
             Day.Click(run);
             Assert.True(run.game.WaitUntil(() => Day.Window() == null, 5f));
             OpenRegister(run);
-            Assert.False(box.gameObject.activeSelf);
-            Assert.True(Day.Field<UnityEngine.GameObject>(run.Get<ScWndUpgradeTabList>(), "emptyUpgradeStorePanel").activeSelf);
+            Assert.Equal(new[] { "Spaceboard", "Museum", "Master Bedroom" },
+                UnityEngine.Object.FindObjectsOfType<ScWndUpgradeBox>().Select(b => Day.Field<TMPro.TextMeshProUGUI>(b, "upgradeNameText").text));
         }
 
         [Fact]

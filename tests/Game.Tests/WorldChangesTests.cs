@@ -46,8 +46,16 @@ namespace GameTests
             Assert.Equal("mapobj_1205", ScGameManager.Instance.GetMapManager().GetMapSave("RoomYourRoom").GetAllTiles()[5][1].GetEnvironObjData().saveID);
             Assert.True(Shown("BedroomSealed") && !Shown("BedroomConstruction") && !Shown("MasterBedroom"));
 
+            // bought at the upgrade register (the fourth upgrade it lists)
             ScUpgradeManager upgrades = ScGameManager.Instance.GetUpgradeManager();
-            upgrades.PurchaseUpgrade(SocialTests.Asset<ScUpgradeData>(run, "masterBedroomUpgrade"));
+            ScPlayerStats.Instance.AdjustStat(PlayerStat.Credits, 500);
+            UpgradeWindowTests.OpenRegister(run);
+            run.Call("ScWndUpgradeBox[3].ClickAction");
+            run.Call("ScWndUpgradeTabDetail.PurchaseExpansion");
+            Assert.True(upgrades.GetUpgradeSave(SocialTests.Asset<ScUpgradeData>(run, "masterBedroomUpgrade")).InConstruction());
+            Assert.True(run.game.WaitUntil(() => Day.Window() is ScWndText, 5f));
+            Day.Click(run);
+            Assert.True(run.game.WaitUntil(() => Day.Window() == null, 5f));
             ScPlayerStats.Instance.GetEngaged(SocialTests.Save("npc_1").npcData); // what an accepted proposal does
             ScGameManager.Instance.GetSceneManager().SetNewScene("Cine_Wedding", "Cine"); // as on its day
             Assert.True(run.game.WaitUntil(() => Day.In("Cine_Wedding"), 10f));
