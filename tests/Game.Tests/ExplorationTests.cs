@@ -429,17 +429,23 @@ namespace GameTests
             return run;
         }
 
+        // the equipped detector, used with a click
+        static void UseDetector(GameRun run)
+        {
+            run.game.Execute("mouse 4,4");
+            run.Wait(0.2f);
+            run.game.Execute("press Player/PrimaryAction");
+            run.Wait(0.1f);
+            run.game.Execute("release Player/PrimaryAction");
+        }
+
         static ScMicrobeRhythmMain FindMicrobe(GameRun run)
         {
             Assert.Equal(1, ScGameManager.Instance.GetMicrobeManager().GetMicrobeCount());
             // the player, at the shuttle, stands on the microbe (its collider on the Water layer that the detector's ray looks at)
             Assert.True(ScInventoryManager.Instance.AddItemToInventory(Asset<ScItemData>(run, "item_387"), 1, TrackAction.Found, true));
             run.Call("ScPlayerEquippedManager.EquipSlot", "0");
-            run.game.Execute("mouse 4,4");
-            run.Wait(0.2f);
-            run.game.Execute("press Player/PrimaryAction"); // the detector
-            run.Wait(0.1f);
-            run.game.Execute("release Player/PrimaryAction");
+            UseDetector(run);
             Assert.True(run.game.WaitUntil(() => run.Get<ScMicrobeRhythmMain>() != null && Get<bool>(run.Get<ScMicrobeRhythmMain>(), "startPlaying"), 20f));
             Assert.Equal(0, ScGameManager.Instance.GetMicrobeManager().GetMicrobeCount());
             // the detector's clip counted the microbes as it started: a find queues no "No microbes here."
@@ -492,9 +498,7 @@ namespace GameTests
 
             // the trip's location plate has closed: the detector, with no microbe left, shows its notice
             var text = Get<TMPro.TextMeshProUGUI>(run.Get<ScWidgetNotification>(), "notifyTyper.textUI");
-            run.game.Execute("press Player/PrimaryAction");
-            run.Wait(0.1f);
-            run.game.Execute("release Player/PrimaryAction");
+            UseDetector(run);
             Assert.True(run.game.WaitUntil(() => text.text == "No microbes here.", 20f));
         }
 
