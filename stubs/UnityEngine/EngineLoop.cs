@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop (Unity engine, stand-in-only class): runs frames, the physics step, coroutines, invokes, destroys and posted async continuations.
+// Stand-in for Unity's player loop (Unity engine, stand-in-only class): runs frames, the physics step, coroutines, invokes, OnGUI, destroys and posted async continuations.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -64,6 +64,9 @@ namespace UnityEngine
 
             foreach (var mb in behaviours.ToArray())
                 if (!mb.destroyed && mb.enabledCalled && mb.started) mb.CallMessage("LateUpdate");
+
+            foreach (var mb in behaviours.ToArray())
+                if (!mb.destroyed && mb.enabledCalled && mb.started) mb.CallMessage("OnGUI");
 
             foreach (var c in coroutines.ToArray())
                 if (!c.done && c.waiting is WaitForEndOfFrame) c.Step();

@@ -375,45 +375,41 @@ namespace GameTests
             Assert.Equal("location_1", ScGameManager.Instance.GetLocationManager().GetNavigationSave().GetCurLocationID());
         }
 
-        // the spaceboard (upgrade_39) on a surface scene (src/Data/Scenes/board.json): the station recalls it, the player
-        // rides and leaves it, the scene spawns it where it was left, the station calls it back
+        // the spaceboard (upgrade_39) at its station on the deck: the player mounts it by a click, rides and leaves it, finds
+        // it where it was left after going through a door and back, and the station calls it back
         [Fact]
-        public void SpaceboardIsRecalledRiddenLeftWhereDismountedAndRecalledToTheStation()
+        public void SpaceboardIsMountedAtItsStationRiddenLeftWhereDismountedAndRecalled()
         {
             var run = StartDay();
             run.Call("ScUpgradeManager.PurchaseUpgrade", "upgrade_39");
             Run(ScGameManager.Instance.GetUpgradeManager().AdvanceDayUpgrades(1));
-            run.Call("ScSceneManager.SetNewScene", "SurfaceSpaceboard", "Offscreen");
-            Assert.True(run.game.WaitUntil(() => In("SurfaceSpaceboard"), 30f));
+            Go(run, "ScDoorStandard[DoorYourRoom].InteractPrimary", "DeckYourDeck");
             ScSpaceboardTracker tracker = ScGameManager.Instance.GetPlayerController().GetSpaceboardTracker();
-            Assert.Null(tracker.GetSpaceboardObj()); // left on the ship's deck
-            run.Call("ScSpaceboardStation.InteractPrimary");
-            run.Wait(1f);
-            Assert.Equal("Recall the spaceboard to its station?", Get<string>(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText"));
-            Choose(run, 2);
-            Assert.NotNull(tracker.GetSpaceboardObj());
+            Assert.Equal(-1f, tracker.GetSpaceboardObj().transform.position.x, 3); // at its station
 
-            run.Call("ScSpaceboard.InteractPrimary");
+            WorldJobsTests.Walk(run, "-1,1", 0.4f);
+            WorldJobsTests.Click(run, "ScSpaceboard(Clone)");
             Assert.Equal(PlayerMode.Spaceboard, ScGameManager.Instance.GetPlayerController().GetPlayerMode());
             Assert.True(tracker.IsPlayerOnBoard());
-            run.game.Execute("press Player/Movement 1,1");
-            run.Wait(1f);
-            run.game.Execute("release Player/Movement");
-            run.Call("ScPlayerController.SetPlayerMode", "Standard");
+            WorldJobsTests.Walk(run, "1,0", 0.15f);
+            WorldJobsTests.Click(run, "-4,-3"); // a press on nothing steps off
+            Assert.Equal(PlayerMode.Standard, ScGameManager.Instance.GetPlayerController().GetPlayerMode());
             Vector3 left = tracker.GetBoardPos();
-            Assert.Equal("SurfaceSpaceboard", tracker.GetCurrentScene());
-            Assert.True(left.x > 1f);
+            Assert.Equal("DeckYourDeck", tracker.GetCurrentScene());
+            Assert.True(left.x > 0f);
 
-            run.Call("ScSceneManager.SetNewScene", "RoomYourRoom", "Offscreen");
+            WorldJobsTests.Click(run, "DoorYourRoom");
             Assert.True(run.game.WaitUntil(() => In("RoomYourRoom"), 30f));
-            run.Call("ScSceneManager.SetNewScene", "SurfaceSpaceboard", "Offscreen");
-            Assert.True(run.game.WaitUntil(() => In("SurfaceSpaceboard"), 30f));
-            ScSpaceboard board = tracker.GetSpaceboardObj(); // spawned by the scene where it was left
+            WorldJobsTests.Click(run, "DoorYourRoom");
+            Assert.True(run.game.WaitUntil(() => In("DeckYourDeck"), 30f));
+            ScSpaceboard board = tracker.GetSpaceboardObj(); // spawned by the deck where it was left
             Assert.Equal(left.x, board.transform.position.x, 3);
-            run.Call("ScSpaceboardStation.InteractPrimary");
+            WorldJobsTests.Walk(run, "-1,1", 0.3f);
+            WorldJobsTests.Click(run, "SpaceboardStation");
+            Assert.Equal("Recall the spaceboard to its station?", Get<string>(Game.FindNamed("ScTextTyper[textTyper]", out _), "activeText"));
             Choose(run, 2);
             Assert.True(ScGameManager.Instance.GetPlayerController().IsSpaceboardAtStation());
-            Assert.Equal(0f, board.transform.position.x, 3);
+            Assert.Equal(-1f, board.transform.position.x, 3);
         }
 
         // ---------------------------------------------------------------- job 33: microbes

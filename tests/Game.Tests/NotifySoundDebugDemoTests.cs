@@ -164,6 +164,9 @@ namespace GameTests
             var tools = run.Get<ScDebugGameFunctions>();
             Assert.True(Field<GameObject>(tools, "toolsPanel").activeSelf);
             Assert.True(Field<GameObject>(tools, "fpsBtnOn").activeSelf);
+            run.Call("ScDebugGameFunctions.RevealFPSDetails"); // the overlay, from the frame time
+            run.Wait(0.5f);
+            Assert.Matches(@"^\d+\.\d ms \(\d+ fps\) ", GUI.labelText);
             float credits = Credits();
             run.Call("ScDebugGameFunctions.AddTenGs");
             Assert.Equal(credits + 10000, Credits());
