@@ -385,7 +385,7 @@ namespace GameTests
             HotBar(run, 5);
             Click(run, "2.5,1");
             Assert.Equal("item_1203", Slot(0).ItemID());
-            Assert.Equal(1, Slot(0).itemAmt);
+            Assert.Contains(Slot(0).itemAmt, new[] { 1, 2 }); // the produce, or (60 in 1000) the fertilized pair
             Assert.Null(Built.plantersDict.Values.Single().itemInMachine); // one harvest only
         }
 
@@ -739,6 +739,7 @@ namespace GameTests
             Yes(run);
             Assert.Equal("Barn", other.GetPodName());
 
+            Random.InitState(0); // the xeno's spot and wandering: one that keeps it off the pod's door, which a second click would take
             EnterPod(run);
             ScAnimalBhvr roaming = Object.FindObjectsOfType<ScAnimalBhvr>().Single();
             Click(run, roaming.name);
@@ -769,6 +770,7 @@ namespace GameTests
             ScAnimalPodSave pod = BuildPod(run);
             ScAnimalSave xeno = pod.GetAnimalsInPod()[0];
             xeno.SetUpNewAnimal(run.game.data.All<ScAnimalData>().Single(), AnimalLifeStage.Teen, "Blip");
+            Random.InitState(0); // as in AXenoIsRenamed...: the xeno kept off the pod's door
             EnterPod(run);
             ScAnimalBhvr roaming = Object.FindObjectsOfType<ScAnimalBhvr>().Single();
             Click(run, roaming.name);
