@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine immediate-mode GUI (Unity engine): GUI, GUIStyle, GUIStyleState, TextAnchor: nothing is drawn; GUI keeps the last label it was given.
+// Stand-in for UnityEngine immediate-mode GUI (Unity engine): GUI, GUIStyle, GUIStyleState, TextAnchor: nothing is drawn; GUI keeps the text of the last label.
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
@@ -17,10 +17,8 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static Rect labelPosition { get; private set; }
         public static string labelText { get; private set; }
-        public static GUIStyle labelStyle { get; private set; }
 
-        public static void Label(Rect position, string text, GUIStyle style) { labelPosition = position; labelText = text; labelStyle = style; }
+        public static void Label(Rect position, string text, GUIStyle style) { labelText = text; }
     }
 }
