@@ -115,7 +115,7 @@ namespace GameHost
             if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject) || type == typeof(ScriptableObject))
             {
                 if (assets.TryGetValue(name, out ScriptableObject asset) && type.IsInstanceOfType(asset)) return asset;
-                throw new InvalidDataException("No asset " + name + " of type " + type.Name);
+                if (!typeof(UnityEngine.InputSystem.InputActionReference).IsAssignableFrom(type)) throw new InvalidDataException("No asset " + name + " of type " + type.Name);
             }
             if (type == typeof(GameObject) && name.StartsWith("prefab:"))
             {
