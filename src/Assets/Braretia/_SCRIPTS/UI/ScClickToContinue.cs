@@ -8,6 +8,7 @@ public class ScClickToContinue : MonoBehaviour, IPointerDownHandler
 {
     [SerializeField] private ScTextTyper textTyper;
     private PlayerInputActions playerInputActions;
+    private int lastAdvanceFrame = -1;
 
     private void OnDisable()
     {
@@ -42,6 +43,11 @@ public class ScClickToContinue : MonoBehaviour, IPointerDownHandler
 
     public void Continue()
     {
+        if (lastAdvanceFrame == Time.frameCount)
+        {
+            return;
+        }
+        lastAdvanceFrame = Time.frameCount;
         textTyper.AdvanceText();
     }
 }
