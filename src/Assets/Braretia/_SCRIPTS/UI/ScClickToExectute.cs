@@ -33,7 +33,10 @@ public class ScClickToExecute : MonoBehaviour, IPointerDownHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        Continue();
+        if (!playerInputActions.UI.Click.WasPressedThisFrame() && !playerInputActions.UI.RightClick.WasPressedThisFrame())
+        {
+            Continue();
+        }
     }
 
     public void Continue()
