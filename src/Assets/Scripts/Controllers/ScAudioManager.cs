@@ -317,7 +317,7 @@ public class ScAudioManager : MonoBehaviour, IManager
             {
                 musicTrackChanging = StartCoroutine(ChangeMusicTrack(musicToPlay));
             }
-            else if (hasPendingTimer && musicTrackChanging != null)    // same song, but we added a timer. Change track list lets us wait for the fade out to happen. Must revisit we have a scenario where we switch between music timed tracks quickly
+            else if (hasPendingTimer)    // same song, but we added a timer. Change track list lets us wait for the fade out to happen. Must revisit we have a scenario where we switch between music timed tracks quickly
             {
                 musicTrackChanging = StartCoroutine(ChangeMusicTrack(musicToPlay));
             }
