@@ -241,6 +241,8 @@ public class ScCalendar : MonoBehaviour, IManager
 		if (useInternalDate)
 		{
 			futureDate = GetDateInternal() + daysToAdvance;
+			futureQuarter = GetQuarterInternal();
+			futureYear = GetYearInternal();
 		}
 		while (futureDate > 28)
         {
