@@ -161,11 +161,11 @@ public class ScScrollRectCustom : ScrollRect, IPointerEnterHandler, IPointerExit
         {
             if (data.scrollDelta.y < -Mathf.Epsilon)
             {
-                data.scrollDelta = new Vector2(0f, -scrollSensitivity);
+                data.scrollDelta = new Vector2(0f, -1f);
             }
             else if(data.scrollDelta.y > Mathf.Epsilon)
             {
-                data.scrollDelta = new Vector2(0f, scrollSensitivity);
+                data.scrollDelta = new Vector2(0f, 1f);
             }
             base.OnScroll(data);
         }
