@@ -639,7 +639,7 @@ public class ScGameManager : MonoBehaviour
             ScPlayerSave saveD = new ScPlayerSave(activeSaveDateCreated, GetTimestampString(0), save.GetPlayerStatsSave(), save.GetPlayerCustomizationSave(),
                 save.GetPlayerInventorySave(), save.GetTrackerSave(), 
                 save.GetNPCSaveDict(), save.GetCalendarSave(), save.GetCollectionSave(), save.GetEmailsSave(), save.GetQuestSaveDict(), save.GetCraftSave(), 
-                save.GetCineSaveDict(), save.GetMapSaveDict(), save.GetDiscoverItemsSaveDict(), save.GetBuildablesSave(), microbeManager.GetMicrobeSave(), 
+                save.GetCineSaveDict(), save.GetMapSaveDict(), save.GetDiscoverItemsSaveDict(), save.GetBuildablesSave(), save.GetMicrobeSave(), 
                 save.GetNavigationSave(), save.GetLocationSaveDict(), save.GetUpgradesSaveDict(), save.GetStoreSave(), save.GetAchievementsSave(), 
                 save.GetHoloSimSave(), save.GetNotificationsSave(), save.GetPostReleaseSave());
 
@@ -744,17 +744,25 @@ public class ScGameManager : MonoBehaviour
         string finalFilePath = Path.Combine(savePath, activeSaveFileName);
         
         ClearSaveErrorMessages();
-        using (FileStream stream = File.Create(filePath))
+        try
         {
-            using (StreamWriter writer = new StreamWriter(stream))
+            using (FileStream stream = File.Create(filePath))
             {
-                using JsonWriter jsonWriter = new JsonTextWriter(writer);
-                jsonWriter.Formatting = Formatting.Indented;
-                JsonSerializer serializer = ConfigureJSONSerilizer(0); // no save file yet
-                serializer.Error += HandleSerializationError;
-                serializer.Serialize(jsonWriter, saveData);
-                serializer.Error -= HandleSerializationError;
-            }    
+                using (StreamWriter writer = new StreamWriter(stream))
+                {
+                    using JsonWriter jsonWriter = new JsonTextWriter(writer);
+                    jsonWriter.Formatting = Formatting.Indented;
+                    JsonSerializer serializer = ConfigureJSONSerilizer(0); // no save file yet
+                    serializer.Error += HandleSerializationError;
+                    serializer.Serialize(jsonWriter, saveData);
+                    serializer.Error -= HandleSerializationError;
+                }    
+            }
+        }
+        catch (Exception e)
+        {
+            errorOnSave = true;
+            errorMessages.Add(e.Message);
         }
 
 
@@ -832,7 +840,15 @@ public class ScGameManager : MonoBehaviour
                 {
                     using JsonReader jsonReader = new JsonTextReader(reader);
 
-                    JToken saveToken = JToken.ReadFrom(jsonReader);
+                    JToken saveToken = null;
+                    try
+                    {
+                        saveToken = JToken.ReadFrom(jsonReader);
+                    }
+                    catch (Exception e)
+                    {
+                        errorMessages.Add(e.Message);
+                    }
                     if (saveToken is JContainer saveContainer)
                     {
                         foreach (JToken node in saveContainer.Descendants())
