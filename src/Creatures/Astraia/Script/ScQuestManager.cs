@@ -117,7 +117,7 @@ public class ScQuestManager : MonoBehaviour, IManager
     //Advancing the day, advances the day of the quest.
     public IEnumerator AdvanceDayQuests(int daysPassed)
     {
-        foreach (ScQuestSave questSave in questSaveDict.Values)
+        foreach (ScQuestSave questSave in new List<ScQuestSave>(questSaveDict.Values))
         {
             questSave.AdvanceDay(daysPassed);
             questSave.CheckIfActivated();
