@@ -86,6 +86,12 @@ public class ScPlayerController : ScCharacter
     {
         base.OnEnable();
         Physics2D.IgnoreCollision(playerCollider, playerColliderBlocker);
+
+        if (playerInputActions != null && !subscribeFreeSelect)
+        {
+            playerInputActions.Player.FreeSelection.performed += SetFreeSelection;
+            subscribeFreeSelect = true;
+        }
     }
 
     private void Start()
