@@ -204,7 +204,14 @@ public class ScWndSettingsTabRebind : ScWindowBhvrTab
                     {
                         if (rebindBox.GetActionMap() == ActionMapName.HotKeys)
                         {
-                            AddRebindSwapCheck(rebindBox.GetActionMap(), rebindBox.GetInputAction(), rebindBox.GetGamepadBindingIndex(), rebindBox.GetGamepadBinding());
+                            if (activeLayout == ActiveLayoutType.keyboardAndMouse)
+                            {
+                                AddRebindSwapCheck(rebindBox.GetActionMap(), rebindBox.GetInputAction(), rebindBox.GetKeyboardBindingIndex(), rebindBox.GetKeyboardBinding());
+                            }
+                            else
+                            {
+                                AddRebindSwapCheck(rebindBox.GetActionMap(), rebindBox.GetInputAction(), rebindBox.GetGamepadBindingIndex(), rebindBox.GetGamepadBinding());
+                            }
                         }
 
                         if (activeLayout == ActiveLayoutType.keyboardAndMouse)
