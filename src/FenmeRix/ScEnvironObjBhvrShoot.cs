@@ -9,10 +9,12 @@ public class ScEnvironObjBhvrShoot : ScEnvironObjBhvr
     protected GameObject vfxSpawnerPrefab;
 
     private float health;
+    private bool isDestroyed;
 
     protected override void SetUpInheritingClass()
     {
         health = mapObjData.GetHealth();
+        isDestroyed = false;
     }
 
     public override WorldObjFolders GetWorldObjFolder()
@@ -27,10 +29,16 @@ public class ScEnvironObjBhvrShoot : ScEnvironObjBhvr
 
     public void HitObject(float damageAmt)
     {
+        if (isDestroyed)
+        {
+            return;
+        }
+
         health = health - damageAmt;
 
         if (health < 1)
         {
+            isDestroyed = true;
             DestructionSequence();
         }
         else
