@@ -15,8 +15,16 @@ public class ScInventoryBtnHoldTimer : MonoBehaviour
     private const float ACTION_TIMER = 0.1f;
 
     
+    private void OnEnable()
+    {
+        if (playerInputActions == null) return;
+        playerInputActions.Player.IncreaseInvSlot.performed += BumpersActive;
+        playerInputActions.Player.DecreaseInvSlot.performed += BumpersActive;
+    }
+
     private void OnDisable()
     {
+        if (playerInputActions == null) return;
         playerInputActions.Player.IncreaseInvSlot.performed -= BumpersActive;
         playerInputActions.Player.DecreaseInvSlot.performed -= BumpersActive;
     }
