@@ -316,6 +316,18 @@
 		}
 	}
 
+	private void OnDisable()
+	{
+		if (rebindingCleanup != null)
+		{
+			StopCoroutine(rebindingCleanup);
+			rebindingCleanup = null;
+			inputAction.Enable();
+			ScUIManager.Instance.HotKeyControlsChange(HotKeyControls.Rebinding, true);
+			ScGameManager.Instance.AdjustTimeAndPlayerControl();
+		}
+	}
+
 	IEnumerator DelayActionEnable()
 	{
 		yield return new WaitForSeconds(0.5f);
