@@ -59,6 +59,7 @@ public class ScLoadingScreen : MonoBehaviour
     public IEnumerator FadeIn(LoadingScreens loadingScreenToUse)
     {
         inTransition = true;
+        sfxLoadingComplete = null;
 
         switch (loadingScreenToUse)
         {
