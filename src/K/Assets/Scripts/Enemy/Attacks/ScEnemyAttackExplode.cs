@@ -54,9 +54,13 @@ public class ScEnemyAttackExplode : ScEnemyAttack
     protected override void OnTriggerExit2D(Collider2D collision)
     {
        
+        bool playerWasInRadius = playerInRadius;
         base.OnTriggerExit2D(collision); //will remove the player from the list and alert the bomb it can stop attacking
 
-        ForceAttackStart();
+        if (playerWasInRadius && !playerInRadius)
+        {
+            ForceAttackStart();
+        }
         //For enemies hit.
         if (!attackUnderway)
         {
