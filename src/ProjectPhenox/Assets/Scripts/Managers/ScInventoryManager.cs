@@ -1253,6 +1253,10 @@ public class ScInventoryManager : MonoBehaviour, IManager
 
     private bool RemoveItemsByGroup(ScItemSave savedItem, int amountToRemove, bool includeGroupItems, ScItemQualityVarietyQuery itemQuery, ScStorageBinSave storageSave)
     {
+        if (savedItem == null)
+        {
+            return false;
+        }
         ScItemData itemData = savedItem.item;
         ScItemSave currentSaveItem = savedItem;
         int amountLeftToRemove = amountToRemove;
@@ -1263,6 +1267,11 @@ public class ScInventoryManager : MonoBehaviour, IManager
                 amountLeftToRemove -= currentSaveItem.itemAmt;
                 RemoveItemFromOneSlot(currentSaveItem, currentSaveItem.itemAmt);
                 currentSaveItem = GetSaveItemByGroup(itemData, includeGroupItems, itemQuery, storageSave);
+                if (currentSaveItem == null)
+                {
+                    NotifyInventoryListeners(itemData);
+                    return false;
+                }
             }
             else
             {
