@@ -229,7 +229,14 @@ public class ScRechargeController : ScInteractable
             playerController.SetAnimFocusToDirection(0, -1);
             playerController.SetPlayerMode(playerController.GetSavedPlayerMode());
             playerController.SetPlayerState(PlayerState.General);
-            StartCoroutine(RechargeTriggerCooldown());
+            if (isActiveAndEnabled)
+            {
+                StartCoroutine(RechargeTriggerCooldown());
+            }
+            else
+            {
+                inTriggerCooldown = false;
+            }
         }
     }
 
