@@ -140,7 +140,7 @@ public class ScCineController : MonoBehaviour
         {
             EndHideCharacter();
         }
-        if (curWaypoint.StopAtWaypoint())
+        if (curWaypoint.StopAtWaypoint() || endOfPath)
         {
             inWaiting = true;
             OverrideFocus();
