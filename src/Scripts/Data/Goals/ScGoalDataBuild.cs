@@ -110,7 +110,7 @@ public class ScGoalDataBuild : ScGoalData
         }
 
         //if all items match, goal is complete
-        foundGoal = itemTypeFound && decoTypeFound && machineTypeFound;
+        foundGoal = useBuildingType && itemTypeFound && decoTypeFound && machineTypeFound;
         if (foundGoal)
         {
             goalSave.SetGoalState(GoalState.Complete);
