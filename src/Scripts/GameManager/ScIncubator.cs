@@ -119,6 +119,7 @@ public class ScIncubator : ScBuilding {
         subscribeTextFinished = false;
         playerController.ExpressionAlert(ExpressionIcons.None);
         podSave.HatchEgg();
+        isHatching = false;
         ScGameManager.Instance.TimeAndControls(false, GameControllers.MiniSequence);
         ScGameManager.Instance.GetCinematicManager().AddCinematicToSaveList(eggHatchCine);
     }
