@@ -106,7 +106,7 @@ public class ScAchievementData : ScSaveIDData
 
     public string GetAchievementName()
     {
-        if (isHidden)
+        if (isHidden && !isUnlocked)
         {
             return hiddenText.AchievementName;
         }
@@ -116,7 +116,7 @@ public class ScAchievementData : ScSaveIDData
 
     public string GetAchievementDescription()
     {
-        if (isHidden)
+        if (isHidden && !isUnlocked)
         {
             return hiddenText.AchievementDescription;
         }
