@@ -389,6 +389,7 @@ public class ScMapGenerator : MonoBehaviour
                 if(tile == null)
                 {
                     Debug.LogError($"K: GET NOVA A null tile made it into the breakable list: ArrayX: {xMapIndex} ArrayY: {yMapIndex} Coord: {cellPos} tile: {tile} mapTileSave.IsTileEditable: {reducedBreakableList[i].IsTileEditable()} mapTileSave.CanBreak: {reducedBreakableList[i].CanBreakTile()}");
+                    continue;
                 }
 
                 if (rareItemsLeft > 0 && TryPlaceRareObject(tile, xMapIndex, yMapIndex))
