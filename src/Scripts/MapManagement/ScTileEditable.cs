@@ -70,13 +70,13 @@ public class ScTileEditable : Tile
     #region Array Methods
     public ScMapObjData[] ShuffleArray(ScMapObjData[] arrayToShuffle)
     {
-        ScMapObjData[] array = arrayToShuffle;
+        ScMapObjData[] array = arrayToShuffle == null ? null : (ScMapObjData[])arrayToShuffle.Clone();
 
         if (array != null)
         {
             for (var i = array.Length - 1; i > 0; i--)
             {
-                var r = Random.Range(0, i);
+                var r = Random.Range(0, i + 1);
                 var tmp = array[i];
                 array[i] = array[r];
                 array[r] = tmp;
