@@ -352,7 +352,8 @@ public class ScPlayerStats : MonoBehaviour, IManager {
         if(startValue > lowEnergyLastWarning && endValue <= lowEnergyLastWarning) {
             ScPlayerEquippedManager.Instance.FireLowEnergy();
             ScNotificationManager.Instance.AddNotification(lowEnergyKey, lowEnergySprite, true);
-        } else if(endValue <= 0) {
+        }
+        if(endValue <= 0) {
             playerController.EnergyDrained();
         }
     }
