@@ -262,6 +262,7 @@ public class ScObjectSpawner : MonoBehaviour
     {
         // This way if they leave the scene mid reveal, it should still go through the logic on a scene load and get the door revealed
         // Should be instant reveal
+        if (doorController == null) CreateMissingParentFolder();
         if (!doorController.DoesDoorExist(doorName)) CreateHiddenAdvanceDoor(position, doorName, playReveal);
     }
 
