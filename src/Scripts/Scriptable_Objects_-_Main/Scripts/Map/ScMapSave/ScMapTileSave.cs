@@ -151,6 +151,10 @@ public class ScMapTileSave
             {
                 digObjID = diggableObj.saveID;
             }
+            else
+            {
+                digObjID = string.Empty;
+            }
         }
         else
         {
