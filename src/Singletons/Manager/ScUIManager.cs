@@ -14,6 +14,7 @@ public class ScUIManager : MonoBehaviour, IManager
     private ScWindowBhvr requestedWindow;
     private ScNPCData queuedNpc;
     private ScGeneralText queuedDialogue;
+    private Queue<KeyValuePair<ScGeneralText, ScNPCData>> queuedTextBoxes = new Queue<KeyValuePair<ScGeneralText, ScNPCData>>();
     private Window requestedWindowKey;
 
     [SerializeField] private GameObject raycastBlocker = null;
@@ -570,8 +571,15 @@ public class ScUIManager : MonoBehaviour, IManager
         {
             if (currentWnd != null) // We already have a window open. Lets queue up this new request for after
             {
-                queuedDialogue = text;
-                queuedNpc = npcOptional;
+                if (queuedDialogue != null)
+                {
+                    queuedTextBoxes.Enqueue(new KeyValuePair<ScGeneralText, ScNPCData>(text, npcOptional));
+                }
+                else
+                {
+                    queuedDialogue = text;
+                    queuedNpc = npcOptional;
+                }
             }
             else
             {
@@ -828,6 +836,13 @@ public class ScUIManager : MonoBehaviour, IManager
             CreateTextBox(queuedDialogue, queuedNpc); // This will open the new requested window from when there was a queue
             queuedNpc = null;
             queuedDialogue = null;
+
+            if (queuedTextBoxes.Count > 0)
+            {
+                var nextTextBox = queuedTextBoxes.Dequeue();
+                queuedDialogue = nextTextBox.Key;
+                queuedNpc = nextTextBox.Value;
+            }
         }
         else if (requestedWindow != null && (currentWnd != requestedWindow) && ScGameManager.Instance.CanOpenQueuedUIWindow()) // Are we opening a new window?
         {
