@@ -62,10 +62,11 @@ public class ScBinBotObj : ScInteractable
     {
         if (collision.gameObject.tag == "NPC")
         {
-            npcInZone = collision.GetComponent<ScNPCController>();
+            ScNPCController enteringNpc = collision.GetComponent<ScNPCController>();
 
-            if (npcInZone != null && npcInZone.GetNPCData() == binBotData)
+            if (npcInZone == null && enteringNpc != null && enteringNpc.GetNPCData() == binBotData)
             {
+                npcInZone = enteringNpc;
                 npcPresent = true;
             }
         }
