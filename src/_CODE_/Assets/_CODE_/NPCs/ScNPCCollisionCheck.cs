@@ -119,6 +119,8 @@ public class ScNPCCollisionCheck : MonoBehaviour
             playerCollision = null;
             isBlockedByPlayer = false;
             isPlayerPushing = false;
+            blockRunningTime = 0f;
+            blockPlayerRunningTime = 0f;
             playerController.NPCColliding(null);
             playerController = null;
             notifyIcons.TurnOffBlockingIcon();
