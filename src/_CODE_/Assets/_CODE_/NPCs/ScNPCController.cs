@@ -163,6 +163,7 @@ public class ScNPCController : ScInteractable
                     StartCoroutine(RecieveSpecialItem(SpecialtyItemStatus.Accept));
                     return;
                 }
+                return;
             }
 
             if (!npcData.CanAcceptGifts() || !npcSave.OnCrew())
@@ -330,6 +331,7 @@ public class ScNPCController : ScInteractable
             npcMovement.ReceivingGift(false);
             ScGameManager.Instance.TimeAndControls(false, GameControllers.MiniSequence);
         }
+        else { npcMovement.ReceivingGift(false); }
     }
 
     public void ProposeConfirmation()
