@@ -99,6 +99,8 @@ public class ScMicrobeRhythmMain : ScMiniGameBase
         goodHits = 0;
         perfectHits = 0;
         missedHits = 0;
+        perfectHitStreaks = 0;
+        perfectStreakCount = 0;
 
         miniGameController = controller;
         pendingLoot = lootForGame.GetLootItem();
