@@ -78,6 +78,7 @@ public class ScNotificationManager : MonoBehaviour, IManager
     private ScGeneralText friendGoodNotify;
     private const string friendGoodKey = "friend_good";
     private bool notifyInProgress;
+    private bool notifyWidgetInProgress;
     private bool notifyQuestInProgress;
     private ScSceneManager sceneManager;
     private ScCalendar calendar;
@@ -332,7 +333,7 @@ public class ScNotificationManager : MonoBehaviour, IManager
                     break;
                 }
             }
-            if (index != -1)
+            if (index != -1 && !(index == 0 && notifyWidgetInProgress))
             {
                 notifyQueue.Remove(notifyQueue[index]);
                 notifySprites.Remove(notifySprites[index]);
@@ -522,6 +523,7 @@ public class ScNotificationManager : MonoBehaviour, IManager
                     else if (notifyQueue.Count > 0)
                     {
                         notifyInProgress = true;
+                        notifyWidgetInProgress = true;
 
                         ScUIManager.Instance.CreateWidgetNotification(
                             notifyQueue[0], notifySprites[0]);
@@ -617,6 +619,7 @@ public class ScNotificationManager : MonoBehaviour, IManager
                 notifySprites.Remove(notifySprites[0]);
                 notifyQueue.Remove(notifyQueue[0]);
                 notifyInProgress = false;
+                notifyWidgetInProgress = false;
                 break;
             case WindowWidgets.notifyQuest:
                 questNotifications.Remove(questNotifications[0]);
