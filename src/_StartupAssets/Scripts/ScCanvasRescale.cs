@@ -12,7 +12,7 @@ public class ScCanvasRescale : MonoBehaviour
 
     private ScWindowResize windowResizeScript;
     private CanvasScaler mainCanvas;
-    private float lastMatchCount = 1f;
+    private float lastMatchCount = float.NaN;
 
 
     //We have to update every frame because otherwise, it won't recalculate properly.
