@@ -84,18 +84,22 @@ namespace GameTests
         public void ASavedGameLoadsFromTheMainMenu()
         {
             var run = FirstDaySaved();
+            string saved = Path.GetFileName(SaveFiles(run).Single());
+            File.WriteAllText(Path.Combine(run.dataDir, "Saves", "Broken_000.json"), "{\"playerStatsSave\": {"); // a save cut off mid-write: the others still load
             Assert.Equal(QuestState.Active, FirstQuestListedOnce(run).GetQuestState());
             run.Call("ScSceneManager.ReturnToMainMenu");
             Assert.True(run.game.WaitUntil(run.game.MainMenuReady, 60f));
             Assert.Equal(1, ScGameManager.Instance.GetCalendarManager().GetDate());
             run.Wait(2f); // the menu's intro plays to its end before the player chooses
+            Assert.StartsWith("Could not load Broken_000.json: ", Day.Text());
+            Day.Click(run);
 
             run.Call("ScWndMainMenu.OpenLoadSaveOverlay");
             run.Wait(1f);
             run.Call("ScWndMainMenuSaveBox.LoadSaveFile");
             Assert.True(run.game.WaitUntil(() => SceneManager.GetActiveScene().name == "RoomYourRoom" && !Loading(), 60f));
             Assert.Equal(2, ScGameManager.Instance.GetCalendarManager().GetDate());
-            Assert.Equal(Path.GetFileName(SaveFiles(run).Single()), ScGameManager.Instance.GetActiveSaveName());
+            Assert.Equal(saved, ScGameManager.Instance.GetActiveSaveName());
             Assert.Equal(QuestState.Active, FirstQuestListedOnce(run).GetQuestState());
         }
     }
