@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Jobs 20 (captain rank: the quarter's review or evaluation, level-ups, tally, renaming) and 21 (achievements).
+    // Captain rank (the quarter's review or evaluation, level-ups, tally, renaming) and achievements.
     // The shipped data: four captain stats (Crew, Ship, Production, Microbes; 100 points each at most), a level every 40
     // points of CaptainXP, evaluations from level 3 (captnEval_001 gives 5 item_004), level 1 unlocks storeItem_captn2;
     // achievement_001 (an upgrade completed), achievement_002 (captain level 1).

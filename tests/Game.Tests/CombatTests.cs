@@ -7,8 +7,8 @@ using Xunit;
 
 namespace GameTests
 {
-    // Job 37 from the player's own input: the laser fired where the player stands, the enemies' attacks (issue 23 point 5,
-    // issue 26 point 6) and objects broken by shots (issue 26 point 7). The layout is in src/Data/Scenes/combat.json and
+    // Combat from the player's own input: the laser fired where the player stands, the enemies' attacks and objects broken
+    // by shots. The layout is in src/Data/Scenes/combat.json and
     // src/Data/Assets/combat.json.
     public class CombatTests
     {

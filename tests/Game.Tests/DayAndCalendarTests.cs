@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // A day of a new game as the host plays it (issue 11's tests share it).
+    // A day of a new game as the host plays it (other test classes share it).
     static class Day
     {
         public static bool Loading() => ScGameManager.Instance.GetGameControllerStat(GameControllers.SceneIsLoading);
@@ -101,7 +101,7 @@ namespace GameTests
             run.game.data.All<T>().Single(a => a.name == name);
     }
 
-    // Jobs 18 (time and the calendar) and 19 (ending the day).
+    // Time and the calendar, and ending the day.
     public class DayAndCalendarTests
     {
         static ScTime Time => ScGameManager.Instance.GetTimeManager();

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 23.3 and issue 26.1-26.5 (src/Data/Scenes/doors.json): doors walked into, the recharge pod's trigger, the timed crew
+    // From src/Data/Scenes/doors.json: doors walked into, the recharge pod's trigger, the timed crew
     // quarters door and the captain's log on the deck; in the crew quarters the store table, the museum's sign and item, Hermy's
     // bunk door (opens as she passes, refuses the player below Friend) and Vera's bunk plate. The player walks and clicks.
     public class DoorsTests

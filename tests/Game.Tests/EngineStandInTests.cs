@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 17: what Unity does by itself, done by the engine stand-in (stubs/) on the first day in RoomYourRoom: a body moves
+    // What Unity does by itself, done by the engine stand-in (stubs/) on the first day in RoomYourRoom: a body moves
     // by its velocity, a press counts in the frame of its callbacks (a trigger met by a body that walks up to it and leaves:
     // SocialTests.TheRegisterOpensOnlyWhileItsOwnerIsAtIt).
     public class EngineStandInTests

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 13, jobs 33-38 from the host's start: microbes, navigation, away missions, moving around the ship, combat,
+    // From the host's start: microbes, navigation, away missions, moving around the ship, combat,
     // holo-sim and library. The ship's rooms and the planet levels are in src/Data/Scenes/jobs13.json; the data in
     // src/Data/Assets/Exploration.json, Microbes.json and HoloSim.json.
     public class ExplorationTests
@@ -114,7 +114,7 @@ namespace GameTests
             }
         }
 
-        // ---------------------------------------------------------------- job 36: doors, locks, elevator, map
+        // ---------------------------------------------------------------- doors, locks, elevator, map
 
         [Fact]
         public void DoorsAndTheElevatorTakeThePlayerAroundTheShipAndTheMapShowsTheDeck()
@@ -169,7 +169,7 @@ namespace GameTests
             Assert.Equal("DoorCryogen", scenes.GetDoor());
         }
 
-        // ---------------------------------------------------------------- job 34: navigation between planets
+        // ---------------------------------------------------------------- navigation between planets
 
         [Fact]
         public void CourseSetAtTheCaptainsChairBurnsFuelAndArrivesTheNextDay()
@@ -264,7 +264,7 @@ namespace GameTests
             Assert.False(nav.HaveArrived(3, 1)); // once arrived, there is nothing more to arrive at
         }
 
-        // ---------------------------------------------------------------- job 35: away missions
+        // ---------------------------------------------------------------- away missions
 
         [Fact]
         public void AwayShipFliesToBaseCampThenAnExploreLevelWhoseHiddenDoorAdvancesAndBackToTheShip()
@@ -412,7 +412,7 @@ namespace GameTests
             Assert.Equal(-1f, board.transform.position.x, 3);
         }
 
-        // ---------------------------------------------------------------- job 33: microbes
+        // ---------------------------------------------------------------- microbes
 
         // the base camp of Utopia, where one microbe (item_500, a Good one) lives on the walkable tile
         internal static GameRun AtBaseCamp()
@@ -520,7 +520,7 @@ namespace GameTests
             Assert.Equal(0, ScInventoryManager.Instance.AmountOfAnItemInInv(Asset<ScItemData>(run, "item_501"), false, null));
         }
 
-        // ---------------------------------------------------------------- job 37: combat
+        // ---------------------------------------------------------------- combat
 
         // the first explore level of Utopia, where a Dust Crawler (enemy_013, 20 health) waits
         internal static GameRun OnExploreLevel()
@@ -588,7 +588,7 @@ namespace GameTests
             Assert.True(run.game.WaitUntil(() => Window() == "endOfDaySummary", 30f));
         }
 
-        // ---------------------------------------------------------------- job 38: holo-sim and library
+        // ---------------------------------------------------------------- holo-sim and library
 
         [Fact]
         public void ProgramAndBookPickedUpAreNewUntilSeenAndTheProgramLoadsItsScene()

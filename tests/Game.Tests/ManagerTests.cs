@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 5: an upgrade bought through the store is recorded and unlocked when its days pass; a collect goal of a quest
+    // An upgrade bought through the store is recorded and unlocked when its days pass; a collect goal of a quest
     // completes when its item is added to the inventory. The shipped data: upgrade_001 (inventory slots 10-19, 1 day,
     // 500 credits + 5 item_004, sold by storeItem_003) and quest_001 (goal_001: collect 3 item_003).
     public class ManagerTests

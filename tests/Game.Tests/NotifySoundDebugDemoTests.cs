@@ -7,8 +7,8 @@ using Xunit;
 
 namespace GameTests
 {
-    // Jobs 23 (notifications and unlock pop-ups), 41 (music and ambience), 43 (debug tools in a Dev build) and
-    // 44 (the demo build's day cap), from the host's start with its input.
+    // Notifications and unlock pop-ups, music and ambience, debug tools in a Dev build and the demo build's day cap,
+    // from the host's start with its input.
     public class NotifySoundDebugDemoTests
     {
         static T Field<T>(object owner, string name)
@@ -64,7 +64,7 @@ namespace GameTests
         static ScWindowBhvr Window() => ScUIManager.Instance.currentWnd;
         static float Credits() => ScPlayerStats.Instance.GetStatValue(PlayerStat.Credits);
 
-        // ---- Job 23: notifications ----
+        // ---- notifications ----
 
         [Fact]
         public void SmartNotificationsPlayInTheirSceneOrAfterTheirDaysAndAreThenRemoved()
@@ -117,7 +117,7 @@ namespace GameTests
             Assert.Same(ScUIManager.Instance.GetWindowBhvr(global::Window.inventoryOverflow), Window());
         }
 
-        // ---- Job 41: music and ambience ----
+        // ---- music and ambience ----
 
         static ScAudioManager Audio() => ScGameManager.Instance.GetAudioManager();
 
@@ -155,7 +155,7 @@ namespace GameTests
             Assert.Equal("ambience_default", Field<ScSoundData>(Audio(), "currentAmbience").name);
         }
 
-        // ---- Job 43: debug tools ----
+        // ---- debug tools ----
 
         [Fact]
         public void ADevBuildShowsTheToolsWhoseButtonsEditTheGame()
@@ -182,7 +182,7 @@ namespace GameTests
             Assert.True(run.game.WaitUntil(() => InScene("RoomYourRoom") && ScGameManager.Instance.GetCalendarManager().GetDate() == 2, 60f));
         }
 
-        // issue 26 (11): the main menu's debug canvas starts a dev game without its cines; in the room its ambience loop fades in;
+        // The main menu's debug canvas starts a dev game without its cines; in the room its ambience loop fades in;
         // held buttons repeat (the hot-bar bumper, a volume button); the scroll bindings' pair is swapped in the rebind tab
         [Fact]
         public void ADevNewGameSkipsTheCinesAndHeldButtonsRepeat()
@@ -240,7 +240,7 @@ namespace GameTests
                 Assert.False(Field<GameObject>(tools, window).activeSelf, window);
         }
 
-        // ---- Job 44: the demo ----
+        // ---- the demo ----
 
         [Fact]
         public void TheDemoStopsAfterItsDayCapWithTheEndWindow()

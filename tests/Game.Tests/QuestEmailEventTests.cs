@@ -7,7 +7,7 @@ using static GameTests.SocialTests;
 
 namespace GameTests
 {
-    // Issue 10, jobs 17 (quests, bulletin board), 22 (emails), 39 (Friendship Day) and 40 (cinematics). Data: email_001
+    // Quests and the bulletin board, emails, Friendship Day and cinematics. Data: email_001
     // (from Hermy: adds quest_002, two scrap attached), quest_002 (Vera: collect 3 scrap, turned in to her: a Star Flower,
     // friendship points, email_002 a day later), the bulletin's crop request (quest_tertiary_item, 3 days to expire), the
     // Friendship Day event (day 20, 10:00-22:00, in the crew quarters).
@@ -17,7 +17,7 @@ namespace GameTests
         static ScEmailManager Emails => ScGameManager.Instance.GetEmailManager();
         static string Active => SceneManager.GetActiveScene().name;
 
-        // ---------- job 17: quests ----------
+        // ---------- quests ----------
 
         [Fact]
         public void AQuestIsTakenFromItsNpcProgressedAndTurnedIn()
@@ -79,7 +79,7 @@ namespace GameTests
             Assert.Null(Quests.GetActiveTertiaryQuest());
         }
 
-        // ---------- job 22: emails ----------
+        // ---------- emails ----------
 
         [Fact]
         public void OpeningAnEmailAddsItsQuestAndClosingItGivesTheAttachments()
@@ -122,7 +122,7 @@ namespace GameTests
             Assert.True(deskIcon.activeSelf);
         }
 
-        // ---------- job 39: Friendship Day ----------
+        // ---------- Friendship Day ----------
 
         [Fact]
         public void FriendshipDayOpensAtItsHourAndItsStandsGiveBonusKissAndGift()
@@ -201,7 +201,7 @@ namespace GameTests
             Assert.Equal(GameState.Normal, ScGameManager.Instance.GetGameState());
         }
 
-        // ---------- job 40: cinematics and credits ----------
+        // ---------- cinematics and credits ----------
 
         [Fact]
         public void ACinematicWaitsItsDaysInTheSavedListBeforeItsSceneTriggersIt()

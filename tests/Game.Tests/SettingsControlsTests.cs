@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Jobs 5 (settings), 6 (rebinding) and 7 (pause, exit to the main menu), from the host's start with its input.
+    // Settings, rebinding, and pause and exit to the main menu, from the host's start with its input.
     public class SettingsControlsTests
     {
         static T Field<T>(object owner, string name)
@@ -47,7 +47,7 @@ namespace GameTests
 
         static ScWindowBhvr Window() => ScUIManager.Instance.currentWnd;
 
-        // ---- Job 5: settings ----
+        // ---- settings ----
 
         [Fact]
         public void SettingsChangedInTheWindowAreKeptAndAppliedAtTheNextStart()
@@ -133,7 +133,7 @@ namespace GameTests
             Assert.True(run.game.WaitUntil(run.game.MainMenuReady, 60f));
         }
 
-        // ---- Job 6: rebinding ----
+        // ---- rebinding ----
 
         static ScWndSettingsRebindBox OpenRebindTab(GameRun run)
         {
@@ -199,7 +199,7 @@ namespace GameTests
             Assert.Equal("<Keyboard>/m", map.bindings[index].effectivePath);
         }
 
-        // ---- Job 7: pause and exit ----
+        // ---- pause and exit ----
 
         [Fact]
         public void ALostGamepadPausesTheGameUntilResumed()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 9, jobs 9-14: the inventory, storage bins, buying, selling, crafting and the museum, driven as the host's input drives
+    // The inventory, storage bins, buying, selling, crafting and the museum, driven as the host's input drives
     // them (hot keys, slot clicks, window buttons, the world objects of RoomYourRoom in src/Data/Scenes/jobs9.json and of the
     // crew quarters, where Hermy keeps the store's register, the museum's and the Bin Bot, in jobs10.json and crew.json).
     // Data: item_004 scrap metal (sells 5, bought in fives for 10), item_007 flowers (sells 15), item_002 seeds (sells 10),
@@ -68,7 +68,7 @@ namespace GameTests
             Add(run, "item_911", 10 - used - freeSlots);
         }
 
-        // ---- Job 9: the inventory ----
+        // ---- the inventory ----
 
         [Fact]
         public void InventoryWindowMovesSplitsStacksSortsAndTrashes()
@@ -178,7 +178,7 @@ namespace GameTests
             Assert.Equal("item_911", Mouse().ItemID());
         }
 
-        // ---- Job 10: storage bins ----
+        // ---- storage bins ----
 
         static ScStorageBinSave PlaceBin(GameRun run)
         {
@@ -234,7 +234,7 @@ namespace GameTests
             Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<ScStorageBin>().Length);
         }
 
-        // ---- Job 11: buying ----
+        // ---- buying ----
 
         static void OpenStore(GameRun run)
         {
@@ -303,7 +303,7 @@ namespace GameTests
             Assert.Equal(0, ScInventoryManager.Instance.AmountOfAnItemInInv(Item(run, "item_007"), false, null));
         }
 
-        // ---- Job 12: selling ----
+        // ---- selling ----
 
         [Fact]
         public void InstantSellPaysAtOnceAndBinBotPaysAtTheEndOfTheDay()
@@ -390,7 +390,7 @@ namespace GameTests
             Assert.Equal(credits, Credits());
         }
 
-        // ---- Job 13: crafting ----
+        // ---- crafting ----
 
         static void OpenKitchen(GameRun run)
         {
@@ -439,7 +439,7 @@ namespace GameTests
             Assert.Equal(0, ScInventoryManager.Instance.AmountOfAnItemInInv(Item(run, "item_301"), false, null));
         }
 
-        // ---- Job 14: the museum ----
+        // ---- the museum ----
 
         static void OpenMuseum(GameRun run)
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 10: the crew (npc_0 Hermy, npc_1 Vera) in the crew quarters (RoomCryogen), their day schedules, gifts, dates,
+    // The crew (npc_0 Hermy, npc_1 Vera) in the crew quarters (RoomCryogen), their day schedules, gifts, dates,
     // the proposal and the wedding, quests and the bulletin board, emails, Friendship Day and the cinematics.
     // Hermy sleeps in the crew quarters until 6:30, works there until noon and is on the deck in the afternoon; Vera comes
     // at 7:00. Friendship: Acquaintance -> Friend at 100 points, Good Friend at 300, Best Friend at 600 (of 1000).
@@ -60,7 +60,7 @@ namespace GameTests
 
         internal static int Amount(GameRun run, string item) => ScInventoryManager.Instance.AmountOfAnItemInInv(Asset<ScItemData>(run, item), false, null);
 
-        // ---------- job 15: talk, gifts, friendship window ----------
+        // ---------- talk, gifts, friendship window ----------
 
         [Fact]
         public void TalkingToAnAwakeCrewMemberGivesTheCasualPointsOncePerDay()
@@ -127,7 +127,7 @@ namespace GameTests
             Assert.True(decks[2].activeSelf); // both are in the crew quarters, deck 2 of the locator
         }
 
-        // ---------- job 16: courtship, proposal, wedding ----------
+        // ---------- courtship, proposal, wedding ----------
 
         [Fact]
         public void ADateInvitationIsRefusedBelowFriendThenLeadsToTheDateCinematic()
@@ -239,7 +239,7 @@ namespace GameTests
             Assert.True(ScGameManager.Instance.GetCinematicManager().IsCineAlreadyInList("Cine_Credits"));
         }
 
-        // ---------- job 42: day schedules and shop hours ----------
+        // ---------- day schedules and shop hours ----------
 
         [Fact]
         public void TheCrewComeAndGoByTheirDaySchedules()

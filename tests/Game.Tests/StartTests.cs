@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Jobs 1-4 from the host's start: boot to the main menu, a new game, the end-of-day save, loading a save.
+    // From the host's start: boot to the main menu, a new game, the end-of-day save, loading a save.
     public class StartTests
     {
         static string[] SaveFiles(GameRun run) => Directory.GetFiles(Path.Combine(run.dataDir, "Saves"), "*.json");
@@ -72,7 +72,7 @@ namespace GameTests
             Assert.Equal(2, ScGameManager.Instance.GetCalendarManager().GetDate());
         }
 
-        // (issue 24: the first quest is made available and listed once, and loads in the state it was saved in)
+        // (the first quest is made available and listed once, and loads in the state it was saved in)
         static ScQuestSave FirstQuestListedOnce(GameRun run)
         {
             Assert.Single((System.Collections.IList)GameHost.Game.Member(run.Get<ScWndQuestTabList>(), "mainQuestBoxes"));

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Job 24 through the upgrade register in the player's room (storeItem_003 sells upgrade_001: 500 credits and 5
+    // The upgrade window, through the upgrade register in the player's room (storeItem_003 sells upgrade_001: 500 credits and 5
     // item_004). ManagerTests follows the bought upgrade to its completion. A xeno pod (item_1214, built at cell (2,1) of the
     // room) takes buildupgrade_001 (200 credits and 2 item_004) and becomes item_1290 (Assets/Upgrades.json).
     public class UpgradeWindowTests

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 19: windows and texts laid out as the scenes would, from the host's start with its input.
+    // Windows and texts laid out as the scenes would, from the host's start with its input.
     public class WindowsTextTests
     {
         [Fact]

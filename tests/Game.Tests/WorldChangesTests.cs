@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 25, points 4-7 (src/Data/Scenes/world.json, src/Data/Assets/world.json): Orin (npc_3) is unlocked when Utopia's
+    // From src/Data/Scenes/world.json and src/Data/Assets/world.json: Orin (npc_3) is unlocked when Utopia's
     // center starts (ScNPCUnlock); quest_002's activation turns on Utopia's special objects (a scrap heap, a fake chest that
     // springs the pirates' cinematic, a lookout that queues it); a supply crate is pre-spawned into the first day's room;
     // married, the spouse walks the day's key waypoints around the room's furniture, found again when a machine is built; the master bedroom shows its build.

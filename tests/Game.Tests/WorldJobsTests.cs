@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // Issue 12 (jobs 8, 25-30) in the room of the first day (src/Data/Scenes/jobs12.json: an 8 x 6 editable map with a
+    // In the room of the first day (src/Data/Scenes/jobs12.json: an 8 x 6 editable map with a
     // wardrobe and a water tank built in, dirt at (6,1), a rock at (6,4), debris at (7,4), a decor station and a recharge
     // pod; items item_1201-1213 in Assets/Buildables.json). The player acts as the host's input does: the mouse over a
     // place or an object, the primary or secondary button pressed; the player's ray meets the object's collider.
@@ -109,7 +109,7 @@ namespace GameTests
         static ScBuildablesSave Built => ScGameManager.Instance.GetBuildablesManager().GetBuildablesSave();
         static Vector3 PlayerAt => ScGameManager.Instance.GetPlayerController().transform.position;
 
-        // ---- job 8: moving, aiming, interacting, the hot-bar ----
+        // ---- moving, aiming, interacting, the hot-bar ----
 
         [Fact]
         public void TheObjectUnderTheMouseTakesTheClickAndTheWardrobeOpensItsWindow()
@@ -166,7 +166,7 @@ namespace GameTests
             Assert.Null(ScPlayerEquippedManager.Instance.GetEquipItem().item);
         }
 
-        // ---- job 25: buildables and decor tables ----
+        // ---- buildables and decor tables ----
 
         [Fact]
         public void BuildingAMachinePutsItOnTheMapAndTakesItFromTheInventory()
@@ -258,7 +258,7 @@ namespace GameTests
 
         static GameObject Light(Component lamp) => (GameObject)GameHost.Game.Member(lamp.GetComponent<ScLightManualSwitch>(), "lightObj");
 
-        // issue 26 (8, 9): a stone path (ground, its pieces joining up by ScSmartGroundData), a rug (flat), a floor lamp and a
+        // A stone path (ground, its pieces joining up by ScSmartGroundData), a rug (flat), a floor lamp and a
         // table lamp (item_1261-1264, Assets/build.json) whose lights are switched and kept over the day's save; the storage
         // bin that the room is built with holds its starting items (Scenes/build.json)
         [Fact]
@@ -307,7 +307,7 @@ namespace GameTests
             Assert.Equal(2, Object.FindObjectsOfType<ScGroundObjs>().Length);
         }
 
-        // ---- job 26: customizing ----
+        // ---- customizing ----
 
         [Fact]
         public void WardrobeChangesAreKeptWhenAcceptedAndRevertedWhenDeclined()
@@ -347,7 +347,7 @@ namespace GameTests
             Assert.Equal("item_custom_floortexture", room.floorTextureData.saveID);
         }
 
-        // ---- job 27: farming ----
+        // ---- farming ----
 
         [Fact]
         public void ASeedPlantedAndWateredGrowsByDayAndIsHarvested()
@@ -435,7 +435,7 @@ namespace GameTests
         }
 
 
-        // ---- job 28: machines and power ----
+        // ---- machines and power ----
 
         [Fact]
         public void AMachineWaitsForPowerThenMakesItsProduct()
@@ -483,7 +483,7 @@ namespace GameTests
             Assert.Equal(1, Slot(1).itemAmt);
         }
 
-        // ---- job 29: field tools and world resources ----
+        // ---- field tools and world resources ----
 
         [Fact]
         public void TheShovelDigsTheDirtAndTheRayRestoresTheDebris()
@@ -534,7 +534,7 @@ namespace GameTests
             Assert.Equal(40f, Stat(PlayerStat.Water));
         }
 
-        // ---- job 30: energy and health ----
+        // ---- energy and health ----
 
         [Fact]
         public void DrinkingAJuiceRaisesEnergyAndHealthAndUsesOne()
@@ -578,7 +578,7 @@ namespace GameTests
             Yes(run);
             Assert.Equal(PlayerState.General, ScGameManager.Instance.GetPlayerController().GetCurrentState());
         }
-        // ---- jobs 31 and 32: xenos (a pod built at cell (2,1); its door leads to RoomPod01, with an incubator and a feeder) ----
+        // ---- xenos (a pod built at cell (2,1); its door leads to RoomPod01, with an incubator and a feeder) ----
 
         static ScAnimalPodSave BuildPod(GameRun run)
         {
@@ -692,7 +692,7 @@ namespace GameTests
             Assert.Equal(1, Slot(0).itemAmt);
         }
 
-        // issue 26 (10): the pod room's feed bin (item_1265, built in) takes plant material and gives back the pick-up amount
+        // The pod room's feed bin (item_1265, built in) takes plant material and gives back the pick-up amount
         // that the building window's feed tab sets
         [Fact]
         public void TheFeedTabSetsHowMuchThePodsFeedBinGivesBack()
