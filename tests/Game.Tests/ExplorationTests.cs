@@ -9,7 +9,7 @@ using Xunit;
 namespace GameTests
 {
     // From the host's start: microbes, navigation, away missions, moving around the ship, combat,
-    // holo-sim and library. The ship's rooms and the planet levels are in src/Data/Scenes/jobs13.json; the data in
+    // holo-sim and library. The ship's rooms and the planet levels are in src/Data/Scenes/ship.json; the data in
     // src/Data/Assets/Exploration.json, Microbes.json and HoloSim.json.
     public class ExplorationTests
     {

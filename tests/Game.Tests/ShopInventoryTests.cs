@@ -8,8 +8,8 @@ using Xunit;
 namespace GameTests
 {
     // The inventory, storage bins, buying, selling, crafting and the museum, driven as the host's input drives
-    // them (hot keys, slot clicks, window buttons, the world objects of RoomYourRoom in src/Data/Scenes/jobs9.json and of the
-    // crew quarters, where Hermy keeps the store's register, the museum's and the Bin Bot, in jobs10.json and crew.json).
+    // them (hot keys, slot clicks, window buttons, the world objects of RoomYourRoom in src/Data/Scenes/store.json and of the
+    // crew quarters, where Hermy keeps the store's register, the museum's and the Bin Bot, in friends.json and crew.json).
     // Data: item_004 scrap metal (sells 5, bought in fives for 10), item_007 flowers (sells 15), item_002 seeds (sells 10),
     // item_911 (can not be sold), item_302 storage bin (storeItem_004: 150 credits, one only, unlocks storeItem_005 the next day),
     // item_006 the stew recipe (2 item_003 + 1 item_004 make item_301), miniCollection_001 (item_004, reward: 100 credits).

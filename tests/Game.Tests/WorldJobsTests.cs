@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // In the room of the first day (src/Data/Scenes/jobs12.json: an 8 x 6 editable map with a
+    // In the room of the first day (src/Data/Scenes/room.json: an 8 x 6 editable map with a
     // wardrobe and a water tank built in, dirt at (6,1), a rock at (6,4), debris at (7,4), a decor station and a recharge
     // pod; items item_1201-1213 in Assets/Buildables.json). The player acts as the host's input does: the mouse over a
     // place or an object, the primary or secondary button pressed; the player's ray meets the object's collider.

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GameTests
 {
-    // World objects laid out as a scene holds them (src/Data/Scenes/jobs9-13.json, crew.json), each in its own place
+    // World objects laid out as a scene holds them (the files of src/Data/Scenes), each in its own place
     // with its own collider, reached by the player's ray: the mouse over the object, the primary button pressed.
     public class WorldLayoutTests
     {
