@@ -8,7 +8,6 @@ public class ScClickToContinue : MonoBehaviour, IPointerDownHandler
 {
     [SerializeField] private ScTextTyper textTyper;
     private PlayerInputActions playerInputActions;
-    private int lastAdvanceFrame = -1;
 
     private void OnDisable()
     {
@@ -30,7 +29,10 @@ public class ScClickToContinue : MonoBehaviour, IPointerDownHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        Continue();
+        if (!playerInputActions.UI.Click.WasPressedThisFrame() && !playerInputActions.UI.RightClick.WasPressedThisFrame())
+        {
+            Continue();
+        }
     }
 
     public void ClickAction(InputAction.CallbackContext context)
@@ -43,11 +45,6 @@ public class ScClickToContinue : MonoBehaviour, IPointerDownHandler
 
     public void Continue()
     {
-        if (lastAdvanceFrame == Time.frameCount)
-        {
-            return;
-        }
-        lastAdvanceFrame = Time.frameCount;
         textTyper.AdvanceText();
     }
 }
