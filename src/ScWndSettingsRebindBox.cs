@@ -320,8 +320,7 @@
 	{
 		if (rebindingCleanup != null)
 		{
-			StopCoroutine(rebindingCleanup);
-			rebindingCleanup = null;
+			CancelAnyRebindingDelays();
 			inputAction.Enable();
 			ScUIManager.Instance.HotKeyControlsChange(HotKeyControls.Rebinding, true);
 			ScGameManager.Instance.AdjustTimeAndPlayerControl();
