@@ -92,10 +92,10 @@ public class ScDecorTable : ScDecoration
 
         yield return ScPlayerEquippedManager.Instance.StartPutIntoAnimation(1);
 
+        itemChangeInProgress = false;
+
         if (ScPlayerEquippedManager.Instance.interactionSuccessful)
         {            
-            itemChangeInProgress = false;
-
             ItemAddedToTable(pendingItem);
         }
     }
