@@ -15,6 +15,7 @@ public class ScSound
         localSource.volume = soundData.volume;
         localSource.pitch = soundData.pitch;
         localSource.loop = soundData.loop;
+        localSource.outputAudioMixerGroup = soundData.audioMixerGroup;
         localSource.playOnAwake = false;
     }
 
