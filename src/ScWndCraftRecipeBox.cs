@@ -56,6 +56,7 @@ public class ScWndCraftRecipeBox : ScSelectableUI
         {
             ScItemDataCraft itemCraftData = craftRecipeSave.craftItem.craftData;
             ScItemData itemToCraft = itemCraftData.GetItemCreated();
+            itemName.text = itemToCraft.itemName;
             if (itemCraftData.purchaseBundleAmt > 1)
             {
                 amountText.text = "x" + itemCraftData.purchaseBundleAmt.ToString();

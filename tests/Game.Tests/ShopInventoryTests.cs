@@ -407,6 +407,7 @@ namespace GameTests
             Add(run, "item_003", 2);
             Add(run, "item_004", 3);
             OpenKitchen(run);
+            Assert.Equal(Item(run, "item_301").itemName, Game.Member(run.Get<ScWndCraftRecipeBox>(), "itemName.text"));   // the unlocked recipe shows its dish
             run.Call("ScWndCraftRecipeBox.ClickAction");
 
             Assert.Equal(0, ScInventoryManager.Instance.AmountOfAnItemInInv(Item(run, "item_003"), false, null));
