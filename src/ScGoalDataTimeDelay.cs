@@ -13,6 +13,7 @@ public class ScGoalDataTimeDelay : ScGoalData
     {
         questSave = quest;
         SetGoalSave();
+        daysWaitedAlready = (int)goalSave.GetGoalProgress();
 
         if(goalSave.IsGoalUnlocked() && goalSave.GetGoalState() == GoalState.Incomplete)
         {
