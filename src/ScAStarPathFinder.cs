@@ -74,7 +74,7 @@ public class ScAStarPathFinder : MonoBehaviour
                 familyData = npcManager.GetNPCDataRef(ScPlayerStats.Instance.GetPlayerStatsSave().GetChildOneID());
                 break;
             case FamilyMembers.Child2:
-                familyData = npcManager.GetNPCDataRef(ScPlayerStats.Instance.GetPlayerStatsSave().GetChildOneID());
+                familyData = npcManager.GetNPCDataRef(ScPlayerStats.Instance.GetPlayerStatsSave().GetChildTwoID());
                 break;
         }
 
