@@ -489,6 +489,11 @@ public class ScMapTileSave
             return null;
         }
 
+        if (enemy == null)
+        {
+            enemy = ScGameManager.Instance.GetEnemyManager().GetEnemyData(enemyID);
+        }
+
         return enemy;
     }
     #endregion
