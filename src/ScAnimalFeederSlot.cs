@@ -37,7 +37,6 @@ public class ScAnimalFeederSlot : ScInteractable
 
             if (activeEquipment.item != null && activeEquipment.item.saveID == PLANT_MATERIAL_ITEM_ID)
             {
-                animalFeederParent.AddFeedToSlot(slotIndex);
                 StartCoroutine(AddFeedToSlot());
             }
             else
@@ -53,6 +52,7 @@ public class ScAnimalFeederSlot : ScInteractable
 
         if (ScPlayerEquippedManager.Instance.interactionSuccessful)
         {
+            animalFeederParent.AddFeedToSlot(slotIndex);
             TurnOnFeed(true);
         }
     }
