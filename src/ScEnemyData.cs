@@ -73,7 +73,3 @@ public class ScEnemyData : ScSaveIDData
         return false;
     }
 }
-[CreateAssetMenu(menuName = "STA/Enemy/New Flyer")]
-public class ScEnemyDataFlyer : ScEnemyData
-{
-}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "STA/Enemy/New Flyer")]
+public class ScEnemyDataFlyer : ScEnemyData
+{
+}
