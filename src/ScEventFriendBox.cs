@@ -140,8 +140,8 @@ public class ScEventFriendBox : ScInteractable
         {
             boxAnim.SetTrigger("isPlaced");
             cardReceived = true;
+            StartCoroutine(FriendshipBoxAnimation());
         }
-        StartCoroutine(FriendshipBoxAnimation());
     }
 
     IEnumerator FriendshipBoxAnimation()
